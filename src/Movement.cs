@@ -544,7 +544,7 @@ public class Movement : SaveableObject
 					DEBUG_startingCourse = globalStats.placesToStartOverride;
 					globalStats.placesToStartOverride = placesToStart.NORMAL;
 				}
-				blockSwapper.swapBlocks(shouldActivateBlue: true);
+				blockSwapper.swapBlocks(BlueActive: true);
 				switch (DEBUG_startingCourse)
 				{
 				case placesToStart.infMoney:
@@ -615,7 +615,7 @@ public class Movement : SaveableObject
 					break;
 				case placesToStart.Course5:
 					Singleton<MusicPlayer>.Instance.JumpToNewMusic(MusicPlayer.AUDIO_ID.Area1Track2);
-					blockSwapper.swapBlocks(shouldActivateBlue: false);
+					blockSwapper.swapBlocks(BlueActive: false);
 					globalStats.currencyLookup[globalStats.Currencies.Cash] = 1E+18;
 					respawnPoint = new Vector2(-1053f, -180f);
 					wallJumpUnlocked = true;
@@ -726,7 +726,7 @@ public class Movement : SaveableObject
 			}
 			personalLight.enabled = lightActive;
 			base.transform.position = respawnPoint;
-			cam.newTarget(base.gameObject, cam.defaultoffset, shouldLockY: true, Vector2.zero);
+			cam.newTarget(base.gameObject, cam.defaultoffset, newIsAutoMode: true, Vector2.zero);
 			body = GetComponent<Rigidbody2D>();
 			moveAction = InputSystem.actions.FindAction("Move");
 			jumpAction = InputSystem.actions.FindAction("Jump");
@@ -1757,6 +1757,7 @@ public class Movement : SaveableObject
 				// A large cooldown stops another dash until endDash sets the real value.
 				dashCooldown = 100f;
 				playSFX("dash");
+				Singleton<CamShake>.Instance.AddShake(CamShake.SHAKE_POWER.Dash);
 				wallJumpMovementLockRemaining = -1f;
 			}
 			else if (currentGroundType == groundTypes.Mossy && tiredSoundCooldown < 0f)
@@ -2059,7 +2060,7 @@ public class Movement : SaveableObject
 	{
 		if (blockSwapUnlocked)
 		{
-			blockSwapper.swapBlocks(shouldActivateBlue: true);
+			blockSwapper.swapBlocks(BlueActive: true);
 		}
 	}
 
@@ -2261,7 +2262,7 @@ public class Movement : SaveableObject
 		}
 		base.transform.position += new Vector3(0f, -12f);
 		onGround = true;
-		CancelInvoke("respawn");
+		CancelInvoke("deathRespawn");
 		playSFX("");
 		isDead = false;
 		cutsceneMode = cutsceneModes.none;
@@ -2758,7 +2759,7 @@ public class Movement : SaveableObject
 		Singleton<globalStats>.Instance.Zone2toZone1PathOpen = saveObject._zone2cleared;
 		if (blockSwapUnlocked)
 		{
-			blockSwapper.swapBlocks(shouldActivateBlue: true);
+			blockSwapper.swapBlocks(BlueActive: true);
 		}
 		else
 		{
@@ -2785,7 +2786,7 @@ public class Movement : SaveableObject
 				globalStats.currencyLookup[serializedCurrencyDict._Key] = serializedCurrencyDict._Value;
 			}
 		}
-		Singleton<globalStats>.Instance.UpdateVmanScore(saveObject._vmanScore, animateValue: false);
+		Singleton<globalStats>.Instance.UpdateVmanScore(saveObject._vmanScore, force: false);
 		if (!isOnMainMenu)
 		{
 			cam.setup(respawnPoint, saveObject._camSize);

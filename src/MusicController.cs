@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameManager;
 
 public class MusicController : MonoBehaviour {
     [SerializeField] private MusicPlayer.AUDIO_ID CourseTrack;
@@ -16,7 +15,7 @@ public class MusicController : MonoBehaviour {
             // ignored.
             if (VmanScript.isCurrentlyVman) {
                 MusicPlayer.Instance.JumpToNewMusic(MusicPlayer.AUDIO_ID.Vman);
-            } else if(!IsArea1 || Singleton<globalStats>.Instance.currentA1State == globalStats.area1states.NotStarted) {
+            } else if(!IsArea1 || Singleton<globalStats>.Instance.currentA1State == globalStats.area1states.normal) {
                 // Jumping uses a fixed fade rate of 100, so the swap finishes in a few frames
                 // instead of a slow crossfade.
                 if (jumpToNextTrack)

@@ -1,4 +1,3 @@
-using GameManager;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -75,9 +74,9 @@ public class MusicPlayer : Singleton<MusicPlayer>
         oldAudioPlayer.clip = null;
         currentAudioPlayer.clip = null;
     }
-    public void playNewMusic(AUDIO_ID id, float transitionSpeedMult = 0.05f, bool isLooping = true)
+    public void playNewMusic(AUDIO_ID id, float transitionSpeedMult = 0.05f, bool isLooping = true, bool forceChange = false)
     {
-        if (id == currentTrackId)
+        if (id == currentTrackId && !forceChange)
         {
             return;
         }

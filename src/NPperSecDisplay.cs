@@ -1,4 +1,3 @@
-using GameManager;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Localization;

@@ -1,4 +1,3 @@
-using GameManager;
 using Unity.Mathematics;
 using UnityEngine;
 
@@ -42,7 +41,7 @@ public class OvergrowthLoadScript : Singleton<OvergrowthLoadScript>
                     boxes[j].gameObject.SetActive(false);
                 }
                 else
-                if (boxes[j].upgrade == localUpgrades.localUpgradeSet.None && boxes[j].globalUpgrade == globalStats.globalUpgradeSet.unlockPrestige) {
+                if (boxes[j].upgrade == localUpgrades.localUpgradeSet.GLOBAL && boxes[j].globalUpgrade == globalStats.globalUpgradeSet.unlockPrestige) {
                     boxes[j].visible = false;
                     boxes[j].gameObject.SetActive(false);
                 }

@@ -36,15 +36,13 @@ public class Saveloader : Singleton<Saveloader>
 
         // Check if there's a save folder and make one if not
         string  folder = "/Savedata";
-        // The backup folder is made only for the normal difficulty path; the hard backup path is
-        // not made here.
+        if (globalStats.difficultyLevel == 1)
+        {
+            folder = folder + "hard";
+        }
         if (!Directory.Exists(Application.persistentDataPath + folder + "backup"))
         {
             Directory.CreateDirectory(Application.persistentDataPath + folder + "backup");
-        }
-        if (globalStats.difficultyLevel == difficultyLevel.Hard)
-        {
-            folder = folder + "hard";
         }
         // Loading also runs when saving is off, so a session that never writes still reads
         // existing data.
@@ -107,7 +105,7 @@ public class Saveloader : Singleton<Saveloader>
             Debug.Log("Autosaving");
             SaveableObject[] saveables = FindObjectsByType<SaveableObject>(FindObjectsSortMode.None);
             string folder = "/Savedata";
-            if (globalStats.difficultyLevel == difficultyLevel.Hard)
+            if (globalStats.difficultyLevel == 1)
             {
                 folder += "hard";
             }
@@ -145,7 +143,7 @@ public class Saveloader : Singleton<Saveloader>
             Debug.Log("Saving");
             SaveableObject[] saveables = FindObjectsByType<SaveableObject>(FindObjectsSortMode.None);
             string folder = "/Savedata";
-            if (globalStats.difficultyLevel == difficultyLevel.Hard)
+            if (globalStats.difficultyLevel == 1)
             {
                 folder += "hard";
             }

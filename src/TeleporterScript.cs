@@ -270,7 +270,7 @@ public class TeleporterScript : MonoBehaviour
         {
             StartCoroutine(TeleGlitchFailsafe(newPlayer));
             newPlayer.transform.position = transform.position;
-            newPlayer.cam.TotallyResetLerp();
+            StartCoroutine(newPlayer.cam.TotallyResetLerp());
         }
     }
 }

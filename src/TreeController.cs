@@ -96,8 +96,6 @@ public class TreeController : SaveableObject
         List<bool> boxActive = new List<bool>();
         List<int> boxCaps = new List<int>();
         List<int> boxBaseCaps = new List<int>();
-        // Gets entries only from segments with a box, so its indexing differs from the other
-        // lists.
         List<double> boxBaseCapMults = new List<double>();
 
         boxBaseCosts.Add(plantTreeBox.baseUpgradeCost);
@@ -105,6 +103,7 @@ public class TreeController : SaveableObject
         boxActive.Add(plantTreeBox.isActive);
         boxCaps.Add(plantTreeBox.Cap);
         boxBaseCaps.Add(plantTreeBox.Cap);
+        boxBaseCapMults.Add(plantTreeBox.baseCapMult);
 
         foreach(TreeSegmentActivationComponent segment in TreeSegments)
         {
@@ -129,6 +128,7 @@ public class TreeController : SaveableObject
                 boxActive.Add(false);
                 boxCaps.Add(-1);
                 boxBaseCaps.Add(-1);
+                boxBaseCapMults.Add(-1);
             }
             segment.gameObject.SetActive(flag);
         }
@@ -177,7 +177,7 @@ public class TreeController : SaveableObject
                 u.TimesUsed = obj._boxTimesUsed[i];
                 u.init = false;
                 // Each load adds to these global counters for every used double-jump or
-                // dash-refill box.
+                // dash box.
                 if (u.upgrade == localUpgrades.localUpgradeSet.Movement && u.TimesUsed > 0)
                 {
                     
@@ -185,7 +185,7 @@ public class TreeController : SaveableObject
                     {
                         Singleton<globalStats>.Instance.DjBoxesTriggered++; Debug.Log("Djs: " + Singleton<globalStats>.Instance.DjBoxesTriggered);
                     }
-                    else if (u.movementUpgrade == upgradeBox.movementUpgrades.dashRefill)
+                    else if (u.movementUpgrade == upgradeBox.movementUpgrades.dash)
                     {
                         Singleton<globalStats>.Instance.DashBoxesTriggered++; Debug.Log("dashes: " + Singleton<globalStats>.Instance.DashBoxesTriggered);
                     }

@@ -98,7 +98,7 @@ public class Zone2to1TransitionController : MonoBehaviour
                 updateState(true);
                 foreach (var s in trunks)
                 {
-                    trunk.SetActive(false);
+                    s.SetActive(false);
                 }
                 trunk.SetActive(true);
                 ps.Stop();

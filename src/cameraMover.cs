@@ -129,6 +129,7 @@ public class cameraMover : MonoBehaviour
         }
 
 
+        transform.position += camShaker.DoShake();
         // z is pinned to -100 so the camera always stays in front of the 2D scene.
         transform.position = new Vector3(Mathf.Round(transform.position.x), Mathf.Round(transform.position.y),-100);//pixel filtering lmho lol
     }

@@ -12,6 +12,7 @@ public class checkpointScript : MonoBehaviour
         if(collision.gameObject.CompareTag("Player"))
         {
             collision.gameObject.GetComponent<Movement>().respawnPoint = transform.position - FloatingOrigin.Instance.currentOrigin;
+            collision.gameObject.GetComponent<Movement>().isBlueActiveOnRespawn = PlayerRespawnsWithBlueBlocksActive;
         }
     }
 }

@@ -401,11 +401,11 @@ public class upgradeBox : MonoBehaviour
 			oldCourse.fullUpdate();
 			foreach (upgradeBox box in oldCourse.localUpgradesScript.transform.GetComponentsInChildren<upgradeBox>())
 			{ //iterate through each of their boxes
-				if (box.upgrade != localUpgrades.localUpgradeSet.DUMMY_cloneCount
+				if (box.upgrade != localUpgrades.localUpgradeSet.GLOBAL
 				    && box.upgrade != localUpgrades.localUpgradeSet.Movement
 				    && box.upgrade != localUpgrades.localUpgradeSet.prestige)
 				{
-					// Clone count, movement and prestige boxes are skipped, so their caps never
+					// Global, movement and prestige boxes are skipped, so their caps never
 					// grow here.
 					box.baseCapMult += 0.5f;
 					box.Cap = (int)Unity.Mathematics.math.round(box.baseCap*box.baseCapMult);
@@ -479,7 +479,7 @@ public class upgradeBox : MonoBehaviour
 				buyMaxNumDisplay.gameObject.SetActive(false);
 			}
 
-			if (upgrade == localUpgrades.localUpgradeSet.DUMMY_cloneCount)
+			if (upgrade == localUpgrades.localUpgradeSet.GLOBAL)
 			{
 				upgradeNameDisplay.text = "";
 				if (globalUpgrade == globalStats.globalUpgradeSet.compBoostUnlocked)
@@ -702,7 +702,7 @@ public class upgradeBox : MonoBehaviour
 		// Buying a new atom resets cash and courses before the purchase itself is applied. The
 		// exception is a GreenPower box once GPAtomsDontResetCourses is owned. The door opens only
 		// on the first atom ever, and the PlayerPrefs flag keeps that true across saves.
-		if (upgrade == localUpgrades.localUpgradeSet.DUMMY_cloneCount)
+		if (upgrade == localUpgrades.localUpgradeSet.GLOBAL)
 		{
 			if (globalUpgrade == globalStats.globalUpgradeSet.spawnNewAtom)
 			{
@@ -790,7 +790,7 @@ public class upgradeBox : MonoBehaviour
 		if (!VmanScript.isCurrentlyVman)
 		{globalStats.currencyLookup[upgradeCurrency] -= upgradeCost;
 		}
-		if (localUpgrade == localUpgrades.localUpgradeSet.DUMMY_cloneCount)
+		if (localUpgrade == localUpgrades.localUpgradeSet.GLOBAL)
 		{
 			if(boxGlobalUpgrade == globalStats.globalUpgradeSet.startVmanSpeedrun)
 			{
@@ -840,7 +840,7 @@ public class upgradeBox : MonoBehaviour
 					}
 				}
 			}
-			else if (boxGlobalUpgrade == globalStats.globalUpgradeSet.DUMMY_cloneCount)
+			else if (boxGlobalUpgrade == globalStats.globalUpgradeSet.cashPerLoop)
 			{
 				globalStats.globalUpgradeDict[boxGlobalUpgrade]+=1*effectMult;
 				if (course != null)
@@ -1090,14 +1090,14 @@ public class upgradeBox : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Without force, prestige, global (DUMMY_cloneCount) and movement boxes keep their state.
+	/// Without force, prestige, GLOBAL and movement boxes keep their state.
 	/// </summary>
 	public void onPrestige(bool force = false)
 	{
 		if (!force)
 		{
 			if (upgrade == localUpgrades.localUpgradeSet.prestige ||
-			    upgrade == localUpgrades.localUpgradeSet.DUMMY_cloneCount ||
+			    upgrade == localUpgrades.localUpgradeSet.GLOBAL ||
 			    upgrade == localUpgrades.localUpgradeSet.Movement)
 			{
 				return;

@@ -76,6 +76,9 @@ namespace UnityEngine
             roots.Clear(); pendingDestroy.Clear(); coroutines.Clear(); invokes.Clear(); scheduled.Clear(); Errors.Clear();
             fixedAccumulator = 0f; loading = false;
             Time.Reset();
+            Physics2D.Reset();
+            Renderer.Reset();
+            Application.ResetRecords();
         }
 
         // ---- object walks ----
@@ -276,7 +279,7 @@ namespace UnityEngine
             return g;
         }
         static bool Serialized(FieldInfo f, bool engineType) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized &&
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) &&
             (engineType || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
         /// <summary>Copies what Unity serializes: a script's public and [SerializeField] fields, an engine
         /// component's whole state; references into the copied tree point at the copies.</summary>
@@ -315,7 +318,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in d) n[e.Key] = e.Value;
                 result = n; return true;
             }
-            if (vt.IsSerializable && !vt.IsGenericType)
+            if (vt.IsDefined(typeof(SerializableAttribute), false) && !vt.IsGenericType)
             {
                 object n = Activator.CreateInstance(vt, true);
                 CopyFields(v, n, map, vt);
@@ -473,6 +476,7 @@ namespace UnityEngine
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogError(object message, Object context) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception ex) => Engine.Report(ex);
+        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }

@@ -106,7 +106,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in t.GetCustomAttributes<RequireComponent>(true))
                 foreach (Type r in new[] { req.m_Type0, req.m_Type1 })
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
+                    if (r != null && !r.IsAbstract && GetComponent(r) == null) AddComponent(r);
             var c = (Component)Activator.CreateInstance(t, true);
             Attach(c);
             Engine.ComponentAdded(c);
@@ -185,7 +185,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started, enabledCalled;
+        internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) =>

@@ -1,0 +1,121 @@
+// The host: starts the game from its boot scene on the stand-in engine and plays it from typed lines.
+//   N [Action[=x[,y]] ...]          hold those input actions for N frames (all others released)
+//   click <object> <method> [arg]   call a public method on a component of that object, as a UI control does
+//   quit                            stop (so does the end of input)
+// After each line one status line is printed: scene, player, currencies, the running course.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Start(args.Length > 0 ? args[0] : null);
+        Console.WriteLine(Status());
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (!RunCommand(line)) break;
+            Console.WriteLine(Status());
+        }
+        return Engine.Errors.Count == 0 ? 0 : 1;
+    }
+
+    /// <summary>Sets the run's data folder and Steam client, registers the scenes and loads the boot scene.
+    /// The data folder is the argument if given, else UNITY_PERSISTENT_DATA_PATH if set, else a new folder.</summary>
+    public static void Start(string dataPath = null)
+    {
+        dataPath ??= Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+        if (string.IsNullOrEmpty(dataPath))
+            dataPath = Path.Combine(Path.GetTempPath(), "game-run-" + DateTime.Now.ToString("yyyyMMdd-HHmmss") + "-" + Environment.ProcessId);
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
+        Steamworks.SteamStandIn.ClientRunning = true;
+        Steamworks.SteamStandIn.AccountId = 4242424u;
+        Engine.Reset();
+        Scenes.RegisterAll();
+        SceneManager.LoadNow(Scenes.Boot);
+    }
+
+    /// <summary>Runs one typed line; false means quit.</summary>
+    public static bool RunCommand(string line)
+    {
+        string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return true;
+        if (w[0] == "quit") return false;
+        if (w[0] == "click") { Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); return true; }
+        int frames = int.Parse(w[0], CultureInfo.InvariantCulture);
+        InputSystem.ReleaseAll();
+        foreach (string control in w.Skip(1)) Press(control);
+        Engine.Run(frames);
+        return true;
+    }
+
+    /// <summary>"Jump" presses the action's keyboard key; "Move=1,0" pushes its gamepad stick.</summary>
+    static void Press(string control)
+    {
+        string[] kv = control.Split('=');
+        InputAction action = InputSystem.actions.FindAction(kv[0], true);
+        float[] v = kv.Length > 1 ? kv[1].Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray() : new[] { 1f };
+        if (v.Length > 1)
+        {
+            var stick = action.bindings.First(b => b.path != null && b.path.StartsWith("<Gamepad>"));
+            InputSystem.SetControl(stick.path, new Vector2(v[0], v[1]));
+        }
+        else
+        {
+            var key = action.bindings.First(b => b.path != null && b.path.StartsWith("<Keyboard>"));
+            InputSystem.SetControl(key.path, v[0]);
+        }
+    }
+
+    /// <summary>As the event system would on a button press: the named object's component that has the method.</summary>
+    public static object Click(string objectName, string method, string argument = null)
+    {
+        GameObject go = GameObject.Find(objectName)
+            ?? UnityEngine.Object.FindObjectsByType<Transform>(FindObjectsInactive.Include, FindObjectsSortMode.None)
+                   .Select(t => t.gameObject).FirstOrDefault(g => g.name == objectName)
+            ?? throw new ArgumentException("no object named " + objectName);
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (argument == null ? 0 : 1));
+            if (m == null) continue;
+            object[] a = argument == null ? null : new[] { Convert(argument, m.GetParameters()[0].ParameterType) };
+            try { return m.Invoke(c, a); }
+            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); return null; }
+        }
+        throw new ArgumentException($"no public {method} on {objectName}");
+    }
+
+    static object Convert(string s, Type t) =>
+        t.IsEnum ? Enum.Parse(t, s, true) : System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+
+    /// <summary>scene | player position, velocity, ground | currencies | running course and its time.</summary>
+    public static string Status()
+    {
+        var inv = CultureInfo.InvariantCulture;
+        string s = "[" + SceneManager.GetActiveScene().name + "]";
+        Movement p = Scenes.Player;
+        if (p != null && p.gameObject.activeInHierarchy)
+        {
+            Vector3 pos = p.transform.position;
+            Vector2 vel = p.GetComponent<Rigidbody2D>().linearVelocity;
+            s += string.Format(inv, " pos=({0:0.0},{1:0.0}) vel=({2:0.0},{3:0.0}) {4}", pos.x, pos.y, vel.x, vel.y,
+                p.onGround ? "ground" : p.OnWall ? "wall" : "air");
+        }
+        if (globalStats.currencyLookup != null)
+            s += " |" + string.Concat(globalStats.currencyLookup.Where(c => c.Key == globalStats.Currencies.Cash || c.Value != 0)
+                .Select(c => " " + c.Key + "=" + c.Value.ToString("0.##", inv)));
+        courseScript course = Singleton<CurrencyDisplayController>.Instance != null ? Singleton<CurrencyDisplayController>.Instance.currentCourse : null;
+        if (course != null) s += " | course=" + course.name + " time=" + course.currentTimeDisplay.text;
+        if (Engine.Errors.Count > 0) s += " | errors=" + Engine.Errors.Count;
+        return s;
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for Unity's UnityEngine.Tilemaps (Tilemap, TilemapRenderer, TilemapCollider2D): no tiles are
+// kept; a tilemap holds its color and the local box its tiles cover, which its renderer and its collider
+// (one axis-aligned box) use.
+namespace UnityEngine.Tilemaps
+{
+    public class Tilemap : Behaviour
+    {
+        public Color color = Color.white;
+        public Vector3 tileAnchor = new Vector3(0.5f, 0.5f, 0f);
+        /// <summary>The box the tiles cover, in the tilemap's own space (host side sets it when building a level).</summary>
+        public Bounds localBounds { get; set; }
+    }
+
+    public class TilemapRenderer : Renderer
+    {
+        public override Bounds bounds
+        {
+            get { Bounds b = GetComponent<Tilemap>()?.localBounds ?? default; return Place(b.center, b.size); }
+        }
+    }
+
+    /// <summary>The tilemap's covered box as one solid (or trigger) box.</summary>
+    public class TilemapCollider2D : Collider2D
+    {
+        Bounds Local => GetComponent<Tilemap>()?.localBounds ?? default;
+        internal override Vector2 LocalSize => Local.size;
+        internal override Vector2 LocalCenter => (Vector2)Local.center + offset;
+    }
+}
