@@ -5,7 +5,6 @@
 // After each line one status line is printed: scene, player, currencies, the running course.
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -27,18 +26,16 @@ public static class Program
         return Engine.Errors.Count == 0 ? 0 : 1;
     }
 
-    /// <summary>Sets the run's data folder and Steam client, registers the scenes and loads the boot scene.
-    /// The data folder is the argument if given, else UNITY_PERSISTENT_DATA_PATH if set, else a new folder.</summary>
+    /// <summary>A fresh start: the run's data folder (the argument if given, else UNITY_PERSISTENT_DATA_PATH if
+    /// set, else a folder of the run's own), a running Steam client, the scenes registered and the boot scene loaded.</summary>
     public static void Start(string dataPath = null)
     {
-        dataPath ??= Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-        if (string.IsNullOrEmpty(dataPath))
-            dataPath = Path.Combine(Path.GetTempPath(), "game-run-" + DateTime.Now.ToString("yyyyMMdd-HHmmss") + "-" + Environment.ProcessId);
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
+        if (!string.IsNullOrEmpty(dataPath)) Environment.SetEnvironmentVariable(Application.PersistentDataPathVariable, dataPath);
+        Steamworks.SteamStandIn.Reset();
         Steamworks.SteamStandIn.ClientRunning = true;
-        Steamworks.SteamStandIn.AccountId = 4242424u;
+        Steamworks.SteamStandIn.AccountId = 76561197960287930UL;
         Engine.Reset();
+        InputSystem.Reset();
         Scenes.RegisterAll();
         SceneManager.LoadNow(Scenes.Boot);
     }
@@ -49,7 +46,12 @@ public static class Program
         string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return true;
         if (w[0] == "quit") return false;
-        if (w[0] == "click") { Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); return true; }
+        if (w[0] == "click")
+        {
+            try { Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); }
+            catch (Exception ex) when (ex is ArgumentException || ex is IndexOutOfRangeException) { Console.Error.WriteLine("click: " + ex.Message); }
+            return true;
+        }
         int frames = int.Parse(w[0], CultureInfo.InvariantCulture);
         InputSystem.ReleaseAll();
         foreach (string control in w.Skip(1)) Press(control);
@@ -78,10 +80,7 @@ public static class Program
     /// <summary>As the event system would on a button press: the named object's component that has the method.</summary>
     public static object Click(string objectName, string method, string argument = null)
     {
-        GameObject go = GameObject.Find(objectName)
-            ?? UnityEngine.Object.FindObjectsByType<Transform>(FindObjectsInactive.Include, FindObjectsSortMode.None)
-                   .Select(t => t.gameObject).FirstOrDefault(g => g.name == objectName)
-            ?? throw new ArgumentException("no object named " + objectName);
+        GameObject go = GameObject.Find(objectName) ?? throw new ArgumentException("no active object named " + objectName);
         foreach (Component c in go.GetComponents<Component>())
         {
             MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)

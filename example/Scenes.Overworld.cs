@@ -43,7 +43,7 @@ public static partial class Scenes
         GameObject floatingText = Obj("FloatingText", prefabs.transform);
         floatingText.AddComponent<TextMeshPro>();
         Add<FloatingNumberScript>(Obj("FloatingNumbers", m), "floatingTextPrefab", floatingText, "baseTextLifetime", 1.5f);
-        Add<FloatingOrigin>(Obj("FloatingOrigin", m), "threshold", 20000f);
+        Add<FloatingOrigin>(Obj("FloatingOrigin", m), "threshold", 25000f);
         var swapper = Obj("BlockSwapper", m).AddComponent<colouredBlockSwapper>();
         Obj("ButtonToGlyphDict", m).AddComponent<ButtonToGlyphDict>();
         Add<PlayerinputBugWorkaround>(Obj("PlayerinputBugWorkaround", m), "shittyFuckingBuggedThing", Named["PlayerInput"].GetComponent<UnityEngine.InputSystem.PlayerInput>());
@@ -99,7 +99,7 @@ public static partial class Scenes
         var body = p.AddComponent<Rigidbody2D>();
         body.gravityScale = 0; body.constraints = RigidbodyConstraints2D.FreezeRotation;
         var col = p.AddComponent<BoxCollider2D>();
-        col.size = new Vector2(36, 72); col.offset = new Vector2(0, -2);
+        col.size = new Vector2(52, 72); col.offset = new Vector2(0, -2);
         var audio = p.AddComponent<AudioSource>();
         var light = p.AddComponent<Light2D>();
         light.intensity = 1; light.pointLightOuterRadius = 600;
@@ -123,8 +123,8 @@ public static partial class Scenes
             "dashBoostMin", 2f, "dashBoostMax", 8f, "dashBoostUpwards", 50f,
             "audioSource", audio, "bigJumpSFX", Clips("Big jump"), "smallJumpSFX", Clips("Small jump"), "dashSFX", Clips("Dash"),
             "airJumpSFX", Clips("Air jump"), "deathSFX", Clips("Death"), "MetalSlideSFX", Clip("Metal slide"), "GrassSlideSFX", Clip("Grass slide"),
-            "normalCollider", col, "defaultColliderSize", new Vector2(36, 72), "defaultColliderOffset", new Vector2(0, -2),
-            "dashColliderSize", new Vector2(36, 64), "dashColliderOffset", new Vector2(0, -6),
+            "normalCollider", col, "defaultColliderSize", new Vector2(52, 72), "defaultColliderOffset", new Vector2(0, -2),
+            "dashColliderSize", new Vector2(52, 64), "dashColliderOffset", new Vector2(0, -6),
             "dashJumpMagnitude", 30f, "hyperJumpMagnitude", 60f, "hyperJumpHeightMod", 0.6f,
             "momentumDecay", 5f, "MovingOppositeMomentumDecay", 40f, "flatMomentumDecay", 5f,
             "wallBounceMagnitude", new Vector2(40, 60), "wallBounceMovementLock", 1f, "dashBounceMagnitude", 50f,
@@ -216,7 +216,9 @@ public static partial class Scenes
         Block("Ground", z, 4200, -200, 11600, 400);           // x -1600 .. 10000, top y = 0
         Block("LeftWall", z, -1650, 700, 100, 1400);
         Block("MossLedge", z, -1000, 500, 300, 40, "Moss");  // moss ground: does not refill charges
+        Block("ClimbWall", z, -700, 500, 60, 1000);           // a wall to slide on and jump from (x -730 .. -670)
         Block("RightWall", z, 10450, 600, 100, 1600);
+        Block("EastGround", z, 15750, -200, 10500, 400);      // x 10500 .. 21000: where far start presets land
         Named["Overgrowth"] = Sprite("Overgrowth", z, 0, 200);
         Named["NormalDecor"] = Sprite("NormalDecor", z, 0, 200);
         Named["Overgrowth"].SetActive(false);
@@ -253,9 +255,9 @@ public static partial class Scenes
         // The alcove behind the door at the left wall, with the VMAN box; the door opens from its box.
         Door = Mover("Door", z, new[] { new Vector2(-1300, 150), new Vector2(-1300, 450) }, 40, 300, 1f, false, false);
         Box("Door box", z, -1150, 150, LU.GLOBAL, 25, 1, 1, global: GU.area2DoorOpen).SetRef("doorToOpen", Door);
-        var vman = Box("VMAN box", z, -1450, 150, LU.GLOBAL, 0, 1, 1, global: GU.startVmanSpeedrun, effectMult: 1);
+        var vman = Box("VMAN box", z, -1450, 150, LU.GLOBAL, 100, 1, 1000, global: GU.startVmanSpeedrun, currency: Cur.GreenPower, effectMult: 1);
         vman.SetRef("statuePrestigeText", Text("VmanDuration", vman.transform, 0, 80).gameObject, "durationString", L("VMAN_DURATION", "Duration: {0}s"));
-        Box("VMAN time box", z, -1450, 400, LU.GLOBAL, 50, 2, 10, global: GU.vmanTime, effectMult: 1);
+        Box("VMAN time box", z, -1450, 400, LU.GLOBAL, 50, 2, 10, global: GU.vmanTime, currency: Cur.GreenPower, effectMult: 1);
         GameObject vmanStats = Sprite("VmanStats", z, -1450, 600);
         Add<VmanStatsDisplayer>(vmanStats,
             "durationText", Text("Duration", vmanStats.transform, 0, 0), "scoreText", Text("Score", vmanStats.transform, 0, -30),
@@ -294,6 +296,19 @@ public static partial class Scenes
         BuildBreaker(z, globalLight);
         Teleporter1 = TeleporterAt("Teleporter1", z, 9000, 0, 1);
         tpBox.SetRef("ObjectReference", Teleporter1.gameObject);
+        // The zone 2 to 1 path (its zone 1 end, east of the pit): closed until omni dash is bought, then the
+        // trunks grow it open. The omni dash box resets the area 1 courses, so it stands in zone 1 with them.
+        GameObject path = Obj("Zone2to1Path", z, 11000, 0);
+        GameObject closed = Block("PathClosed", path.transform, 0, 300, 100, 600);
+        GameObject open = Obj("PathOpen", path.transform);
+        GameObject blocker = Tiles("PathBlockerTiles", path.transform, 0, 600, 100, 40);
+        var z21 = Add<Zone2to1TransitionController>(path, "trunks", new[] { Sprite("Trunk0", path.transform, 0, 200), Sprite("Trunk1", path.transform, 0, 400) },
+            "closedObject", closed, "openObject", open, "ps", Particles("GrowPS", path.transform), "DisableTilemapRenderer", blocker.GetComponent<Tilemap>());
+        path.AddComponent<transition2to1script>();
+        var omni = Box("Omni dash box", z, 9800, 150, LU.Movement, 1000, 1, 1000, move: MU.OmniDash, currency: Cur.GreenPower, prompt: "Dash");
+        omni.SetRef("ObjectReference", path, "statuePrestigeText", Text("OmniState", omni.transform, 0, 80).gameObject,
+            "onString", L("OMNI_ON", "Omni dash: on"), "offString", L("OMNI_OFF", "Omni dash: off"), "upgradeAddFactor", 5.0);
+        Box("Free VMAN omni dash", z, 9950, 150, LU.Movement, 0, 1, 1, move: MU.freeVmanOmnidash);
         Add<a1Statesetter>(TriggerObj("A1StateNormal", z, -1550, 100, 40, 200), "state", globalStats.area1states.normal);
         BuildDecor(z);
         var tracker = Sprite("AbilitySign", z, 2400, 500);
@@ -304,15 +319,15 @@ public static partial class Scenes
     }
 
     // =====================================================================================
-    // Zone 2: the lower section under the pit, floor top at y = -3000 from x 7500 to 11500.
+    // Zone 2: the lower section under the pit, floor top at y = -3000 from x 7500 to 21000.
     // =====================================================================================
     static void BuildZone2(GameObject prefabs)
     {
         Transform z = Zone2.transform;
         float g = Zone2GroundY;
-        Block("Ground2", z, 9500, g - 200, 4000, 400);             // x 7500 .. 11500
+        Block("Ground2", z, 14250, g - 200, 13500, 400);           // x 7500 .. 21000
         Block("LeftWall2", z, 7450, g + 700, 100, 1400);
-        Block("RightWall2", z, 11550, g + 700, 100, 1400);
+        Block("RightWall2", z, 21050, g + 700, 100, 1400);
         Add<MusicController>(TriggerObj("MusicZone Area2", z, 10200, g + 300, 400, 600), "CourseTrack", MusicPlayer.AUDIO_ID.Area2Track1,
             "IsArea1", false, "jumpToNextTrack", true);
         Add<longFallColliderController>(TriggerObj("LongFallEnd", z, 10200, g + 60, 400, 100), "NewCutsceneMode", Movement.cutsceneModes.none, "longFallMult", 1f);
@@ -321,21 +336,22 @@ public static partial class Scenes
         Set(Teleporter2, "upTeleporter", Teleporter1);
         Set(Teleporter2, "ID", 2);
 
-        // Atom collider with its box and NP display.
+        // Atom collider with its boxes and NP display, in zone 1 with the courses its box resets.
+        Transform z1 = Zone1.transform;
         GameObject atomPrefab = Sprite("Atom", prefabs.transform);
         atomPrefab.AddComponent<TrailRenderer>();
-        GameObject np = Obj("NPDisplay", z, 8700, g + 700);
+        GameObject np = Obj("NPDisplay", z1, 9300, 800);
         var npDisplay = Add<NPperSecDisplay>(np, "displayText", Text("NPperSec", np.transform, 0, 0), "capText", Text("NPCap", np.transform, 0, -30),
             "untilNextTierText", Text("NextTier", np.transform, 0, -60),
             "capString", L("NP_CAP", "Cap: {0}"), "untilNextTierString", L("NP_NEXT_TIER", "{0} atoms to the next tier"));
-        GameObject atoms = Obj("AtomCollider", z, 8700, g + 450);
+        GameObject atoms = Obj("AtomCollider", z1, 9300, 550);
         AtomCollider = atoms.AddComponent<AtomColliderSystem>();
-        var atomBox = Box("Atom box", z, 8300, g + 150, LU.GLOBAL, 1000, 10, 1000, global: GU.spawnNewAtom);
+        var atomBox = Box("Atom box", z1, 9150, 150, LU.GLOBAL, 1000, 10, 1000, global: GU.spawnNewAtom);
         atomBox.SetRef("atomColliderScript", AtomCollider, "coursesToReset", Courses);
-        var rpAtomBox = Box("RP atom box", z, 8100, g + 150, LU.GLOBAL, 100, 10, 1000, global: GU.spawnNewAtom, currency: Cur.RedPower, visible: false);
+        var rpAtomBox = Box("RP atom box", z1, 9300, 150, LU.GLOBAL, 100, 10, 1000, global: GU.spawnNewAtom, currency: Cur.RedPower, visible: false);
         rpAtomBox.SetRef("atomColliderScript", AtomCollider, "coursesToReset", Courses);
-        Box("Atom level box", z, 8500, g + 150, LU.GLOBAL, 10, 5, 10, global: GU.atomLevelChance, currency: Cur.AtomicPower).SetRef("atomColliderScript", AtomCollider);
-        Box("NP box", z, 8700, g + 150, LU.GLOBAL, 20, 3, 20, global: GU.increasedNuclearPower, currency: Cur.AtomicPower);
+        Box("Atom level box", z1, 9450, 150, LU.GLOBAL, 10, 5, 10, global: GU.atomLevelChance, currency: Cur.AtomicPower).SetRef("atomColliderScript", AtomCollider);
+        Box("NP box", z1, 9600, 150, LU.GLOBAL, 20, 3, 20, global: GU.increasedNuclearPower, currency: Cur.AtomicPower);
         Set(AtomCollider, "spritePrefab", atomPrefab); Set(AtomCollider, "baseRingSize", 60f); Set(AtomCollider, "ringSize", 40f);
         Set(AtomCollider, "atomSpawnPoint", new Vector3(0, -200, 0)); Set(AtomCollider, "lerpRate", 4f);
         Set(AtomCollider, "craftPS", Particles("CraftPS", atoms.transform));
@@ -356,18 +372,6 @@ public static partial class Scenes
             "rubbleGpEffectCalctString", L("RUBBLE_GP_EFFECT", "x{0} green power and clone dust"),
             "rubbleNpEffectString", L("RUBBLE_NP_EFFECT", "x{0} nuclear power"));
 
-        // The zone 2 to 1 path: closed until omni dash is bought, then the trunks grow it open.
-        GameObject path = Obj("Zone2to1Path", z, 11300, g);
-        GameObject closed = Block("PathClosed", path.transform, 0, 300, 100, 600);
-        GameObject open = Obj("PathOpen", path.transform);
-        GameObject blocker = Tiles("PathBlockerTiles", path.transform, 0, 600, 100, 40);
-        var z21 = Add<Zone2to1TransitionController>(path, "trunks", new[] { Sprite("Trunk0", path.transform, 0, 200), Sprite("Trunk1", path.transform, 0, 400) },
-            "closedObject", closed, "openObject", open, "ps", Particles("GrowPS", path.transform), "DisableTilemapRenderer", blocker.GetComponent<Tilemap>());
-        path.AddComponent<transition2to1script>();
-        var omni = Box("Omni dash box", z, 10800, g + 150, LU.Movement, 0, 1, 1000, move: MU.OmniDash, prompt: "Dash");
-        omni.SetRef("ObjectReference", path, "statuePrestigeText", Text("OmniState", omni.transform, 0, 80).gameObject,
-            "onString", L("OMNI_ON", "Omni dash: on"), "offString", L("OMNI_OFF", "Omni dash: off"), "upgradeAddFactor", 5.0);
-        Box("Free VMAN omni dash", z, 11000, g + 150, LU.Movement, 0, 1, 1, move: MU.freeVmanOmnidash);
         Add<a1Statesetter>(TriggerObj("A1StateSetter", z, 11450, g + 100, 40, 200), "state", globalStats.area1states.normal);
 
         // Endings: the fake credits, then the real credits, and the end credits trigger.

@@ -87,6 +87,7 @@ public static partial class Scenes
         Obj("GlobalStats", managers.transform).AddComponent<globalStats>();
         var swapper = Obj("BlockSwapper", managers.transform).AddComponent<colouredBlockSwapper>();
         Set(swapper, "orange", new GameObject[0]); Set(swapper, "blue", new GameObject[0]);
+        Obj("ButtonToGlyphDict", managers.transform).AddComponent<ButtonToGlyphDict>();
 
         // The player seen behind the menu: Movement on the menu hides its parent at Start.
         GameObject root = Obj("MenuPlayerRoot", null, 0, 38);
@@ -190,7 +191,7 @@ public static partial class Scenes
         popup.SetActive(false);
         void Row(string action, int part)
         {
-            GameObject row = Obj("Keybind " + action + (part > 0 ? " " + part : ""), panel.transform);
+            GameObject row = Obj("Keybind" + action + (part > 0 ? part.ToString() : ""), panel.transform);
             Add<KeybindSetterItemScript>(row, "action", ActionRef(action), "compositeActionPart", part,
                 "keyboardButtonDisplay", UiText("Key", row.transform, "").GetComponent<TMP_Text>(),
                 "controllerButtonDisplay", UiText("Button", row.transform, "").GetComponent<TMP_Text>(),

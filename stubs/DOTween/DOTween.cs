@@ -1,5 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): tweens of values through getter/setter pairs and the shortcut
-// extensions the game uses, advanced once per frame after the scripts' Update (Engine.AfterUpdate).
+// Stand-in for DOTween (DG.Tweening): value tweens and the shortcuts the game uses, advanced after the scripts' Update.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
-// Stand-in for Steamworks.NET and its SteamManager script: a sign-in and achievements client kept in memory,
-// up or down as the host says (SteamStandIn). It grants nothing: no ownership, purchases or licences.
+// Stand-in for Steamworks.NET and its SteamManager script: an in-memory sign-in/achievements client the host switches (no ownership or licences).
 using System.Collections.Generic;
 using UnityEngine;
 

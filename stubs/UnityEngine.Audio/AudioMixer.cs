@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.Audio mixer assets (AudioMixer, AudioMixerGroup): they hold their
-// groups and the values of their exposed parameters.
+// Stand-in for Unity's UnityEngine.Audio (AudioMixer, AudioMixerGroup): a mixer holds its groups and the values of its exposed parameters.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,6 +1,4 @@
-// Stand-in for Unity's Input System package (UnityEngine.InputSystem): the project-wide actions asset read
-// from the .inputactions JSON, actions reading the controls the host sets, binding overrides, interactive
-// rebinding and PlayerInput's control scheme switching.
+// Stand-in for Unity's Input System (UnityEngine.InputSystem): actions from the .inputactions JSON reading host-set controls, overrides, rebinding, PlayerInput.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
-// Stand-in for Unity's Localization package (UnityEngine.Localization): the locales, the selected locale, and
-// localized strings whose text per locale code the scene sets.
+// Stand-in for Unity's Localization package (UnityEngine.Localization): locales, the selected locale, and strings whose per-locale text the scene sets.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,6 +1,4 @@
-// Stand-in for Unity's UnityEngine.Tilemaps (Tilemap, TilemapRenderer, TilemapCollider2D): no tiles are
-// kept; a tilemap holds its color and the local box its tiles cover, which its renderer and its collider
-// (one axis-aligned box) use.
+// Stand-in for Unity's UnityEngine.Tilemaps (Tilemap, TilemapRenderer, TilemapCollider2D): the tiles are one box, which the renderer and collider use.
 namespace UnityEngine.Tilemaps
 {
     public class Tilemap : Behaviour
@@ -17,6 +15,7 @@ namespace UnityEngine.Tilemaps
         {
             get { Bounds b = GetComponent<Tilemap>()?.localBounds ?? default; return Place(b.center, b.size); }
         }
+        internal override bool Draws => (GetComponent<Tilemap>()?.localBounds.size ?? Vector3.zero) != Vector3.zero;
     }
 
     /// <summary>The tilemap's covered box as one solid (or trigger) box.</summary>

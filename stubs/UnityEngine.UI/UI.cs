@@ -1,5 +1,4 @@
-// Stand-in for Unity's uGUI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Canvas): components
-// that hold their values and raise their change events as the real ones do.
+// Stand-in for Unity's uGUI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Canvas): components that hold their values.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;

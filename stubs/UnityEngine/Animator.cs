@@ -1,6 +1,4 @@
-// Stand-in for Unity's Animator (and RuntimeAnimatorController, AnimatorStateInfo): no clips are sampled;
-// it holds its parameters and the state played, and a trigger given a clip event (AddClipEvent, host side)
-// sends that message to its GameObject once the clip has played, as an animation event does.
+// Stand-in for Unity's Animator: holds its parameters and the state played; a trigger given a clip event (AddClipEvent) sends that message after the clip's length.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,7 +72,7 @@ namespace UnityEngine
                 string function = e.function;
                 Engine.Schedule(delay, () =>
                 {
-                    if (this != null && gameObject.activeInHierarchy) Engine.SendMessage(gameObject, function, null);
+                    if (this != null && isActiveAndEnabled) Engine.SendMessage(gameObject, function, null);
                 });
             }
         }

@@ -1,7 +1,4 @@
-// Stand-in for Unity's player settings and services (Application, PlayerPrefs, Screen, Cursor,
-// QualitySettings): Application.persistentDataPath comes from the UNITY_PERSISTENT_DATA_PATH environment
-// variable (else a folder of this run's own under the temp folder), PlayerPrefs are kept in a file there,
-// and OpenURL / Quit record what they were asked.
+// Stand-in for Unity's Application, PlayerPrefs, Screen, Cursor and QualitySettings: data path from UNITY_PERSISTENT_DATA_PATH, prefs in a file there, OpenURL / Quit recorded.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,4 @@
-// Stand-in for Unity's audio playback (AudioSource, AudioClip, AudioListener): nothing is heard; a source
-// holds its settings and plays its clip on the unscaled clock, so isPlaying and time run as in Unity.
+// Stand-in for Unity's AudioSource, AudioClip and AudioListener: nothing is heard; a source holds its settings and plays its clip on the unscaled clock.
 using System;
 using UnityEngine.Audio;
 

@@ -87,6 +87,15 @@ namespace UnityEngine
                 .Where(g => !g.destroyed && (includeInactive || g.activeInHierarchy));
         internal static IEnumerable<Component> AllComponents(bool includeInactive) =>
             AllObjects(includeInactive).SelectMany(g => g.components.ToList()).Where(c => !c.destroyed);
+        /// <summary>The live components of one engine type on active objects, in the order they were made
+        /// (physics and rendering walk these instead of the whole scene).</summary>
+        internal static List<T> Active<T>() where T : Component
+        {
+            Registry<T>.all.RemoveAll(c => c.destroyed);
+            return Registry<T>.all.Where(c => !(c.go is null) && c.go.activeInHierarchy).ToList();
+        }
+        internal static void Track<T>(T c) where T : Component => Registry<T>.all.Add(c);
+        static class Registry<T> { internal static readonly List<T> all = new List<T>(); }
         static IEnumerable<MonoBehaviour> Ordered(IEnumerable<MonoBehaviour> mbs) =>
             mbs.Select((m, i) => (m, i)).OrderBy(p => ExecutionOrder(p.m.GetType())).ThenBy(p => p.i).Select(p => p.m);
         static readonly Dictionary<Type, int> orderCache = new Dictionary<Type, int>();

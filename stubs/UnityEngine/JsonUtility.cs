@@ -1,6 +1,4 @@
-// Stand-in for Unity's JsonUtility: writes and reads what Unity's serializer keeps (public and
-// [SerializeField] instance fields, arrays, List<T>, nested [Serializable] classes and structs, Unity's
-// value types as {"x":..}, enums as ints); a null array, list or nested object is written empty, as Unity does.
+// Stand-in for Unity's JsonUtility: public and [SerializeField] fields, arrays, List<T>, nested [Serializable] types, Vector2/3 as {"x":..}, enums as ints.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,6 +9,8 @@ using System.Text;
 
 namespace UnityEngine
 {
+    /// <summary>Writes and reads what Unity's serializer keeps; as in Unity a null string, array, list or
+    /// nested object is written empty, and fields missing from the text keep their values.</summary>
     public static class JsonUtility
     {
         public static string ToJson(object obj) => ToJson(obj, false);

@@ -1,5 +1,4 @@
-// Stand-in for Unity's ParticleSystem: nothing is drawn; the system and its modules hold their settings,
-// Play / Stop / Pause set its state and Emit counts particles that live for the start lifetime.
+// Stand-in for Unity's ParticleSystem: nothing is drawn; it and its modules hold their settings, Play / Stop set its state, Emit counts live particles.
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,4 @@
-// Stand-in for Unity's 2D physics (Physics2D, Rigidbody2D, Collider2D and its shapes, RaycastHit2D,
-// Collision2D, LayerMask), kept plain: bodies move by their velocity each fixed step, every collider is an
-// axis-aligned box, a dynamic body is pushed out of solid boxes and triggers report overlaps. No rotation,
-// no joints.
+// Stand-in for Unity's 2D physics (Physics2D, Rigidbody2D, colliders, raycasts, collisions, LayerMask): axis-aligned boxes, pushed apart, no rotation, no joints.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,6 +34,10 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
 
+    /// <summary>Each fixed step: bodies move by their velocity (dynamic ones under gravity), a dynamic body
+    /// overlapping a solid box is pushed out along the axis it came in on (else the shorter one) and loses
+    /// that part of its velocity, then touching pairs get OnCollision*2D and overlapping triggers
+    /// OnTrigger*2D (Enter / Stay / Exit), sent to both sides. Queries see boxes on active objects.</summary>
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
@@ -72,9 +73,8 @@ namespace UnityEngine
             Vector2 dir = direction.normalized;
             if (distance < 0f) { dir = -dir; distance = -distance; }
             var hits = new List<RaycastHit2D>();
-            foreach (Collider2D c in Colliders())
+            foreach (Collider2D c in Queried(layerMask))
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
                 if (RayBox(origin, dir, distance, c.WorldBox(), out float t, out Vector2 normal))
                 {
                     if (t == 0f && !queriesStartInColliders) continue;
@@ -96,9 +96,8 @@ namespace UnityEngine
             Vector2 dir = direction.normalized, half = size / 2f;
             if (distance < 0f) { dir = -dir; distance = -distance; }
             RaycastHit2D best = default;
-            foreach (Collider2D c in Colliders())
+            foreach (Collider2D c in Queried(layerMask))
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
                 Box b = c.WorldBox(); Box grown = new Box(b.min - half, b.max + half);
                 if (RayBox(origin, dir, distance, grown, out float t, out Vector2 normal) && (best.collider == null || t < best.distance))
                 {
@@ -120,10 +119,10 @@ namespace UnityEngine
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
         {
             var box = new Box(point - size / 2f, point + size / 2f);
-            return Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (!c.isTrigger || queriesHitTriggers) && Box.Gap(box, c.WorldBox()) <= 0f).ToArray();
+            return Queried(layerMask).Where(c => Box.Gap(box, c.WorldBox()) <= 0f).ToArray();
         }
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Colliders().FirstOrDefault(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (!c.isTrigger || queriesHitTriggers) && c.WorldBox().Distance(point) <= radius);
+            Queried(layerMask).FirstOrDefault(c => c.WorldBox().Distance(point) <= radius);
 
         /// <summary>Ray against box (slab test). A ray starting inside hits at once, facing back along the ray.</summary>
         static bool RayBox(Vector2 o, Vector2 d, float maxDist, Box b, out float t, out Vector2 normal)
@@ -150,8 +149,10 @@ namespace UnityEngine
         }
 
         // ---- the simulation step ----
-        internal static IEnumerable<Collider2D> Colliders() =>
-            Engine.AllComponents(false).OfType<Collider2D>().Where(c => c.enabled && (c.attachedRigidbody == null || c.attachedRigidbody.simulated));
+        /// <summary>The colliders taking part: enabled, on active objects, on the given layers, body simulated.</summary>
+        internal static IEnumerable<Collider2D> Colliders(int layerMask = AllLayers) =>
+            Engine.Active<Collider2D>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && (c.attachedRigidbody?.simulated ?? true));
+        static IEnumerable<Collider2D> Queried(int layerMask) => Colliders(layerMask).Where(c => !c.isTrigger || queriesHitTriggers);
 
         static bool Interacts(Collider2D a, Collider2D b)
         {
@@ -167,7 +168,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            var bodies = Engine.AllComponents(false).OfType<Rigidbody2D>().Where(b => b.simulated).ToList();
+            var bodies = Engine.Active<Rigidbody2D>().Where(b => b.simulated).ToList();
             var before = new Dictionary<Rigidbody2D, Vector2>();
             foreach (Rigidbody2D rb in bodies)
             {
@@ -306,6 +307,7 @@ namespace UnityEngine
         public float linearDamping, angularDamping = 0.05f;
         public float angularVelocity;
         public float rotation;
+        public Rigidbody2D() { Engine.Track(this); }
 
         public Vector2 linearVelocity { get => velocity2; set => velocity2 = value; }
         public float linearVelocityX { get => velocity2.x; set => velocity2.x = value; }
@@ -343,6 +345,7 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
         public LayerMask excludeLayers, includeLayers;
+        protected Collider2D() { Engine.Track(this); }
         public Rigidbody2D attachedRigidbody => transform.GetComponentInParent<Rigidbody2D>(true);
         public Bounds bounds
         {
@@ -364,7 +367,7 @@ namespace UnityEngine
         public bool IsTouching(Collider2D other) =>
             enabled && other != null && other.enabled && Box.Touching(WorldBox(), other.WorldBox(), Physics2D.defaultContactOffset);
         public bool IsTouchingLayers(int layerMask = Physics2D.AllLayers) =>
-            Physics2D.Colliders().Any(c => !ReferenceEquals(c, this) && (layerMask & (1 << c.gameObject.layer)) != 0 && IsTouching(c));
+            Physics2D.Colliders(layerMask).Any(c => !ReferenceEquals(c, this) && IsTouching(c));
         public ColliderDistance2D Distance(Collider2D other)
         {
             Box a = WorldBox(), b = other.WorldBox();

@@ -1,7 +1,4 @@
-// Stand-in for Unity's renderers and what they draw with (Renderer, SpriteRenderer, TrailRenderer, Sprite,
-// Texture2D, Material, MaterialPropertyBlock, Shader, Camera, GraphicsBuffer): nothing is drawn; they hold
-// what they are given, and a renderer whose bounds enter or leave a camera's orthographic view gets
-// OnBecameVisible / OnBecameInvisible.
+// Stand-in for Unity's renderers, sprites, materials, shaders and cameras: they hold what they are given; renderers entering or leaving a camera's view are told.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,9 +16,12 @@ namespace UnityEngine
         public int sortingLayerID;
         public string sortingLayerName = "Default";
         public int rendererPriority;
+        public Renderer() { Engine.Track(this); }
 
         public bool isVisible => visibleNow.Contains(this);
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        /// <summary>Whether there is anything to draw (a sprite renderer needs a sprite).</summary>
+        internal virtual bool Draws => true;
         public Material sharedMaterial { get => shared; set { shared = value; instanced = false; } }
         /// <summary>As in Unity: the first read makes this renderer its own copy of the shared material.</summary>
         public Material material
@@ -45,8 +45,8 @@ namespace UnityEngine
             Camera[] cams = Camera.allCameras;
             var now = new HashSet<Renderer>();
             if (cams.Length > 0)
-                foreach (Renderer r in Engine.AllComponents(false).OfType<Renderer>())
-                    if (r.enabled && cams.Any(c => c.Sees(r.bounds))) now.Add(r);
+                foreach (Renderer r in Engine.Active<Renderer>())
+                    if (r.enabled && r.Draws && cams.Any(c => c.Sees(r.bounds))) now.Add(r);
             foreach (Renderer r in visibleNow.Where(r => !now.Contains(r)).ToList())
             {
                 visibleNow.Remove(r);
@@ -86,6 +86,7 @@ namespace UnityEngine
             set { spriteRef = value; if (value != null && drawMode == SpriteDrawMode.Simple) sizeValue = value.bounds.size; }
         }
         public Vector2 size { get => sizeValue; set => sizeValue = value; }
+        internal override bool Draws => spriteRef != null;
         public override Bounds bounds
         {
             get
@@ -248,10 +249,11 @@ namespace UnityEngine
         public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
         /// <summary>The normalized viewport rect on the screen.</summary>
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
+        public Camera() { Engine.Track(this); }
 
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main => allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
-        public static Camera[] allCameras => Engine.AllComponents(false).OfType<Camera>().Where(c => c.enabled).ToArray();
+        public static Camera[] allCameras => Engine.Active<Camera>().Where(c => c.enabled).ToArray();
         public static int allCamerasCount => allCameras.Length;
 
         public int pixelWidth => Math.Max(1, (int)(rect.width * Screen.width));
