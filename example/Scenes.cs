@@ -88,6 +88,7 @@ public static partial class Scenes
         var swapper = Obj("BlockSwapper", managers.transform).AddComponent<colouredBlockSwapper>();
         Set(swapper, "orange", new GameObject[0]); Set(swapper, "blue", new GameObject[0]);
         Obj("ButtonToGlyphDict", managers.transform).AddComponent<ButtonToGlyphDict>();
+        Add<PlayerinputBugWorkaround>(Obj("PlayerinputBugWorkaround", managers.transform), "shittyFuckingBuggedThing", Named["PlayerInput"].GetComponent<PlayerInput>());
 
         // The player seen behind the menu: Movement on the menu hides its parent at Start.
         GameObject root = Obj("MenuPlayerRoot", null, 0, 38);

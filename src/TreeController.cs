@@ -21,12 +21,13 @@ public class TreeController : SaveableObject
 
     private void Awake()
     {
-        // Every segment starts hidden. Grown segments are shown again by growSegments or load.
+        // Every segment starts hidden but those grown already: Saveloader's load runs before this
+        // Awake. Others are shown by growSegments.
         for (int i = 0; i < TreeSegments.Length; i++)
         {
             TreeSegmentActivationComponent current = TreeSegments[i];
             current.indexInTreeController = i;
-            current.gameObject.SetActive(false);
+            current.gameObject.SetActive(GrownSegments.Contains(i));
         }
     }
 
@@ -174,6 +175,7 @@ public class TreeController : SaveableObject
                 // the grown segments.
                 segment.gameObject.SetActive(true);
                 upgradeBox u = segment.box.GetComponent<upgradeBox>();
+                u.baseUpgradeCost = obj._boxBaseCosts[i];
                 u.TimesUsed = obj._boxTimesUsed[i];
                 u.init = false;
                 // Each load adds to these global counters for every used double-jump or

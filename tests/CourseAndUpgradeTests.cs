@@ -1,0 +1,5 @@
+using Xunit;
+
+public class CourseAndUpgradeTests : GameTest
+{
+}

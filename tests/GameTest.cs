@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.Localization.Settings;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts as the player does: a fresh process's statics, a data folder of its own, the
+/// example host's boot scene. A script exception anywhere fails the test.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string Data = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        globalStats.difficultyLevel = 0;
+        globalStats.baseGameSpeed = 1;
+        globalStats.placesToStartOverride = Movement.placesToStart.NORMAL;
+        VmanScript.isCurrentlyVman = VmanScript.metaVman = false;
+        VmanScript.vmanScore = VmanScript.vmanTimeLeft = 0;
+        cloneShaderScript.cloneFadeScalar = 1;
+        DOTween.KillAll();
+        LocalizationSettings.SelectedLocale = LocalizationSettings.ProjectLocale;
+        Program.Start(Data);
+    }
+
+    /// <summary>Boots to the main menu and presses a new-game button; returns once the Overworld runs.</summary>
+    protected void NewGame(string button = "NormalButton") => FromMenu(button, "OnPressed");
+
+    /// <summary>A new start of the game that continues the saved one (the menu's continue button).</summary>
+    protected void Restart(string method = "changeScene")
+    {
+        Engine.Reset();
+        Program.Start(Data);
+        FromMenu("MenuCanvas", method);
+    }
+
+    void FromMenu(string obj, string method)
+    {
+        Run("20");
+        Assert.Equal(Scenes.MainMenu, SceneManager.GetActiveScene().name);
+        Program.Click(obj, method);
+        for (int i = 0; i < 20 && SceneManager.GetActiveScene().name != Scenes.Overworld; i++) Run("10");
+        Assert.Equal(Scenes.Overworld, SceneManager.GetActiveScene().name);
+        Run("30");
+    }
+
+    protected static void Run(string line) => Program.RunCommand(line);
+
+    public void Dispose()
+    {
+        var errors = Engine.Errors.ToArray();
+        Engine.Reset();
+        try { Directory.Delete(Data, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        Assert.Empty(errors);
+    }
+}
