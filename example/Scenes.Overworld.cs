@@ -309,6 +309,12 @@ public static partial class Scenes
         omni.SetRef("ObjectReference", path, "statuePrestigeText", Text("OmniState", omni.transform, 0, 80).gameObject,
             "onString", L("OMNI_ON", "Omni dash: on"), "offString", L("OMNI_OFF", "Omni dash: off"), "upgradeAddFactor", 5.0);
         Box("Free VMAN omni dash", z, 9950, 150, LU.Movement, 0, 1, 1, move: MU.freeVmanOmnidash);
+        // The demo's end: its box (between course 2's boxes and the checkpoint) opens the demo end panel.
+        GameObject demoEnd = Obj("DemoEndPanel", Named["HUD"].transform);
+        UiText("DemoEndButton", demoEnd.transform, "Wishlist").name = "Button";
+        demoEnd.SetActive(false);
+        Named["DemoEndPanel"] = demoEnd;
+        Box("End demo box", z, 6690, 150, LU.Movement, 0, 1, 1, move: MU.endDemo).SetRef("ObjectReference", demoEnd);
         Add<a1Statesetter>(TriggerObj("A1StateNormal", z, -1550, 100, 40, 200), "state", globalStats.area1states.normal);
         BuildDecor(z);
         var tracker = Sprite("AbilitySign", z, 2400, 500);
@@ -561,6 +567,8 @@ public static partial class Scenes
             "boxToDeactivate", breakerBox, "boxToActivate", restart);
         breakerBox.SetRef("tripBreaker", true, "tripBreakerScript", Breaker, "coursesToReset", Courses,
             "ObjectReference", Boxes["C2 prestige"].gameObject, "oldCourses", new courseScript[0]);
+        // The breaker turns each course's movement box into its emergency-lights box, which fixes areas through the breaker.
+        foreach (string n in new[] { "C1 movement wallJump", "C2 movement dash" }) Boxes[n].SetRef("tripBreakerScript", Breaker);
     }
 
     /// <summary>The visual helpers: flickering and lerped lights, bobbing, animator speed, culling,

@@ -175,7 +175,7 @@ public static partial class Scenes
             return s;
         }
         var fullscreen = Dropdown("FullscreenDropdown", "Fullscreen", "Windowed");
-        var language = Dropdown("LanguageDropdown", "English");
+        var language = Dropdown("LanguageDropdown", UnityEngine.Localization.Settings.LocalizationSettings.AvailableLocales.Locales.Select(l => l.LocaleName).ToArray());
         var fps = Dropdown("FPSDropdown", "30", "60", "120", "144", "240");
         var cloneFade = Obj("CloneFadeSlider", panel.transform).AddComponent<Slider>();
         cloneFade.minValue = 0; cloneFade.maxValue = 3; cloneFade.value = 3;

@@ -316,7 +316,7 @@ public class CashDisplay : MonoBehaviour
             output = cashToProcess.ToString("0.00e0");
         }
         // currency is quadrillions
-        else if (cashToProcess / 1E+15 > 1)
+        else if (cashToProcess / 1E+15 >= 1)
         {
             unit = "<size=85%>P</size>";
             value = cashToProcess / 1E+15;
@@ -401,7 +401,7 @@ public class CashDisplay : MonoBehaviour
             output = cashToProcess.ToString(enumFormat) + unit;
         }
         // currency is quadrillions
-        else if (cashToProcess / 1E+15 > 1)
+        else if (cashToProcess / 1E+15 >= 1)
         {
             unit = "<size=85%>P" + currentCurrencyStr + "</size>";
             value = cashToProcess / 1E+15;

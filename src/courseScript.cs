@@ -478,6 +478,7 @@ public class courseScript : SaveableObject
             _boxBaseCosts = new List<double>(),
             _boxBaseCapMults = new List<double>(),
             _boxBuyMax = new List<bool>(),
+            _boxUpgrades = new List<localUpgrades.localUpgradeSet>(),
             _cloneCount = clones.cloneCount,
             _hasBestRun = hasBestRun,
             _bestTime = bestTime,
@@ -497,6 +498,8 @@ public class courseScript : SaveableObject
             obj._boxBaseCosts.Add(box.baseUpgradeCost);
             obj._boxBaseCapMults.Add(box.baseCapMult);
             obj._boxBuyMax.Add(box.buyMax);
+            // A breaker prestige turns the movement box into the emergency lights box.
+            obj._boxUpgrades.Add(box.upgrade);
         }
         if (hasBestRun)
         {
@@ -549,6 +552,7 @@ public class courseScript : SaveableObject
             boxes[i].baseUpgradeCost = obj._boxBaseCosts[i] > 0 ? obj._boxBaseCosts[i] : boxes[i].upgradeCost;
             boxes[i].baseCapMult = obj._boxBaseCapMults[i];
             boxes[i].buyMax = obj._boxBuyMax[i];
+            boxes[i].upgrade = obj._boxUpgrades[i];
             // The box then rebuilds its cap and price from these in Start.
             boxes[i].init = false;
         }
@@ -620,6 +624,7 @@ public class courseScript : SaveableObject
         public List<double> _boxBaseCosts;
         public List<double> _boxBaseCapMults;
         public List<bool> _boxBuyMax;
+        public List<localUpgrades.localUpgradeSet> _boxUpgrades;
         public int _cloneCount;
         public bool _hasBestRun;
         public float _bestTime;

@@ -262,7 +262,7 @@ public class localUpgrades : MonoBehaviour
 		{ localUpgradeSet.bigCloneChance, "{0}% Szansy na zwiększenie wielkości klona" },
 		{ localUpgradeSet.prestige, "Wzmocnij wszystkie poprzednie tory" },
 		{ localUpgradeSet.cloneMult, "{0}x mnożnik nagrody klonów" },
-		{ localUpgradeSet.GreenCloneRewardBase, "nagroda zielonych klonów [0}x ze" },
+		{ localUpgradeSet.GreenCloneRewardBase, "nagroda zielonych klonów {0}x ze" },
 		{ localUpgradeSet.activateNextBreakerLights, "Aktywuj kolejne światła awaryjne" },
 		{ localUpgradeSet.enableCloneDustGeneration, "Aktywuj zbieranie Pyłu Klonowego w tym torze" },
 		{ localUpgradeSet.moreWatts, "{0}% dodatkowych watów" },
