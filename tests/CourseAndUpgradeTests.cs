@@ -179,6 +179,7 @@ public class CourseAndUpgradeTests : GameTest
         Assert.False(Scenes.Named["GlobalLight"].activeSelf);
         Assert.True(Zone1("AreaLights/Area0Lights").activeSelf && Zone1("AreaLights/Area2Lights").activeSelf);
         Assert.Equal(0.9f, Zone1("AreaLights/Area1Lights/Light").GetComponent<Light2D>().intensity, 3);
+        Assert.Equal(LU.activateNextBreakerLights, Box("C1 movement wallJump").upgrade);
     }
     // ---------------------------------------------------------------- courses and clones
 
