@@ -7,6 +7,8 @@ using UnityEngine;
 /// Per-course upgrade state. It holds each upgrade's level and the per-level effect size, builds
 /// the localised label tables, and resets the course, its clones and its upgrade boxes on prestige.
 /// </summary>
+// Wakes before the singletons (-50), whose Awake may pay clones from the level table (VmanScript).
+[DefaultExecutionOrder(-60)]
 public class localUpgrades : MonoBehaviour
 {
     public bool init = true;

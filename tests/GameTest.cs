@@ -33,7 +33,7 @@ public abstract class GameTest : IDisposable
     /// <summary>A new start of the game that continues the saved one (the menu's continue button).</summary>
     protected void Restart(string method = "changeScene")
     {
-        Engine.Reset();
+        Assert.Empty(Engine.Errors);
         Program.Start(Data);
         FromMenu("MenuCanvas", method);
     }
