@@ -406,7 +406,7 @@ public class CourseAndUpgradeTests : GameTest
         Check(2.5e6, Cur.GreenPower, "2.50<size=85%>Mgp</size>");
         Check(3e9, Cur.Cash, "3.00<size=85%>Gw</size>");
         Check(4e12, Cur.RedPower, "4.00<size=85%>Trp</size>");
-        Check(5.5e15, Cur.Cash, "5.50<size=85%>Pw</size>");
+        Check(1e15, Cur.Cash, "1.00<size=85%>Pw</size>");
         Check(1.5e18, Cur.Cash, "1.50e18<size=85%>w</size>");
         Check(0.5, Cur.AtomicPower, "0.50<size=85%>np</size>");
         Check(2.6, Cur.CloneDust, "3<size=85%>cd</size>");
