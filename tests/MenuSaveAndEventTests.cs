@@ -379,7 +379,6 @@ public class MenuSaveAndEventTests : GameTest
         Assert.True(Scenes.Named["DemoEndPanel"].activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("snfDemoCompleted"));
         Assert.Empty(Engine.Errors);
-        Engine.Reset();
         Program.Start(Data);
         Run("20");
         Transform menu = Scenes.Named["NormalButton"].transform.parent;
