@@ -19,7 +19,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -30,9 +29,8 @@ namespace UnityEngine
     }
 
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
     /// <summary>Each fixed step: bodies move by their velocity (dynamic ones under gravity), a dynamic body
     /// overlapping a solid box is pushed out along the axis it came in on (else the shorter one) and loses
@@ -45,24 +43,8 @@ namespace UnityEngine
         public static Vector2 gravity = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers = true;
         public static bool queriesStartInColliders = true;
-        public static bool callbacksOnDisable = true;
         public static float defaultContactOffset = 0.01f;
-        static readonly int[] ignoreMatrix = new int[32];
-        static readonly HashSet<(Collider2D, Collider2D)> ignoredPairs = new HashSet<(Collider2D, Collider2D)>();
         static Dictionary<(Collider2D a, Collider2D b), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) { ignoreMatrix[layer1] |= 1 << layer2; ignoreMatrix[layer2] |= 1 << layer1; }
-            else { ignoreMatrix[layer1] &= ~(1 << layer2); ignoreMatrix[layer2] &= ~(1 << layer1); }
-        }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignoreMatrix[layer1] & (1 << layer2)) != 0;
-        public static void IgnoreCollision(Collider2D c1, Collider2D c2, bool ignore = true)
-        {
-            if (ignore) { ignoredPairs.Add((c1, c2)); ignoredPairs.Add((c2, c1)); }
-            else { ignoredPairs.Remove((c1, c2)); ignoredPairs.Remove((c2, c1)); }
-        }
-        public static bool GetIgnoreCollision(Collider2D c1, Collider2D c2) => ignoredPairs.Contains((c1, c2));
 
         // ---- queries ----
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
@@ -87,42 +69,6 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) =>
-            Raycast(start, end - start, (end - start).magnitude, layerMask);
-
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            // A box swept along the ray hits what the ray hits against each collider grown by half the box.
-            Vector2 dir = direction.normalized, half = size / 2f;
-            if (distance < 0f) { dir = -dir; distance = -distance; }
-            RaycastHit2D best = default;
-            foreach (Collider2D c in Queried(layerMask))
-            {
-                Box b = c.WorldBox(); Box grown = new Box(b.min - half, b.max + half);
-                if (RayBox(origin, dir, distance, grown, out float t, out Vector2 normal) && (best.collider == null || t < best.distance))
-                {
-                    Vector2 centroid = origin + dir * t;
-                    best = new RaycastHit2D
-                    {
-                        collider = c, centroid = centroid, normal = normal, distance = t,
-                        point = Vector2.Max(b.min, Vector2.Min(b.max, centroid - Vector2.Scale(normal, half))),
-                        fraction = float.IsInfinity(distance) || distance == 0f ? 0f : t / distance
-                    };
-                }
-            }
-            return best;
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapBox(point, Vector2.zero, 0f, layerMask);
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) =>
-            OverlapBoxAll(point, size, angle, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
-        {
-            var box = new Box(point - size / 2f, point + size / 2f);
-            return Queried(layerMask).Where(c => Box.Gap(box, c.WorldBox()) <= 0f).ToArray();
-        }
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Queried(layerMask).FirstOrDefault(c => c.WorldBox().Distance(point) <= radius);
 
         /// <summary>Ray against box (slab test). A ray starting inside hits at once, facing back along the ray.</summary>
         static bool RayBox(Vector2 o, Vector2 d, float maxDist, Box b, out float t, out Vector2 normal)
@@ -157,11 +103,8 @@ namespace UnityEngine
         static bool Interacts(Collider2D a, Collider2D b)
         {
             if (a.attachedRigidbody != null && ReferenceEquals(a.attachedRigidbody, b.attachedRigidbody)) return false;
-            if (ignoredPairs.Contains((a, b))) return false;
             int la = a.gameObject.layer, lb = b.gameObject.layer;
-            if ((a.excludeLayers & (1 << lb)) != 0 || (b.excludeLayers & (1 << la)) != 0) return false;
-            bool included = (a.includeLayers & (1 << lb)) != 0 || (b.includeLayers & (1 << la)) != 0;
-            return included || !GetIgnoreLayerCollision(la, lb);
+            return (a.excludeLayers & (1 << lb)) == 0 && (b.excludeLayers & (1 << la)) == 0;
         }
         // Contacts need a dynamic body on one side (or a kinematic one asking for full contacts).
         static bool Live(Rigidbody2D rb) => rb != null && (rb.bodyType == RigidbodyType2D.Dynamic || (rb.bodyType == RigidbodyType2D.Kinematic && rb.useFullKinematicContacts));
@@ -267,7 +210,6 @@ namespace UnityEngine
         public readonly Vector2 min, max;
         public Box(Vector2 min, Vector2 max) { this.min = min; this.max = max; }
         public Vector2 center => (min + max) / 2f;
-        public Vector2 size => max - min;
         public bool Contains(Vector2 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
         /// <summary>Separation between two boxes (negative: how deep they overlap along the shallower axis).</summary>
         public static float Gap(Box a, Box b)
@@ -291,52 +233,34 @@ namespace UnityEngine
             if (gy >= gx) return new Vector2(0f, a.center.y >= b.center.y ? 1f : -1f);
             return new Vector2(a.center.x >= b.center.x ? 1f : -1f, 0f);
         }
-        public float Distance(Vector2 p) => (p - Vector2.Max(min, Vector2.Min(max, p))).magnitude;
     }
 
     public class Rigidbody2D : Component
     {
-        Vector2 velocity2, force;
-        Vector2? moveTarget;
+        Vector2 velocity2;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public RigidbodyConstraints2D constraints;
         public bool simulated = true;
         public bool useFullKinematicContacts;
         public float gravityScale = 1f;
-        public float mass = 1f;
-        public float linearDamping, angularDamping = 0.05f;
-        public float angularVelocity;
-        public float rotation;
+        public float linearDamping;
         public Rigidbody2D() { Engine.Track(this); }
 
         public Vector2 linearVelocity { get => velocity2; set => velocity2 = value; }
-        public float linearVelocityX { get => velocity2.x; set => velocity2.x = value; }
         public float linearVelocityY { get => velocity2.y; set => velocity2.y = value; }
-        public Vector2 velocity { get => velocity2; set => velocity2 = value; }
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-
-        public void MovePosition(Vector2 p) => moveTarget = p;
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse) velocity2 += f / mass; else force += f;
-        }
-        public void Sleep() { }
-        public void WakeUp() { }
 
         internal void Integrate(float dt)
         {
-            if (bodyType == RigidbodyType2D.Static) { force = Vector2.zero; moveTarget = null; return; }
+            if (bodyType == RigidbodyType2D.Static) return;
             if (bodyType == RigidbodyType2D.Dynamic)
             {
-                velocity2 += (Physics2D.gravity * gravityScale + force / mass) * dt;
+                velocity2 += Physics2D.gravity * gravityScale * dt;
                 velocity2 *= 1f / (1f + dt * linearDamping);
             }
-            force = Vector2.zero;
             if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity2.x = 0f;
             if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity2.y = 0f;
-            if (moveTarget.HasValue) { position = moveTarget.Value; moveTarget = null; }
-            else position += velocity2 * dt;
+            position += velocity2 * dt;
         }
     }
 
@@ -344,13 +268,9 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public LayerMask excludeLayers, includeLayers;
+        public LayerMask excludeLayers;
         protected Collider2D() { Engine.Track(this); }
         public Rigidbody2D attachedRigidbody => transform.GetComponentInParent<Rigidbody2D>(true);
-        public Bounds bounds
-        {
-            get { Box b = WorldBox(); return new Bounds(new Vector3(b.center.x, b.center.y, transform.position.z), b.size); }
-        }
         /// <summary>The collider's box in its own space (before offset and transform).</summary>
         internal abstract Vector2 LocalSize { get; }
         internal virtual Vector2 LocalCenter => offset;
@@ -362,12 +282,7 @@ namespace UnityEngine
             return new Box(c - half, c + half);
         }
 
-        public bool OverlapPoint(Vector2 point) => enabled && WorldBox().Contains(point);
         public Vector2 ClosestPoint(Vector2 position) { Box b = WorldBox(); return Vector2.Max(b.min, Vector2.Min(b.max, position)); }
-        public bool IsTouching(Collider2D other) =>
-            enabled && other != null && other.enabled && Box.Touching(WorldBox(), other.WorldBox(), Physics2D.defaultContactOffset);
-        public bool IsTouchingLayers(int layerMask = Physics2D.AllLayers) =>
-            Physics2D.Colliders(layerMask).Any(c => !ReferenceEquals(c, this) && IsTouching(c));
         public ColliderDistance2D Distance(Collider2D other)
         {
             Box a = WorldBox(), b = other.WorldBox();
@@ -384,15 +299,12 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
         public float edgeRadius;
-        public bool autoTiling;
         internal override Vector2 LocalSize => size + Vector2.one * (2f * edgeRadius);
     }
 
-    public enum CapsuleDirection2D { Vertical = 0, Horizontal = 1 }
     public class CapsuleCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(0.5f, 1f);
-        public CapsuleDirection2D direction;
         internal override Vector2 LocalSize => size;
     }
 
@@ -407,8 +319,6 @@ namespace UnityEngine
         public Vector2 point, normal, centroid;
         public float distance, fraction;
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -417,17 +327,14 @@ namespace UnityEngine
         public float distance;
         public Vector2 pointA, pointB, normal;
         public bool isValid;
-        public bool isOverlapped => distance < 0f;
     }
 
     public struct ContactPoint2D
     {
         public Vector2 point, normal, relativeVelocity;
-        public float separation, normalImpulse, tangentImpulse;
+        public float separation;
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider?.attachedRigidbody;
     }
 
     /// <summary>A collision as seen by otherCollider (the receiving side); collider is the one it touched.</summary>
@@ -437,20 +344,9 @@ namespace UnityEngine
         public Collider2D collider { get; }
         public Collider2D otherCollider { get; }
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
         public Vector2 relativeVelocity { get; }
-        public bool enabled => true;
-        public int contactCount => points.Length;
-        public ContactPoint2D[] contacts => (ContactPoint2D[])points.Clone();
         public ContactPoint2D GetContact(int index) => points[index];
-        public int GetContacts(ContactPoint2D[] contacts)
-        {
-            int n = Math.Min(contacts.Length, points.Length);
-            Array.Copy(points, contacts, n);
-            return n;
-        }
 
         internal Collision2D(Collider2D self, Collider2D other, Vector2 normal)
         {
