@@ -61,7 +61,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadNow(string name)
         {
             foreach (GameObject g in Engine.roots.ToList())
-                if (!g.persistent) Engine.DestroyNow(g);
+                Engine.DestroyNow(g);
             active = new Scene { name = name, buildIndex = order.IndexOf(name) };
             var before = new HashSet<GameObject>(Engine.roots);
             Engine.loading = true;
