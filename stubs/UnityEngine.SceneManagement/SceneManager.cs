@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.SceneManagement: engine scenes are not written, so the host registers
-// a builder per scene name. Loading destroys the current scene's objects (all but DontDestroyOnLoad ones)
+// a builder per scene name. Loading destroys the current scene's objects
 // at the end of the frame, runs the builder with wake-up held back, then wakes the new objects in
 // execution order, as a scene file is loaded.
 using System;
