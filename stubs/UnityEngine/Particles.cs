@@ -4,25 +4,19 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
-    public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
+    public enum ParticleSystemCurveMode { Constant = 0, TwoConstants = 3 }
+    public enum ParticleSystemGradientMode { Color = 0 }
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemInheritVelocityMode { Initial = 0, Current = 1 }
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
 
     public class ParticleSystem : Component
     {
         // Module settings live on the system; the module structs are views onto it, as in Unity.
-        internal MinMaxCurve sizeCurve = 1f, speedCurve = 5f, lifetimeCurve = 5f, rotationCurve = 0f, gravityCurve = 0f;
+        internal MinMaxCurve sizeCurve = 1f, speedCurve = 5f, lifetimeCurve = 5f;
         internal MinMaxGradient startColorGradient = Color.white;
-        internal float duration = 5f, simulationSpeed = 1f;
-        internal bool loop = true, playOnAwake = true;
+        internal bool playOnAwake = true;
         internal int maxParticles = 1000;
-        internal ParticleSystemSimulationSpace simulationSpace;
         internal bool emissionEnabled = true, inheritVelocityEnabled;
-        internal MinMaxCurve inheritCurve = 0f;
-        internal ParticleSystemInheritVelocityMode inheritMode;
-        internal MinMaxCurve rateOverTime = 10f, rateOverDistance = 0f;
+        internal MinMaxCurve rateOverTime = 10f;
         readonly List<float> deaths = new List<float>();
         bool playedOrStopped, playingFlag, paused;
         // Until told otherwise, a system plays from the start if it plays on awake.
@@ -35,16 +29,9 @@ namespace UnityEngine
         public InheritVelocityModule inheritVelocity => new InheritVelocityModule(this);
         /// <summary>The older shortcuts to the main module's start values.</summary>
         public float startSpeed { get => speedCurve.Evaluate(0.5f); set => speedCurve = value; }
-        public float startSize { get => sizeCurve.Evaluate(0.5f); set => sizeCurve = value; }
-        public float startLifetime { get => lifetimeCurve.Evaluate(0.5f); set => lifetimeCurve = value; }
-        public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing && !paused;
-        public bool isEmitting => playing && !paused && emissionEnabled;
         public int particleCount { get { deaths.RemoveAll(d => d <= Time.time); return deaths.Count; } }
 
         public void Play(bool withChildren = true) { playing = true; paused = false; ForChildren(withChildren, p => p.Play(false)); }
-        public void Pause(bool withChildren = true) { paused = true; ForChildren(withChildren, p => p.Pause(false)); }
         public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
         {
             playing = false; paused = false;
@@ -52,15 +39,9 @@ namespace UnityEngine
             ForChildren(withChildren, p => p.Stop(false, stopBehavior));
         }
         public void Clear(bool withChildren = true) { deaths.Clear(); ForChildren(withChildren, p => p.Clear(false)); }
-        public bool IsAlive(bool withChildren = true) => playing || particleCount > 0;
         public void Emit(int count)
         {
             for (int i = 0; i < count && particleCount < maxParticles; i++) deaths.Add(Time.time + lifetimeCurve.Evaluate(Random.value));
-        }
-        public void Emit(EmitParams emitParams, int count)
-        {
-            for (int i = 0; i < count && particleCount < maxParticles; i++)
-                deaths.Add(Time.time + (emitParams.startLifetimeSet ? emitParams.lifetime : lifetimeCurve.Evaluate(Random.value)));
         }
         void ForChildren(bool withChildren, Action<ParticleSystem> act)
         {
@@ -76,18 +57,8 @@ namespace UnityEngine
             public MinMaxCurve startSize { get => ps.sizeCurve; set => ps.sizeCurve = value; }
             public float startSizeMultiplier { get => ps.sizeCurve.multiplier; set => ps.sizeCurve.multiplier = value; }
             public MinMaxCurve startSpeed { get => ps.speedCurve; set => ps.speedCurve = value; }
-            public float startSpeedMultiplier { get => ps.speedCurve.multiplier; set => ps.speedCurve.multiplier = value; }
             public MinMaxCurve startLifetime { get => ps.lifetimeCurve; set => ps.lifetimeCurve = value; }
-            public float startLifetimeMultiplier { get => ps.lifetimeCurve.multiplier; set => ps.lifetimeCurve.multiplier = value; }
-            public MinMaxCurve startRotation { get => ps.rotationCurve; set => ps.rotationCurve = value; }
-            public MinMaxCurve gravityModifier { get => ps.gravityCurve; set => ps.gravityCurve = value; }
             public MinMaxGradient startColor { get => ps.startColorGradient; set => ps.startColorGradient = value; }
-            public float duration { get => ps.duration; set => ps.duration = value; }
-            public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
-            public bool loop { get => ps.loop; set => ps.loop = value; }
-            public bool playOnAwake { get => ps.playOnAwake; set => ps.playOnAwake = value; }
-            public int maxParticles { get => ps.maxParticles; set => ps.maxParticles = value; }
-            public ParticleSystemSimulationSpace simulationSpace { get => ps.simulationSpace; set => ps.simulationSpace = value; }
         }
 
         public struct EmissionModule
@@ -96,8 +67,6 @@ namespace UnityEngine
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
             public bool enabled { get => ps.emissionEnabled; set => ps.emissionEnabled = value; }
             public MinMaxCurve rateOverTime { get => ps.rateOverTime; set => ps.rateOverTime = value; }
-            public float rateOverTimeMultiplier { get => ps.rateOverTime.multiplier; set => ps.rateOverTime.multiplier = value; }
-            public MinMaxCurve rateOverDistance { get => ps.rateOverDistance; set => ps.rateOverDistance = value; }
         }
 
         public struct InheritVelocityModule
@@ -105,9 +74,6 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal InheritVelocityModule(ParticleSystem ps) { this.ps = ps; }
             public bool enabled { get => ps.inheritVelocityEnabled; set => ps.inheritVelocityEnabled = value; }
-            public ParticleSystemInheritVelocityMode mode { get => ps.inheritMode; set => ps.inheritMode = value; }
-            public MinMaxCurve curve { get => ps.inheritCurve; set => ps.inheritCurve = value; }
-            public float curveMultiplier { get => ps.inheritCurve.multiplier; set => ps.inheritCurve.multiplier = value; }
         }
 
         public struct MinMaxCurve
@@ -139,23 +105,8 @@ namespace UnityEngine
             public ParticleSystemGradientMode mode;
             public Color colorMin, colorMax;
             public MinMaxGradient(Color color) { mode = ParticleSystemGradientMode.Color; colorMin = colorMax = color; }
-            public MinMaxGradient(Color min, Color max) { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
             public Color color { get => colorMax; set { colorMin = colorMax = value; } }
-            public Color Evaluate(float lerpFactor) => mode == ParticleSystemGradientMode.TwoColors ? Color.Lerp(colorMin, colorMax, lerpFactor) : colorMax;
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
-        }
-
-        public struct EmitParams
-        {
-            internal bool startLifetimeSet;
-            float lifetimeValue;
-            public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
-            public Color startColor { get; set; }
-            public float startSize { get; set; }
-            public bool applyShapeToPosition { get; set; }
-            public float startLifetime { get => lifetimeValue; set { lifetimeValue = value; startLifetimeSet = true; } }
-            internal float lifetime => lifetimeValue;
         }
     }
 }
