@@ -8,9 +8,6 @@ namespace UnityEngine
 {
     public sealed class Canvas : Behaviour
     {
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public float scaleFactor = 1f;
         /// <summary>Layout is not computed here, so there is nothing to bring up to date.</summary>
         public static void ForceUpdateCanvases() { }
     }
@@ -32,7 +29,6 @@ namespace UnityEngine.EventSystems
             get => systems.Count > 0 ? systems[systems.Count - 1] : null;
             set { if (value == null) return; systems.Remove(value); systems.Add(value); }
         }
-        public GameObject currentSelectedGameObject => selected != null ? selected : null;
         public bool alreadySelecting { get; private set; }
         public void SetSelectedGameObject(GameObject selected)
         {
@@ -52,30 +48,19 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public bool raycastTarget = true;
     }
-    public class MaskableGraphic : Graphic { public bool maskable = true; }
+    public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public Type type;
-        public Sprite sprite;
-        float fill = 1f;
-        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
-        public bool preserveAspect;
     }
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
-        public void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 
     public class Button : Selectable
     {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
     public class Toggle : Selectable
@@ -84,7 +69,6 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn;
         public bool isOn { get => m_IsOn; set => Set(value, true); }
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
         void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
@@ -101,14 +85,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_WholeNumbers;
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
         public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
-            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
-        }
-        public void SetValueWithoutNotify(float input) => Set(input, false);
         /// <summary>Clamps to [minValue, maxValue] (rounding if wholeNumbers); the event fires only on a change.</summary>
         void Set(float input, bool notify)
         {
