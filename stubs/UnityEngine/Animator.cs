@@ -5,42 +5,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-
-    public class RuntimeAnimatorController : Object
-    {
-        public AnimationClip[] animationClips = new AnimationClip[0];
-    }
-
-    public class AnimationClip : Object
-    {
-        public float length;
-        public float frameRate = 60f;
-    }
-
-    public struct AnimatorStateInfo
-    {
-        public int fullPathHash, shortNameHash;
-        public float normalizedTime, length, speed;
-        public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash || Animator.StringToHash(name) == fullPathHash;
-    }
-
     public class Animator : Behaviour
     {
-        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
-        readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly HashSet<int> triggers = new HashSet<int>();
         List<(int trigger, string function, float length)> clipEvents = new List<(int, string, float)>();
         int stateHash;
         float stateStart, stateOffset;
         public float speed = 1f;
-        public bool applyRootMotion;
-        public bool keepAnimatorStateOnDisable;
-        public AnimatorCullingMode cullingMode;
-        public AnimatorUpdateMode updateMode;
-        public RuntimeAnimatorController runtimeAnimatorController;
 
         public static int StringToHash(string name)
         {
@@ -55,9 +27,6 @@ namespace UnityEngine
         /// clip that trigger plays. The trigger is used up by it, as its transition would.</summary>
         public void AddClipEvent(string trigger, string functionName, float clipLength) =>
             clipEvents.Add((StringToHash(trigger), functionName, clipLength));
-
-        public bool hasBoundPlayables => runtimeAnimatorController != null;
-        public bool isInitialized => gameObject.activeInHierarchy;
 
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id)
@@ -76,34 +45,15 @@ namespace UnityEngine
                 });
             }
         }
-        public void ResetTrigger(string name) => triggers.Remove(StringToHash(name));
-        public void ResetTrigger(int id) => triggers.Remove(id);
-        /// <summary>Whether a trigger is set and not yet used up.</summary>
-        public bool GetTrigger(string name) => triggers.Contains(StringToHash(name));
 
-        public void SetBool(string name, bool value) => bools[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => bools[id] = value;
-        public bool GetBool(string name) => bools.TryGetValue(StringToHash(name), out bool v) && v;
-        public bool GetBool(int id) => bools.TryGetValue(id, out bool v) && v;
-        public void SetFloat(string name, float value) => floats[StringToHash(name)] = value;
-        public void SetFloat(int id, float value) => floats[id] = value;
-        public float GetFloat(string name) => floats.TryGetValue(StringToHash(name), out float v) ? v : 0f;
-        public float GetFloat(int id) => floats.TryGetValue(id, out float v) ? v : 0f;
         public void SetInteger(string name, int value) => ints[StringToHash(name)] = value;
         public void SetInteger(int id, int value) => ints[id] = value;
         public int GetInteger(string name) => ints.TryGetValue(StringToHash(name), out int v) ? v : 0;
         public int GetInteger(int id) => ints.TryGetValue(id, out int v) ? v : 0;
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => Play(StringToHash(stateName), layer, normalizedTime);
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { stateHash = stateNameHash; stateStart = Time.time; stateOffset = Math.Max(0f, normalizedTime); }
         /// <summary>Jumps the current state to the given point of its clip (0..1).</summary>
         public void ForceStateNormalizedTime(float normalizedTime) { stateOffset = normalizedTime; stateStart = Time.time; }
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1) => Play(stateName, layer);
-        public void Rebind() { floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); stateHash = 0; }
         public void Update(float deltaTime) { }
-        /// <summary>The state last played (Play, or a trigger with a clip event). No clip lengths are known,
-        /// so normalizedTime counts as if each clip lasted one second.</summary>
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo { fullPathHash = stateHash, shortNameHash = stateHash, speed = speed, length = 1f, normalizedTime = stateOffset + (Time.time - stateStart) * speed };
     }
 }
