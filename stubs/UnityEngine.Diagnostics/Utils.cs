@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Diagnostics
 {
-    public enum ForcedCrashCategory { AccessViolation = 0, FatalError = 1, Abort = 2, PureVirtualFunction = 3, MonoAbort = 4 }
+    public enum ForcedCrashCategory { FatalError = 1 }
 
     public static class Utils
     {

@@ -4,7 +4,6 @@ namespace UnityEngine.Tilemaps
     public class Tilemap : Behaviour
     {
         public Color color = Color.white;
-        public Vector3 tileAnchor = new Vector3(0.5f, 0.5f, 0f);
         /// <summary>The box the tiles cover, in the tilemap's own space (host side sets it when building a level).</summary>
         public Bounds localBounds { get; set; }
     }

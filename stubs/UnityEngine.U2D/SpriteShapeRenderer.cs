@@ -1,8 +1,5 @@
-// Stand-in for Unity's UnityEngine.U2D: the sprite-shape renderer, which holds its color like any renderer.
+// Stand-in for Unity's UnityEngine.U2D: only scripts' bare `using` names it, so it holds the sprite-shape renderer's name alone.
 namespace UnityEngine.U2D
 {
-    public class SpriteShapeRenderer : Renderer
-    {
-        public Color color = Color.white;
-    }
+    public class SpriteShapeRenderer : Renderer { }
 }

@@ -6,9 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum SystemLanguage { English = 10, Unknown = 43 }
-
     public static class Application
     {
         /// <summary>The environment variable that sets persistentDataPath (read each time).</summary>
@@ -27,9 +24,6 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath().TrimEnd('/', '\\');
 
         /// <summary>Every URL the game asked to open, in order; lastOpenedURL is the latest.</summary>
         public static readonly List<string> openedURLs = new List<string>();
@@ -45,18 +39,6 @@ namespace UnityEngine
         public static void ResetRecords() { openedURLs.Clear(); quitRequested = false; quitExitCode = 0; }
 
         public static int targetFrameRate = -1;
-        public static bool runInBackground = true;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isFocused => true;
-        public static bool isMobilePlatform => false;
-        public static RuntimePlatform platform =>
-            OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static string version = "1.0";
-        public static string productName = "Game";
-        public static string companyName = "DefaultCompany";
-        public static string unityVersion => "6000.0.0f1";
     }
 
     /// <summary>Kept in memory and written by Save() to PlayerPrefs.txt in persistentDataPath; read again
@@ -128,7 +110,6 @@ namespace UnityEngine
     {
         public int width, height;
         public RefreshRate refreshRateRatio;
-        public int refreshRate => (int)Math.Round(refreshRateRatio.value);
         public override string ToString() => $"{width} x {height} @ {refreshRateRatio.value}Hz";
     }
     public struct RefreshRate
@@ -136,7 +117,7 @@ namespace UnityEngine
         public uint numerator, denominator;
         public double value => denominator == 0 ? 0 : (double)numerator / denominator;
     }
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
+    public enum FullScreenMode { FullScreenWindow = 1, Windowed = 3 }
 
     /// <summary>The window and the display: SetResolution and fullScreen change the window at once.</summary>
     public static class Screen
@@ -144,7 +125,6 @@ namespace UnityEngine
         static readonly RefreshRate hz60 = new RefreshRate { numerator = 60, denominator = 1 };
         /// <summary>The display's resolution (host side may set it).</summary>
         public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080, refreshRateRatio = hz60 };
-        public static Resolution[] resolutions => new[] { new Resolution { width = 1280, height = 720, refreshRateRatio = hz60 }, currentResolution };
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
@@ -153,7 +133,6 @@ namespace UnityEngine
             get => fullScreenMode != FullScreenMode.Windowed;
             set => fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
         }
-        public static float dpi => 96f;
         public static void SetResolution(int width, int height, bool fullscreen) =>
             SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
@@ -162,7 +141,7 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+    public enum CursorLockMode { None = 0, Locked = 1 }
     public static class Cursor
     {
         public static bool visible = true;
@@ -172,9 +151,5 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static int vSyncCount = 1;
-        public static int antiAliasing;
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = index;
-        static int level;
     }
 }

@@ -31,12 +31,6 @@ namespace UnityEngine
             else throw new ArgumentException("JSON parse error: the root is not an object.");
             return target;
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json)) return;
-            if (new Reader(json).ReadValue() is Dictionary<string, object> fields) Fill(objectToOverwrite, objectToOverwrite.GetType(), fields);
-            else throw new ArgumentException("JSON parse error: the root is not an object.");
-        }
 
         // ---- what Unity serializes ----
         static IEnumerable<FieldInfo> Fields(Type t)
