@@ -11,7 +11,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionType { Value, Button, PassThrough }
+    public enum InputActionType { Value, Button }
 
     public static class InputSystem
     {
@@ -189,7 +189,6 @@ namespace UnityEngine.InputSystem
         internal InputAction owner;
         internal int index;
         public string effectivePath => overridePath ?? path;
-        public bool hasOverrides => overridePath != null;
         public static InputBinding MaskByGroup(string group) => new InputBinding { groups = group };
         /// <summary>The control's display name ("Space", "A", "Left Shift"); a composite shows its parts ("W/A/S/D").</summary>
         public string ToDisplayString() =>
@@ -213,7 +212,6 @@ namespace UnityEngine.InputSystem
         internal readonly List<InputControlScheme> schemes = new List<InputControlScheme>();
         public IReadOnlyList<InputActionMap> actionMaps => maps;
         public IReadOnlyList<InputControlScheme> controlSchemes => schemes;
-        public bool enabled => maps.Any(m => m.enabled);
 
         public InputActionAsset() { InputSystem.Hook(); InputSystem.assets.Add(this); }
 
@@ -285,10 +283,7 @@ namespace UnityEngine.InputSystem
             if (found == null && throwIfNotFound) throw new ArgumentException($"No action '{actionNameOrId}' in '{name}'");
             return found;
         }
-        public InputAction this[string actionNameOrId] =>
-            FindAction(actionNameOrId) ?? throw new KeyNotFoundException($"Cannot find action '{actionNameOrId}' in '{name}'");
         public void Enable() { foreach (InputActionMap m in maps) m.Enable(); }
-        public void Disable() { foreach (InputActionMap m in maps) m.Disable(); }
         public IEnumerator<InputAction> GetEnumerator() => maps.SelectMany(m => m.actionList).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
@@ -337,8 +332,6 @@ namespace UnityEngine.InputSystem
         public InputActionAsset asset { get; internal set; }
         public InputActionMap(string name) { this.name = name; }
         public IReadOnlyList<InputAction> actions => actionList;
-        public IReadOnlyList<InputBinding> bindings => bindingList;
-        public bool enabled => actionList.Any(a => a.enabled);
         public void Enable() { foreach (InputAction a in actionList) a.Enable(); }
         public void Disable() { foreach (InputAction a in actionList) a.Disable(); }
         public InputAction FindAction(string nameOrId, bool throwIfNotFound = false)
@@ -477,7 +470,6 @@ namespace UnityEngine.InputSystem
             else throw new InvalidOperationException($"Cannot read value of type '{typeof(T).Name}' from action '{this}' (value type is '{(IsVectorAction ? "Vector2" : "float")}')");
             return (T)result;
         }
-        public object ReadValueAsObject() => IsVectorAction ? (object)ReadValue<Vector2>() : ReadValue<float>();
         public bool IsPressed()
         {
             if (!enabled) return false;
@@ -486,11 +478,7 @@ namespace UnityEngine.InputSystem
         }
         public bool WasPressedThisFrame() => enabled && pressedAt == InputSystem.updateCount;
         public bool WasReleasedThisFrame() => enabled && releasedAt == InputSystem.updateCount;
-        public bool WasPerformedThisFrame() => enabled && performedAt == InputSystem.updateCount;
         public bool WasPressedThisDynamicUpdate() => WasPressedThisFrame();
-        public bool WasReleasedThisDynamicUpdate() => WasReleasedThisFrame();
-        public bool WasPerformedThisDynamicUpdate() => WasPerformedThisFrame();
-        public bool triggered => WasPerformedThisFrame();
 
         /// <summary>"Map/Action[/Keyboard/space,/Gamepad/buttonSouth]", as Unity prints an action with its controls.</summary>
         public override string ToString()
@@ -521,7 +509,6 @@ namespace UnityEngine.InputSystem
             name = action == null ? null : action.actionMap?.name + "/" + action.name;
         }
         public static implicit operator InputAction(InputActionReference reference) => reference?.action;
-        public InputAction ToInputAction() => action;
         public override string ToString() => asset != null ? asset.name + ":" + name : name;
     }
 
@@ -544,24 +531,8 @@ namespace UnityEngine.InputSystem
             return string.Join("/", parts.OrderBy(p => Array.IndexOf(order, (p.name ?? "").ToLowerInvariant()) is int k && k >= 0 ? k : 99)
                 .Select(p => InputControlPath.ToHumanReadableString(p.effectivePath)));
         }
-        public static string GetBindingDisplayString(this InputAction action) =>
-            string.Join(" | ", action.bindings.Select((b, i) => (b, i)).Where(x => !x.b.isPartOfComposite).Select(x => action.GetBindingDisplayString(x.i)));
         public static void ApplyBindingOverride(this InputAction action, int bindingIndex, string path) =>
             action.actionMap.SetOverride(action.MapIndex(bindingIndex), path);
-        /// <summary>Overrides the first binding in the group (and with that original path, if given).</summary>
-        public static void ApplyBindingOverride(this InputAction action, string newPath, string group = null, string path = null)
-        {
-            IReadOnlyList<InputBinding> bs = action.bindings;
-            for (int i = 0; i < bs.Count; i++)
-                if (!bs[i].isComposite && bs[i].InGroup(group) && (path == null || InputSystem.Normalize(bs[i].path) == InputSystem.Normalize(path)))
-                { action.ApplyBindingOverride(i, newPath); return; }
-        }
-        public static void RemoveBindingOverride(this InputAction action, int bindingIndex) =>
-            action.actionMap.SetOverride(action.MapIndex(bindingIndex), null);
-        public static void RemoveAllBindingOverrides(this InputAction action)
-        {
-            for (int i = 0; i < action.bindings.Count; i++) action.RemoveBindingOverride(i);
-        }
 
         /// <summary>Waits for the host's next control actuated past the press point (InputSystem.SetControl) and
         /// makes it the target binding's override path.</summary>
@@ -576,19 +547,13 @@ namespace UnityEngine.InputSystem
             /// <summary>The path of the control that completed the operation, e.g. "&lt;Keyboard&gt;/k".</summary>
             public string selectedControlPath { get; private set; }
             int target = -1;
-            readonly List<string> excluded = new List<string>();
-            string cancelPath;
-            Action<RebindingOperation> onComplete, onCancel;
+            Action<RebindingOperation> onComplete;
 
             public RebindingOperation WithAction(InputAction action) { this.action = action; return this; }
             public RebindingOperation WithBindingGroup(string group) => WithBindingMask(InputBinding.MaskByGroup(group));
             public RebindingOperation WithBindingMask(InputBinding? mask) { bindingMask = mask; return this; }
             public RebindingOperation WithTargetBinding(int bindingIndex) { target = bindingIndex; return this; }
-            public RebindingOperation WithExpectedControlType(string layoutName) { expectedControlType = layoutName; return this; }
-            public RebindingOperation WithControlsExcluding(string path) { excluded.Add(InputSystem.Normalize(path)); return this; }
-            public RebindingOperation WithCancelingThrough(string binding) { cancelPath = InputSystem.Normalize(binding); return this; }
             public RebindingOperation OnComplete(Action<RebindingOperation> callback) { onComplete = callback; return this; }
-            public RebindingOperation OnCancel(Action<RebindingOperation> callback) { onCancel = callback; return this; }
 
             public RebindingOperation Start()
             {
@@ -613,8 +578,6 @@ namespace UnityEngine.InputSystem
             {
                 if (!started || completed || canceled) return false;
                 string p = InputSystem.Normalize(controlPath);
-                if (cancelPath != null && p == cancelPath) { Cancel(); return true; }
-                if (excluded.Any(x => p == x || p.StartsWith(x + "/"))) return false;
                 bool wantsVector = expectedControlType != null && new[] { "vector2", "stick", "dpad" }.Contains(expectedControlType.ToLowerInvariant());
                 if (expectedControlType != null && wantsVector != isVector) return false;
                 selectedControlPath = InputSystem.BindingPath(controlPath);
@@ -629,7 +592,6 @@ namespace UnityEngine.InputSystem
                 if (!started || completed || canceled) return;
                 canceled = true;
                 InputSystem.rebinds.Remove(this);
-                onCancel?.Invoke(this);
             }
             public void Dispose() { if (started && !completed) Cancel(); }
         }
