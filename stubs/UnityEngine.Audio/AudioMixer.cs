@@ -9,7 +9,6 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> floats = new Dictionary<string, float>(), defaults = new Dictionary<string, float>();
         readonly bool anyName;
         readonly List<AudioMixerGroup> groups = new List<AudioMixerGroup>();
-        public AudioMixerGroup outputAudioMixerGroup;
 
         /// <summary>Host side: a mixer with a Master group, its named groups under it, and its exposed
         /// parameters at their starting values.</summary>
@@ -30,15 +29,6 @@ namespace UnityEngine.Audio
             floats[name] = value;
             return true;
         }
-        public bool GetFloat(string name, out float value) => floats.TryGetValue(name, out value);
-        /// <summary>Puts an exposed parameter back to its starting value.</summary>
-        public bool ClearFloat(string name)
-        {
-            if (defaults.TryGetValue(name, out float v)) { floats[name] = v; return true; }
-            return floats.Remove(name);
-        }
-        public AudioMixerGroup[] FindMatchingGroups(string subPath) =>
-            groups.Where(g => string.IsNullOrEmpty(subPath) || g.name.Contains(subPath)).ToArray();
     }
 
     public class AudioMixerGroup : Object
