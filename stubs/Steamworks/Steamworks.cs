@@ -34,35 +34,24 @@ namespace Steamworks
     public static class SteamUser
     {
         public static CSteamID GetSteamID() => new CSteamID(SteamStandIn.ClientRunning ? SteamStandIn.AccountId : 0);
-        public static bool BLoggedOn() => SteamStandIn.ClientRunning;
     }
 
     /// <summary>Every call fails (returns false, changes nothing) while the client is not running.</summary>
     public static class SteamUserStats
     {
         static bool Up => SteamStandIn.ClientRunning;
-        public static bool RequestCurrentStats() => Up;
         public static bool SetAchievement(string pchName) { if (!Up || pchName == null) return false; SteamStandIn.achievements.Add(pchName); return true; }
-        public static bool ClearAchievement(string pchName) { if (!Up || pchName == null) return false; SteamStandIn.achievements.Remove(pchName); return true; }
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
             pbAchieved = Up && pchName != null && SteamStandIn.achievements.Contains(pchName);
             return Up && pchName != null;
         }
         public static bool SetStat(string pchName, int nData) { if (!Up || pchName == null) return false; SteamStandIn.stats[pchName] = nData; return true; }
-        public static bool SetStat(string pchName, float fData) { if (!Up || pchName == null) return false; SteamStandIn.stats[pchName] = fData; return true; }
         public static bool GetStat(string pchName, out int pData)
         {
             pData = 0;
             if (!Up || pchName == null) return false;
             if (SteamStandIn.stats.TryGetValue(pchName, out object v)) pData = v is float f ? (int)f : (int)v;
-            return true;
-        }
-        public static bool GetStat(string pchName, out float pData)
-        {
-            pData = 0f;
-            if (!Up || pchName == null) return false;
-            if (SteamStandIn.stats.TryGetValue(pchName, out object v)) pData = v is int i ? i : (float)v;
             return true;
         }
         /// <summary>Sends the current achievements and stats to the (in-memory) service.</summary>
@@ -71,13 +60,6 @@ namespace Steamworks
             if (!Up) return false;
             SteamStandIn.storedAchievements.Clear(); SteamStandIn.storedAchievements.UnionWith(SteamStandIn.achievements);
             SteamStandIn.storedStats.Clear(); foreach (var p in SteamStandIn.stats) SteamStandIn.storedStats[p.Key] = p.Value;
-            return true;
-        }
-        public static bool ResetAllStats(bool bAchievementsToo)
-        {
-            if (!Up) return false;
-            SteamStandIn.stats.Clear();
-            if (bAchievementsToo) SteamStandIn.achievements.Clear();
             return true;
         }
     }

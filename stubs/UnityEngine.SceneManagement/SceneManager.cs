@@ -12,10 +12,9 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool IsValid() => name != null;
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
@@ -35,12 +34,9 @@ namespace UnityEngine.SceneManagement
         }
 
         public static Scene GetActiveScene() => active;
-        public static int sceneCountInBuildSettings => order.Count;
 
         public static void LoadScene(string name) => Queue(name);
-        public static void LoadScene(int buildIndex) => Queue(order[buildIndex]);
         public static AsyncOperation LoadSceneAsync(string name) { Queue(name); return pendingOp = new AsyncOperation(); }
-        public static AsyncOperation LoadSceneAsync(int buildIndex) => LoadSceneAsync(order[buildIndex]);
 
         static void Queue(string name)
         {
@@ -78,7 +74,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation = true;
     }
 }

@@ -361,7 +361,6 @@ namespace UnityEngine
                 c.waiting = y ?? Coroutine.NextFrame;
                 c.yieldFrame = Time.frameCount;
                 if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
-                if (y is WaitForSecondsRealtime wr) c.resumeAt = Time.unscaledTime + wr.seconds;
                 return;
             }
             c.done = true;
@@ -373,9 +372,7 @@ namespace UnityEngine
             {
                 case WaitForFixedUpdate _: case WaitForEndOfFrame _: return false;
                 case WaitForSeconds _: return Time.time >= c.resumeAt;
-                case WaitForSecondsRealtime _: return Time.unscaledTime >= c.resumeAt;
                 case Coroutine other: return other.done;
-                case CustomYieldInstruction custom: return !custom.keepWaiting;
                 case AsyncOperation op: return op.isDone;
                 default: return true;
             }
@@ -395,14 +392,6 @@ namespace UnityEngine
             if (routine == null) return;
             routine.done = true; coroutines.Remove(routine);
         }
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == owner && c.root == routine).ToList()) StopCoroutine(owner, c);
-        }
-        internal static void StopCoroutine(MonoBehaviour owner, string method)
-        {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == owner && c.root.GetType().Name.Contains("<" + method + ">")).ToList()) StopCoroutine(owner, c);
-        }
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToList()) StopCoroutine(owner, c);
@@ -412,7 +401,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat) => invokes.Add((mb, name, Time.time + time, repeat));
         internal static void CancelInvoke(MonoBehaviour mb, string name) =>
             invokes.RemoveAll(i => ReferenceEquals(i.mb, mb) && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Any(i => ReferenceEquals(i.mb, mb) && i.name == name);
         internal static void Schedule(float delay, Action act) => scheduled.Add((Time.time + delay, act));
         static void RunInvokes()
         {
@@ -437,7 +425,6 @@ namespace UnityEngine
         public static float unscaledTime { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static int frameCount { get; internal set; }
         public static bool inFixedTimeStep { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
@@ -463,30 +450,15 @@ namespace UnityEngine
         internal bool done;
     }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => !p(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => p(); }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogWarning(object message, Object context) => Console.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogError(object message, Object context) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception ex) => Engine.Report(ex);
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }
 }
