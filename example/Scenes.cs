@@ -52,6 +52,7 @@ public static partial class Scenes
 
     public static void RegisterAll()
     {
+        RegisterLocales();
         SceneManager.Register(Boot, BuildBoot);
         SceneManager.Register(MainMenu, BuildMainMenu);
         SceneManager.Register(Overworld, BuildOverworld);

@@ -31,7 +31,6 @@ namespace UnityEngine.Localization
         public LocaleIdentifier Identifier { get; set; }
         public string LocaleName { get => name; set => name = value; }
         public ushort SortOrder { get; set; }
-        public static Locale CreateLocale(string code) => new Locale { Identifier = code, LocaleName = code };
         public override string ToString() => LocaleName;
     }
 
@@ -64,7 +63,6 @@ namespace UnityEngine.Localization
             if (handlers != null && before != GetLocalizedString()) RefreshString();
             return this;
         }
-        public bool IsEmpty => texts.Count == 0 && TableEntryReference.IsEmpty;
 
         public string GetLocalizedString() => GetLocalizedString(Arguments?.ToArray() ?? Array.Empty<object>());
         /// <summary>The selected locale's text, formatted with the arguments as string.Format does (when there are any).</summary>
@@ -127,9 +125,7 @@ namespace UnityEngine.Localization.Tables
     {
         public string Key;
         public long KeyId;
-        public bool IsEmpty => string.IsNullOrEmpty(Key) && KeyId == 0;
         public static implicit operator TableEntryReference(string key) => new TableEntryReference { Key = key };
-        public static implicit operator TableEntryReference(long id) => new TableEntryReference { KeyId = id };
         public override string ToString() => Key ?? KeyId.ToString();
     }
 }
@@ -144,26 +140,13 @@ namespace UnityEngine.Localization.Settings
 
     public static class LocalizationSettings
     {
-        /// <summary>The game's languages, in the order its language setting indexes them.</summary>
-        static readonly (string code, string name)[] languages =
-        {
-            ("en", "English"), ("en-pir", "English (Pirate)"), ("es", "Spanish"), ("pt", "Portuguese"),
-            ("zh", "Chinese (Simplified)"), ("zh-Hant", "Chinese (Traditional)"), ("ja", "Japanese"), ("ko", "Korean"),
-            ("de", "German"), ("pl", "Polish"), ("ru", "Russian"), ("fr", "French"), ("fi", "Finnish"), ("it", "Italian"),
-            ("uk", "Ukrainian"), ("tr", "Turkish"), ("ro", "Romanian"), ("cs", "Czech"), ("sv", "Swedish"),
-        };
-        public static LocalesProvider AvailableLocales { get; } = MakeLocales();
-        static LocalesProvider MakeLocales()
-        {
-            var p = new LocalesProvider();
-            foreach (var (code, name) in languages)
-                p.Locales.Add(new Locale { Identifier = code, LocaleName = $"{name} ({code})", SortOrder = (ushort)p.Locales.Count });
-            return p;
-        }
-        public static Locale ProjectLocale => AvailableLocales.GetLocale("en");
+        /// <summary>The project's locales; the host adds them, as the project's settings hold them.</summary>
+        public static LocalesProvider AvailableLocales { get; } = new LocalesProvider();
+        /// <summary>The project's default locale (the host sets it).</summary>
+        public static Locale ProjectLocale { get; set; }
 
         static Locale selected;
-        /// <summary>Starts as English; setting another locale raises SelectedLocaleChanged.</summary>
+        /// <summary>Starts as the project locale; setting another locale raises SelectedLocaleChanged.</summary>
         public static Locale SelectedLocale
         {
             get => selected ??= ProjectLocale;
@@ -193,7 +176,6 @@ namespace UnityEngine.Localization.Components
         public TMP_Text Target;
         [NonSerialized] bool listening;
 
-        public UnityEventString OnUpdateString { get => m_UpdateString; set => m_UpdateString = value; }
         public LocalizedString StringReference
         {
             get => m_StringReference;
@@ -205,8 +187,6 @@ namespace UnityEngine.Localization.Components
                 if (was || isActiveAndEnabled) Listen();
             }
         }
-        public void RefreshString() => m_StringReference?.RefreshString();
-        public void SetEntry(string entryName) { m_StringReference.TableEntryReference = entryName; RefreshString(); }
 
         protected virtual void OnEnable() => Listen();
         protected virtual void OnDisable() => Unlisten();
