@@ -195,7 +195,7 @@ public static partial class Scenes
         checkpoints.AddComponent<Button>();
         GameObject deleteSave = UiText("DeleteSaveButton", mainBit.transform, "");
         GameObject settingsBit = Obj("SettingsBit", menu.transform);
-        Settings = SettingsPanel(settingsBit, Named["InputVisualiser"]);
+        SettingsPanel(settingsBit, Named["InputVisualiser"]);
         PauseMenu = Add<pauseMenuScript>(menu,
             "deleteSaveButton", deleteSave.GetComponent<TMP_Text>(), "deleteSaveMessages", DeleteSaveMessages(),
             "isPausingGame", true, "player", Player,
@@ -340,7 +340,6 @@ public static partial class Scenes
         Teleporter2 = TeleporterAt("Teleporter2", z, 9600, g, 2);
         Set(Teleporter1, "downTeleporter", Teleporter2);
         Set(Teleporter2, "upTeleporter", Teleporter1);
-        Set(Teleporter2, "ID", 2);
 
         // Atom collider with its boxes and NP display, in zone 1 with the courses its box resets.
         Transform z1 = Zone1.transform;

@@ -1,9 +1,8 @@
 // The scenes the scripts name, built as Unity would load them from their files: GameObjects with the
 // game's components, serialized fields set (private ones by reflection, as the scene file does), the
 // hierarchy, names, tags and layers the scripts look for, blank placeholder sprites and sounds, and
-// the localized strings the scripts read, with their English text. Tests build their scenes with
-// these same builders (SceneManager.LoadNow(Scenes.Overworld) after RegisterAll) and reach the
-// objects through the public fields below.
+// the localized strings the scripts read, with their English text. Tests start through Program.Start
+// and the menu, as the player does, and reach the objects through the public fields below.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +38,6 @@ public static partial class Scenes
     public static readonly Dictionary<string, GameObject> Named = new Dictionary<string, GameObject>();
     public static GameObject Zone1, Zone2;
     public static pauseMenuScript PauseMenu;
-    public static SettingsScript Settings;
     public static PlatformMover MovingPlatform, Door;
     public static TeleporterScript Teleporter1, Teleporter2;
     public static AtomColliderSystem AtomCollider;
@@ -61,7 +59,7 @@ public static partial class Scenes
     static void Clear()
     {
         Player = null; Cam = null; Course1 = Course2 = null; Courses = null; Zone1 = Zone2 = null;
-        PauseMenu = null; Settings = null; MovingPlatform = Door = null; Teleporter1 = Teleporter2 = null;
+        PauseMenu = null; MovingPlatform = Door = null; Teleporter1 = Teleporter2 = null;
         AtomCollider = null; Tree = null; Breaker = null; Transition = null;
         Boxes.Clear(); Named.Clear();
     }
@@ -127,7 +125,7 @@ public static partial class Scenes
         Obj("BsideButton", mainBit.transform).AddComponent<BsideEnabler>();
 
         GameObject settingsBit = Obj("SettingsBit", canvas.transform);
-        Settings = SettingsPanel(settingsBit, null);
+        SettingsPanel(settingsBit, null);
 
         PauseMenu = Add<pauseMenuScript>(canvas,
             "startButtonText", startEvent,
@@ -311,8 +309,6 @@ public static partial class Scenes
         for (int i = 0; i < fields.Length; i += 2) Set(o, (string)fields[i], fields[i + 1]);
         return o;
     }
-
-    static object[] Arr(params object[] items) => items;
 
     /// <summary>A solid block (layer Ground) centred at (x, y), w × h, tagged Ground (metal) or Moss.</summary>
     static GameObject Block(string name, Transform parent, float x, float y, float w, float h, string tag = "Ground")
