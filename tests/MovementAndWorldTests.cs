@@ -489,15 +489,15 @@ public class MovementAndWorldTests : GameTest
     }
 
     [Fact]
-    public void Dash_shakes_the_camera()
+    public void Dash_shakes_the_camera_and_the_shake_dies_down()
     {
         NewGame();
         P.dashUnlocked = true; P.maxAirDashes = 1;
         Run("60");
-        float y = CamPos.y;
-        bool shook = false;
-        for (int i = 0; i < 20; i++) { Run("1 Dash"); shook |= CamPos.y != y; }
-        Assert.True(shook);
+        float rest = CamPos.y, most = 0;
+        for (int i = 0; i < 20; i++) { Run("1 Dash"); most = Math.Max(most, Math.Abs(CamPos.y - rest)); }
+        Assert.InRange(most, 2, 4); // the dash's shake reaches 1.9² px; the player's y stays put
+        for (int i = 0; i < 30; i++) { Run("1"); if (i >= 20) Assert.Equal(rest, CamPos.y); }
     }
 
     [Fact]
