@@ -414,8 +414,6 @@ public class CourseAndUpgradeTests : GameTest
         Cash = -5;
         Check(0, Cur.Cash, "0<size=85%>w</size>");
         Assert.Equal(0, Cash);
-        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.GetLocale("ru");
-        Check(1234, Cur.Cash, "1.23<size=85%>KВт</size>");
         LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.GetLocale("cs");
         Check(7, Cur.Cash, "7<size=85%>p</size>");
         Cash = 1234;

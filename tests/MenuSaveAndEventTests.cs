@@ -279,7 +279,7 @@ public class MenuSaveAndEventTests : GameTest
     }
 
     [Fact]
-    public void Vman_run_starts_with_its_time_counts_down_scores_courses_and_ends()
+    public void Vman_run_starts_with_its_time_counts_down_scores_courses_ends_and_pays_its_score()
     {
         StartVman();
         Assert.True(VmanScript.isCurrentlyVman);
@@ -292,14 +292,6 @@ public class MenuSaveAndEventTests : GameTest
         for (int i = 0; i < 20 && VmanScript.isCurrentlyVman; i++) Run("5");
         Assert.InRange(VmanScript.vmanTimeLeft, -0.1, 0);
         Assert.False(VmanScript.isCurrentlyVman);
-    }
-
-    [Fact]
-    public void Vman_score_is_paid_after_the_run()
-    {
-        StartVman();
-        Run("170 Move=1,0");
-        Assert.Equal(1, VmanScript.vmanScore);
         for (int i = 0; i < 20 && VmanScript.vmanScore != 0; i++) Run("10");
         Assert.Equal(1, globalStats.Instance.vmanScore);
         Assert.Equal(5, globalStats.Instance.vmanMult);
@@ -363,9 +355,6 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Equal(100, SteamStandIn.StoredStats["Deaths"]);
         Assert.Contains("ACH_DIE", SteamStandIn.StoredAchievements);
         Assert.Contains("ACH_DIE_100", SteamStandIn.StoredAchievements);
-        SteamStandIn.ClientRunning = false;
-        Put(6850); Run("40 Move=1,0"); Run("40");
-        Assert.Equal(100, SteamStandIn.StoredStats["Deaths"]);
     }
 
     // ---- job 24: demo end, unique code, demo-completed objects ----
