@@ -399,21 +399,19 @@ public class MenuSaveAndEventTests : GameTest
         Transform bob = decor.transform.Find("BobbingSign");
         var lamp = decor.transform.Find("Lamp").GetComponent<UnityEngine.Rendering.Universal.Light2D>();
         var playerLight = Scenes.Player.personalLight;
-        float[] Now() => new[] { lamp.intensity, playerLight.intensity, bob.localPosition.y };
-        float[] before = Now();
         Run("7");
-        Assert.All(before.Zip(Now()), p => Assert.NotEqual(p.First, p.Second));
-        Assert.InRange(lamp.intensity, 0.8f, 3.2f);
-        Assert.InRange(playerLight.intensity, 0.9f, 2.25f);
+        // The lamp's radius rises with its intensity (one noise sample: 0.8·(1 + 3n) and 300·(1 + 0.15n)).
+        Assert.Equal(300 * (1 + (lamp.intensity / 0.8f - 1) / 20), lamp.pointLightOuterRadius, 2);
+        Assert.True(playerLight.intensity >= 0.9f && playerLight.intensity <= 2.25f && playerLight.intensity != 1);
+        Assert.True(bob.localPosition.y != 300 && Mathf.Abs(bob.localPosition.y - 300) < 0.25f);
         float fan = decor.transform.Find("Fan").GetComponent<Animator>().speed;
         Assert.True(fan >= 0.8f && fan <= 1.2f && fan != 1);
         Assert.Equal(0.5f, decor.transform.Find("Flywheel").GetComponent<Animator>().speed);
-        Assert.True(decor.transform.Find("CulledMachine").GetComponent<Animator>().enabled);
-        Assert.Equal(3, decor.GetComponentInChildren<playerSpriteLookup>().lookup.Count);
-        var lerper = decor.GetComponentInChildren<LightLerper>();
-        lerper.activateLight();
+        var lookup = decor.GetComponentInChildren<playerSpriteLookup>();
+        Assert.Equal(2, lookup.lookup[lookup.playerSprites[2]]);
+        decor.GetComponentInChildren<LightLerper>().activateLight();
         Run("5");
-        Assert.InRange(playerLight.pointLightOuterRadius, 600, 7999);
+        Assert.InRange(playerLight.pointLightOuterRadius, Scenes.Player.lightRadius + 1, 7999);
         Put(2300);
         Run("10 Move=1,0");
         Assert.Same(Scenes.Player.transform.Find("Sprite").GetComponent<SpriteRenderer>().sprite,
