@@ -82,15 +82,13 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         [SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
-        [SerializeField] bool m_WholeNumbers;
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
-        /// <summary>Clamps to [minValue, maxValue] (rounding if wholeNumbers); the event fires only on a change.</summary>
+        public float value { get => m_Value; set => Set(value, true); }
+        /// <summary>Clamps to [minValue, maxValue]; the event fires only on a change.</summary>
         void Set(float input, bool notify)
         {
             float v = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
             if (notify) onValueChanged.Invoke(v);

@@ -18,7 +18,7 @@ namespace UnityEngine
         internal bool emissionEnabled = true, inheritVelocityEnabled;
         internal MinMaxCurve rateOverTime = 10f;
         readonly List<float> deaths = new List<float>();
-        bool playedOrStopped, playingFlag, paused;
+        bool playedOrStopped, playingFlag;
         // Until told otherwise, a system plays from the start if it plays on awake.
         bool playing { get => playedOrStopped ? playingFlag : playOnAwake; set { playingFlag = value; playedOrStopped = true; } }
 
@@ -31,10 +31,10 @@ namespace UnityEngine
         public float startSpeed { get => speedCurve.Evaluate(0.5f); set => speedCurve = value; }
         public int particleCount { get { deaths.RemoveAll(d => d <= Time.time); return deaths.Count; } }
 
-        public void Play(bool withChildren = true) { playing = true; paused = false; ForChildren(withChildren, p => p.Play(false)); }
+        public void Play(bool withChildren = true) { playing = true; ForChildren(withChildren, p => p.Play(false)); }
         public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
         {
-            playing = false; paused = false;
+            playing = false;
             if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) deaths.Clear();
             ForChildren(withChildren, p => p.Stop(false, stopBehavior));
         }
