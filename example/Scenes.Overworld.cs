@@ -245,10 +245,10 @@ public static partial class Scenes
         // The second course's prestige box shows up when its enabler is crossed.
         Add<prestigeEnabler>(TriggerObj("PrestigeEnabler", z, 5000, 100, 40, 200), "box", Boxes["C2 prestige"]);
 
-        // Standalone global and movement boxes between the courses.
+        // Standalone global and movement boxes between the courses (the zip movers box is a secret one).
         Box("Double jump box", z, 2900, 150, LU.Movement, 40, 1, 1, move: MU.doubleJump, prompt: "Jump");
         Box("Refresh orbs box", z, 3080, 150, LU.GLOBAL, 60, 1, 1, global: GU.unlockJiggleDrops);
-        Box("Zip movers box", z, 3260, 150, LU.GLOBAL, 80, 1, 1, global: GU.zipMoversUnlocked);
+        Box("Zip movers box", z, 3260, 150, LU.GLOBAL, 80, 1, 1, global: GU.zipMoversUnlocked).SetRef("isSecret", true, "achievement", "SECRET_ZIP_MOVERS_BOX");
         var tpBox = Box("Teleporters box", z, 3440, 150, LU.GLOBAL, 100, 1, 1, global: GU.unlockTeleporters);
         Box("Global watts box", z, 3620, 150, LU.GLOBAL, 30, 1.5, 25, global: GU.cashPerLoop);
 
@@ -295,7 +295,7 @@ public static partial class Scenes
         BuildTree(z, 8400);
         BuildBreaker(z, globalLight);
         Teleporter1 = TeleporterAt("Teleporter1", z, 9000, 0, 1);
-        tpBox.SetRef("ObjectReference", Teleporter1.gameObject);
+        tpBox.SetRef("ObjectReference", Teleporter1.gameObject, "triggerAchievement", true, "achievement", "ACH_TELEPORTERS");
         // The zone 2 to 1 path (its zone 1 end, east of the pit): closed until omni dash is bought, then the
         // trunks grow it open. The omni dash box resets the area 1 courses, so it stands in zone 1 with them.
         GameObject path = Obj("Zone2to1Path", z, 11000, 0);

@@ -354,6 +354,21 @@ public class MenuSaveAndEventTests : GameTest
     // ---- job 23: Steam achievements and stats ----
 
     [Fact]
+    public void Teleporters_box_sends_its_achievement_and_the_secret_zip_movers_box_counts_a_secret()
+    {
+        NewGame();
+        Cash = 180;
+        Run("415 Move=1,0");
+        Run("1 Jump"); Run("45");
+        Assert.Contains("ACH_TELEPORTERS", SteamStandIn.StoredAchievements);
+        Run("23 Move=-1,0");
+        Run("1 Jump"); Run("45");
+        Assert.Contains("ACH_SECRET_1", SteamStandIn.StoredAchievements);
+        Assert.Equal(1, SteamStandIn.StoredStats["Secrets"]);
+        Assert.Equal(1, PlayerPrefs.GetInt("SECRET_ZIP_MOVERS_BOX"));
+    }
+
+    [Fact]
     public void Deaths_are_counted_by_the_steam_client_with_the_100th_death_achievement()
     {
         NewGame();
