@@ -118,11 +118,13 @@ public static partial class Scenes
         GameObject delNormal = UiText("DeleteSaveButton", mainBit.transform, "");
         GameObject delHard = UiText("DeleteSaveHardButton", mainBit.transform, "");
         Add<LinkOpener>(Obj("WishlistButton", mainBit.transform), "link", "https://example.invalid/store");
-        // Demo-completed extras: the code panel hides once the demo is done, the B-side shows only then.
+        // Demo-completed extras: the cover over the code hides once the demo is done, the B-side shows only then.
         GameObject codePanel = Obj("CodePanel", mainBit.transform);
-        codePanel.AddComponent<codeUnHider>();
         GameObject code = UiText("UniqueCode", codePanel.transform, "");
         Add<UniqueCodeGenerator>(code, "display", code.GetComponent<TMP_Text>());
+        GameObject cover = Obj("CodeCover", codePanel.transform);
+        cover.AddComponent<Image>();
+        cover.AddComponent<codeUnHider>();
         Obj("BsideButton", mainBit.transform).AddComponent<BsideEnabler>();
 
         GameObject settingsBit = Obj("SettingsBit", canvas.transform);

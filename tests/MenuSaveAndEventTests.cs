@@ -389,7 +389,8 @@ public class MenuSaveAndEventTests : GameTest
     public void End_demo_box_sets_the_flag_and_the_menu_code_comes_from_the_account()
     {
         NewGame();
-        Put(6690);
+        Run("804 Move=1,0");
+        Run("10");
         Run("15 Jump");
         Assert.True(Scenes.Named["DemoEndPanel"].activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("snfDemoCompleted"));
@@ -397,7 +398,9 @@ public class MenuSaveAndEventTests : GameTest
         Program.Start(Data);
         Run("20");
         Transform menu = Scenes.Named["NormalButton"].transform.parent;
-        Assert.False(menu.Find("CodePanel").gameObject.activeSelf);
+        GameObject panel = menu.Find("CodePanel").gameObject;
+        Assert.True(panel.activeSelf);
+        Assert.False(menu.Find("CodePanel/CodeCover").gameObject.activeSelf);
         Assert.True(menu.Find("BsideButton").gameObject.activeSelf);
         static void Checked(string code)
         {
@@ -408,7 +411,8 @@ public class MenuSaveAndEventTests : GameTest
         string code = Text("UniqueCode");
         Checked(code);
         SteamStandIn.ClientRunning = false;
-        menu.Find("CodePanel").gameObject.SetActive(true);
+        panel.SetActive(false);
+        panel.SetActive(true);
         Assert.NotEqual(code, Text("UniqueCode"));
         Checked(Text("UniqueCode"));
         Program.Click("WishlistButton", "openLink");
