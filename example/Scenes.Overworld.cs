@@ -387,8 +387,8 @@ public static partial class Scenes
         GameObject credits = Obj("Credits", Named["HUD"].transform);
         GameObject scroll = Obj("CreditsScroll", credits.transform);
         Add<CreditsScrollerScript>(credits, "scrollObject", scroll.transform, "startHeight", -600f, "endHeight", 600f, "scrollRate", 400f,
-            "endMessage", new[] { UiText("CreditsEnd", credits.transform, "Thanks for playing").GetComponent<TMP_Text>() });
-        Named["CreditsEnd"].GetComponent<TMP_Text>().alpha = 0;   // fades in once the roll ends
+            "endMessage", new[] { UiText("CreditsEnd", Named["HUD"].transform, "Thanks for playing").GetComponent<TMP_Text>() });
+        Named["CreditsEnd"].GetComponent<TMP_Text>().alpha = 0;   // fades in once the roll ends, and stays: the credits object hides itself
         credits.SetActive(false);
         Add<FakeCreditsControlScript>(fake, "EndingMessage", new[] { Text("Ending1", fake.transform, 0, 200, "The end?"), Text("Ending2", fake.transform, 0, 160, "...") },
             "Light", flicker, "VmanEndingMessage", new[] { Text("VmanEnding1", fake.transform, 0, 120, "Run complete") }, "realCredits", credits);

@@ -335,6 +335,7 @@ public class MenuSaveAndEventTests : GameTest
         Wait(4);
         Assert.False(Scenes.Named["Credits"].activeSelf);
         Assert.Equal(1, On<TMP_Text>("CreditsEnd").alpha);
+        Assert.True(Scenes.Named["CreditsEnd"].activeInHierarchy);
         Assert.Equal(1, PlayerPrefs.GetInt("SeenFakeCreditsCutscene"));
     }
 
