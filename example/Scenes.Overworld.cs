@@ -191,7 +191,7 @@ public static partial class Scenes
         GameObject mainBit = Obj("MainBit", menu.transform);
         foreach (string b in new[] { "ResumeButton", "SettingsButton", "BackToMenuButton", "QuitButton" }) UiText(b, mainBit.transform, b).AddComponent<Button>();
         GameObject checkpoints = UiText("CheckpointToggle", mainBit.transform, "Checkpoints: on");
-        checkpoints.AddComponent<LocalizeStringEvent>();
+        checkpoints.AddComponent<LocalizeStringEvent>().StringReference = L("CHECKPOINTS_ON", "Checkpoints: on");
         checkpoints.AddComponent<Button>();
         GameObject deleteSave = UiText("DeleteSaveButton", mainBit.transform, "");
         GameObject settingsBit = Obj("SettingsBit", menu.transform);

@@ -116,7 +116,7 @@ public static partial class Scenes
         MenuButton("Course2Button", mainBit.transform, Movement.placesToStart.Course2, change, 0);
         MenuButton("Area2Button", mainBit.transform, Movement.placesToStart.Area2, change, 0);
         GameObject delNormal = UiText("DeleteSaveButton", mainBit.transform, "");
-        GameObject delHard = UiText("DeleteSaveHardButton", mainBit.transform, "");
+        GameObject delHard = UiText("DeleteSaveHardButton", mainBit.transform, "Delete save");
         Add<LinkOpener>(Obj("WishlistButton", mainBit.transform), "link", "https://example.invalid/store");
         // Demo-completed extras: the cover over the code hides once the demo is done, the B-side shows only then.
         GameObject codePanel = Obj("CodePanel", mainBit.transform);

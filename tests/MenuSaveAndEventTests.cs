@@ -98,6 +98,7 @@ public class MenuSaveAndEventTests : GameTest
         NewGame();
         Run("1 Pause");
         Assert.True(Scenes.PauseMenu.menuOpen);
+        Assert.Equal("Checkpoints: on", Text("CheckpointToggle"));
         Assert.Equal(0, Time.timeScale);
         Run("20 Move=1,0");
         Assert.Equal(0, Scenes.Player.transform.position.x, 1);
@@ -125,6 +126,7 @@ public class MenuSaveAndEventTests : GameTest
         Run("1 Pause");
         Program.Click("PauseMenu", "ToggleCheckpointsPressed");
         Back();
+        Assert.Equal("Delete save", Text("DeleteSaveHardButton"));
         Directory.CreateDirectory(Path.Combine(Data, "Savedatahard"));
         for (int i = 0; i < 4; i++) Program.Click("MenuCanvas", "DeleteSavePressedHard");
         Run("5");
