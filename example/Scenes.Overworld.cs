@@ -91,6 +91,9 @@ public static partial class Scenes
             "rpAtomBox", Boxes["RP atom box"], "courses", Courses, "boxesToEnable", new upgradeBox[0]);
     }
 
+    /// <summary>The clone fade: cloneShaderScript on the player writes it, the clone prefabs' renderers draw with it.</summary>
+    static Material CloneFade;
+
     // =====================================================================================
     static void BuildPlayer(colouredBlockSwapper swapper, GameObject globalLight)
     {
@@ -142,7 +145,7 @@ public static partial class Scenes
             "maxPlatformMomentumInherited", 2000f, "squishDistance", -8f, "SquishGraceFrames", 3,
             "stepUpAnim", stepUp, "cam", Cam);
         p.AddComponent<playerLightFlickerVariant>();
-        Add<cloneShaderScript>(p, "cloneShaders", new[] { Mat("Clone") });
+        Add<cloneShaderScript>(p, "cloneShaders", new[] { CloneFade = Mat("Clone") });
 
         // The dash and jump charges shown around the player.
         GameObject ind = Obj("AbilityIndicators", p.transform, 0, 60);
@@ -416,6 +419,7 @@ public static partial class Scenes
         // Clones: a pooled prefab running the recorded path; the LoD trigger covers the course.
         GameObject clonesGo = Obj("Clones", root.transform, -length, 0);
         GameObject clonePrefab = Sprite("Clone", Named["Prefabs"].transform);
+        clonePrefab.GetComponent<SpriteRenderer>().sharedMaterial = CloneFade;
         clonePrefab.AddComponent<ParticleSystem>();
         GameObject killPs = Obj("CloneKillPS", clonesGo.transform);
         killPs.AddComponent<ParticleSystem>();

@@ -165,6 +165,9 @@ public class MenuSaveAndEventTests : GameTest
         Assert.True(Scenes.Named["InputVisualiser"].activeSelf);
         Assert.False(Scenes.Named["FPSDropdown"].activeSelf);
         Assert.Contains("ACH_MUSIC_OFF", SteamStandIn.StoredAchievements);
+        Run("1");
+        var clone = Scenes.Course1.GetComponentsInChildren<SpriteRenderer>(true).First(r => r.name == "Clone(Clone)");
+        Assert.Equal(Camera.main.orthographicSize / 550 * 0.5f, clone.sharedMaterial.GetFloat("_CamSize"), 3);
         Program.Click("PauseMenu", "CloseSettingsButtonPressed");
         Assert.Contains("i\tFPS\t2", File.ReadAllLines(Path.Combine(Data, "PlayerPrefs.txt")));
         Application.targetFrameRate = -1; cloneShaderScript.cloneFadeScalar = 1; QualitySettings.vSyncCount = 0;
