@@ -404,7 +404,7 @@ public static partial class Scenes
 
     // =====================================================================================
     // A course: root with courseScript, start gate, finish, clones (with LoD trigger), upgrades.
-    // Boxes: the local upgrades given, the movement box, a global box and a prestige box.
+    // Boxes: the local upgrades given, the movement box, a global box and, past the first course, a prestige box.
     // =====================================================================================
     static courseScript BuildCourse(string name, Transform zone, float start, int number, float length,
         (LU up, double cost, double scale, int cap)[] locals, MU movement, courseScript[] oldCourses, int clonesAtStart)
@@ -442,8 +442,7 @@ public static partial class Scenes
         foreach (var l in locals) B(l.up.ToString(), l.up, l.cost, l.scale, l.cap);
         var moveBox = B("movement " + movement, LU.Movement, 30, 1, 1, mv: movement, prompt: movement == MU.dash ? "Dash" : "Jump");
         B("global cloneMult", LU.GLOBAL, 100, 3, 10, g: GU.cloneMult);
-        var prestige = B("prestige", LU.prestige, 2000, 10, 10, visible: number == 1);
-        prestige.SetRef("oldCourses", oldCourses ?? new courseScript[0]);
+        if (number > 1) B("prestige", LU.prestige, 2000, 10, 10, visible: false).SetRef("oldCourses", oldCourses);
         Set(ups, "MovementBox", moveBox);
 
         // The displays the course writes its reward, clone bonus and time to.

@@ -75,8 +75,8 @@ public class CourseAndUpgradeTests : GameTest
     {
         NewGame("Course2Button");
         Cash = 20000;
-        Stand(5000);
-        Stand(6360);
+        Run("245 Move=1,0");
+        Run("10");
         Hop();
         Assert.Equal(0, Cash);
         Assert.False(Box("C2 prestige").isActive);
@@ -85,6 +85,7 @@ public class CourseAndUpgradeTests : GameTest
         Assert.Equal(15, Box("C1 cloneCount").Cap);
         Assert.True(Box("C1 cloneCount").buyMax);
         Assert.Equal(10, Box("C1 global cloneMult").Cap);
+        Assert.DoesNotContain(Scenes.Course1.GetComponentsInChildren<upgradeBox>(true), b => b.upgrade == LU.prestige);
     }
 
     [Fact]
@@ -344,7 +345,6 @@ public class CourseAndUpgradeTests : GameTest
         Assert.Equal(globalStats.area1states.Overgrown, Stats.currentA1State);
         Assert.True(Stats.Zone2toZone1PathOpen);
         Assert.True(Box("RP atom box").gameObject.activeSelf);
-        Assert.False(Box("C1 prestige").gameObject.activeSelf);
         Assert.False(Box("C1 movement wallJump").gameObject.activeSelf);
         Assert.Equal((20, true), (Box("C1 cloneCount").Cap, Box("C1 cloneCount").buyMax));
         Assert.Equal(24, Box("C2 cloneCount").Cap);
