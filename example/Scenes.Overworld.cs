@@ -107,7 +107,7 @@ public static partial class Scenes
         var light = p.AddComponent<Light2D>();
         light.intensity = 1; light.pointLightOuterRadius = 600;
         GameObject sprite = Sprite("Sprite", p.transform);
-        sprite.AddComponent<Animator>();
+        sprite.AddComponent<Animator>().AddLoopEvent("Animation", 1, "RelayFootstep", 0.3f);   // the run clip's footstep
         var stepUp = sprite.AddComponent<StepUpAnimationScript>();
         GameObject afterimages = Obj("Afterimages", root.transform);
         for (int i = 0; i < 20; i++) Sprite("Afterimage " + i, afterimages.transform);

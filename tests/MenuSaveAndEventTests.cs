@@ -240,6 +240,10 @@ public class MenuSaveAndEventTests : GameTest
         NewGame();
         Assert.Equal(MusicPlayer.AUDIO_ID.Area1Track1, Music.currentTrackId);
         Assert.Equal(0.5f, Source("Area1Track1").volume);
+        Run("30");
+        Assert.DoesNotContain(Audio.Instance.GetComponentsInChildren<AudioSource>(), a => a.name == "MetalFootstep");
+        Run("40 Move=-1,0");
+        Assert.Contains(Audio.Instance.GetComponentsInChildren<AudioSource>(), a => a.name == "MetalFootstep" && a.isPlaying);
         Run("2 Jump");
         Assert.Equal("Big jump", Scenes.Player.audioSource.clip.name);
         FallToZone2();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: holds its parameters and the state played; a trigger given a clip event (AddClipEvent) sends that message after the clip's length.
+// Stand-in for Unity's Animator: holds its parameters and the state played; a trigger given a clip event (AddClipEvent) sends that message after the clip's length, and a looping clip's event (AddLoopEvent) repeats while an integer parameter holds its value.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,6 +33,9 @@ namespace UnityEngine
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly HashSet<int> triggers = new HashSet<int>();
         List<(int trigger, string function, float length)> clipEvents = new List<(int, string, float)>();
+        List<(int parameter, int value, string function, float length)> loopEvents = new List<(int, int, string, float)>();
+        [NonSerialized] float loopTime;
+        [NonSerialized] bool looping;
         int stateHash;
         float stateStart, stateOffset;
         public float speed = 1f;
@@ -55,6 +58,24 @@ namespace UnityEngine
         /// clip that trigger plays. The trigger is used up by it, as its transition would.</summary>
         public void AddClipEvent(string trigger, string functionName, float clipLength) =>
             clipEvents.Add((StringToHash(trigger), functionName, clipLength));
+
+        /// <summary>Host side: while the integer parameter holds value, the message functionName reaches this
+        /// Animator's GameObject each time the looping clip of that state ends, clipLength seconds of clip time
+        /// (scaled time, times speed). Changing the parameter starts the clip over.</summary>
+        public void AddLoopEvent(string intParameter, int value, string functionName, float clipLength) =>
+            loopEvents.Add((StringToHash(intParameter), value, functionName, clipLength));
+
+        void LoopTick()
+        {
+            var e = this == null ? default : loopEvents.FirstOrDefault(l => GetInteger(l.parameter) == l.value);
+            if (e.function == null) { looping = false; return; }
+            if (isActiveAndEnabled && (loopTime += Time.deltaTime * speed) >= e.length)
+            {
+                loopTime -= e.length;
+                Engine.SendMessage(gameObject, e.function, null);
+            }
+            Engine.Schedule(0f, LoopTick);
+        }
 
         public bool hasBoundPlayables => runtimeAnimatorController != null;
         public bool isInitialized => gameObject.activeInHierarchy;
@@ -89,8 +110,16 @@ namespace UnityEngine
         public void SetFloat(int id, float value) => floats[id] = value;
         public float GetFloat(string name) => floats.TryGetValue(StringToHash(name), out float v) ? v : 0f;
         public float GetFloat(int id) => floats.TryGetValue(id, out float v) ? v : 0f;
-        public void SetInteger(string name, int value) => ints[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => ints[id] = value;
+        public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
+        public void SetInteger(int id, int value)
+        {
+            if (GetInteger(id) != value && loopEvents.Exists(l => l.parameter == id))
+            {
+                loopTime = 0f;
+                if (!looping) { looping = true; Engine.Schedule(0f, LoopTick); }
+            }
+            ints[id] = value;
+        }
         public int GetInteger(string name) => ints.TryGetValue(StringToHash(name), out int v) ? v : 0;
         public int GetInteger(int id) => ints.TryGetValue(id, out int v) ? v : 0;
 
