@@ -91,6 +91,9 @@ public static partial class Scenes
             "rpAtomBox", Boxes["RP atom box"], "courses", Courses, "boxesToEnable", new upgradeBox[0]);
     }
 
+    /// <summary>The clone fade: cloneShaderScript on the player writes it, the clone prefabs' renderers draw with it.</summary>
+    static Material CloneFade;
+
     // =====================================================================================
     static void BuildPlayer(colouredBlockSwapper swapper, GameObject globalLight)
     {
@@ -104,7 +107,7 @@ public static partial class Scenes
         var light = p.AddComponent<Light2D>();
         light.intensity = 1; light.pointLightOuterRadius = 600;
         GameObject sprite = Sprite("Sprite", p.transform);
-        sprite.AddComponent<Animator>();
+        sprite.AddComponent<Animator>().AddLoopEvent("Animation", 1, "RelayFootstep", 0.3f);   // the run clip's footstep
         var stepUp = sprite.AddComponent<StepUpAnimationScript>();
         GameObject afterimages = Obj("Afterimages", root.transform);
         for (int i = 0; i < 20; i++) Sprite("Afterimage " + i, afterimages.transform);
@@ -142,7 +145,7 @@ public static partial class Scenes
             "maxPlatformMomentumInherited", 2000f, "squishDistance", -8f, "SquishGraceFrames", 3,
             "stepUpAnim", stepUp, "cam", Cam);
         p.AddComponent<playerLightFlickerVariant>();
-        Add<cloneShaderScript>(p, "cloneShaders", new[] { Mat("Clone") });
+        Add<cloneShaderScript>(p, "cloneShaders", new[] { CloneFade = Mat("Clone") });
 
         // The dash and jump charges shown around the player.
         GameObject ind = Obj("AbilityIndicators", p.transform, 0, 60);
@@ -191,7 +194,7 @@ public static partial class Scenes
         GameObject mainBit = Obj("MainBit", menu.transform);
         foreach (string b in new[] { "ResumeButton", "SettingsButton", "BackToMenuButton", "QuitButton" }) UiText(b, mainBit.transform, b).AddComponent<Button>();
         GameObject checkpoints = UiText("CheckpointToggle", mainBit.transform, "Checkpoints: on");
-        checkpoints.AddComponent<LocalizeStringEvent>();
+        checkpoints.AddComponent<LocalizeStringEvent>().StringReference = L("CHECKPOINTS_ON", "Checkpoints: on");
         checkpoints.AddComponent<Button>();
         GameObject deleteSave = UiText("DeleteSaveButton", mainBit.transform, "");
         GameObject settingsBit = Obj("SettingsBit", menu.transform);
@@ -245,10 +248,10 @@ public static partial class Scenes
         // The second course's prestige box shows up when its enabler is crossed.
         Add<prestigeEnabler>(TriggerObj("PrestigeEnabler", z, 5000, 100, 40, 200), "box", Boxes["C2 prestige"]);
 
-        // Standalone global and movement boxes between the courses.
+        // Standalone global and movement boxes between the courses (the zip movers box is a secret one).
         Box("Double jump box", z, 2900, 150, LU.Movement, 40, 1, 1, move: MU.doubleJump, prompt: "Jump");
         Box("Refresh orbs box", z, 3080, 150, LU.GLOBAL, 60, 1, 1, global: GU.unlockJiggleDrops);
-        Box("Zip movers box", z, 3260, 150, LU.GLOBAL, 80, 1, 1, global: GU.zipMoversUnlocked);
+        Box("Zip movers box", z, 3260, 150, LU.GLOBAL, 80, 1, 1, global: GU.zipMoversUnlocked).SetRef("isSecret", true, "achievement", "SECRET_ZIP_MOVERS_BOX");
         var tpBox = Box("Teleporters box", z, 3440, 150, LU.GLOBAL, 100, 1, 1, global: GU.unlockTeleporters);
         Box("Global watts box", z, 3620, 150, LU.GLOBAL, 30, 1.5, 25, global: GU.cashPerLoop);
 
@@ -295,7 +298,7 @@ public static partial class Scenes
         BuildTree(z, 8400);
         BuildBreaker(z, globalLight);
         Teleporter1 = TeleporterAt("Teleporter1", z, 9000, 0, 1);
-        tpBox.SetRef("ObjectReference", Teleporter1.gameObject);
+        tpBox.SetRef("ObjectReference", Teleporter1.gameObject, "triggerAchievement", true, "achievement", "ACH_TELEPORTERS");
         // The zone 2 to 1 path (its zone 1 end, east of the pit): closed until omni dash is bought, then the
         // trunks grow it open. The omni dash box resets the area 1 courses, so it stands in zone 1 with them.
         GameObject path = Obj("Zone2to1Path", z, 11000, 0);
@@ -386,8 +389,8 @@ public static partial class Scenes
         GameObject credits = Obj("Credits", Named["HUD"].transform);
         GameObject scroll = Obj("CreditsScroll", credits.transform);
         Add<CreditsScrollerScript>(credits, "scrollObject", scroll.transform, "startHeight", -600f, "endHeight", 600f, "scrollRate", 400f,
-            "endMessage", new[] { UiText("CreditsEnd", credits.transform, "Thanks for playing").GetComponent<TMP_Text>() });
-        Named["CreditsEnd"].GetComponent<TMP_Text>().alpha = 0;   // fades in once the roll ends
+            "endMessage", new[] { UiText("CreditsEnd", Named["HUD"].transform, "Thanks for playing").GetComponent<TMP_Text>() });
+        Named["CreditsEnd"].GetComponent<TMP_Text>().alpha = 0;   // fades in once the roll ends, and stays: the credits object hides itself
         credits.SetActive(false);
         Add<FakeCreditsControlScript>(fake, "EndingMessage", new[] { Text("Ending1", fake.transform, 0, 200, "The end?"), Text("Ending2", fake.transform, 0, 160, "...") },
             "Light", flicker, "VmanEndingMessage", new[] { Text("VmanEnding1", fake.transform, 0, 120, "Run complete") }, "realCredits", credits);
@@ -400,7 +403,7 @@ public static partial class Scenes
 
     // =====================================================================================
     // A course: root with courseScript, start gate, finish, clones (with LoD trigger), upgrades.
-    // Boxes: the local upgrades given, the movement box, a global box and a prestige box.
+    // Boxes: the local upgrades given, the movement box, a global box and, past the first course, a prestige box.
     // =====================================================================================
     static courseScript BuildCourse(string name, Transform zone, float start, int number, float length,
         (LU up, double cost, double scale, int cap)[] locals, MU movement, courseScript[] oldCourses, int clonesAtStart)
@@ -415,6 +418,7 @@ public static partial class Scenes
         // Clones: a pooled prefab running the recorded path; the LoD trigger covers the course.
         GameObject clonesGo = Obj("Clones", root.transform, -length, 0);
         GameObject clonePrefab = Sprite("Clone", Named["Prefabs"].transform);
+        clonePrefab.GetComponent<SpriteRenderer>().sharedMaterial = CloneFade;
         clonePrefab.AddComponent<ParticleSystem>();
         GameObject killPs = Obj("CloneKillPS", clonesGo.transform);
         killPs.AddComponent<ParticleSystem>();
@@ -437,8 +441,7 @@ public static partial class Scenes
         foreach (var l in locals) B(l.up.ToString(), l.up, l.cost, l.scale, l.cap);
         var moveBox = B("movement " + movement, LU.Movement, 30, 1, 1, mv: movement, prompt: movement == MU.dash ? "Dash" : "Jump");
         B("global cloneMult", LU.GLOBAL, 100, 3, 10, g: GU.cloneMult);
-        var prestige = B("prestige", LU.prestige, 2000, 10, 10, visible: number == 1);
-        prestige.SetRef("oldCourses", oldCourses ?? new courseScript[0]);
+        if (number > 1) B("prestige", LU.prestige, 2000, 10, 10, visible: false).SetRef("oldCourses", oldCourses);
         Set(ups, "MovementBox", moveBox);
 
         // The displays the course writes its reward, clone bonus and time to.

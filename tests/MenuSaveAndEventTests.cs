@@ -98,6 +98,7 @@ public class MenuSaveAndEventTests : GameTest
         NewGame();
         Run("1 Pause");
         Assert.True(Scenes.PauseMenu.menuOpen);
+        Assert.Equal("Checkpoints: on", Text("CheckpointToggle"));
         Assert.Equal(0, Time.timeScale);
         Run("20 Move=1,0");
         Assert.Equal(0, Scenes.Player.transform.position.x, 1);
@@ -125,6 +126,7 @@ public class MenuSaveAndEventTests : GameTest
         Run("1 Pause");
         Program.Click("PauseMenu", "ToggleCheckpointsPressed");
         Back();
+        Assert.Equal("Delete save", Text("DeleteSaveHardButton"));
         Directory.CreateDirectory(Path.Combine(Data, "Savedatahard"));
         for (int i = 0; i < 4; i++) Program.Click("MenuCanvas", "DeleteSavePressedHard");
         Run("5");
@@ -163,6 +165,9 @@ public class MenuSaveAndEventTests : GameTest
         Assert.True(Scenes.Named["InputVisualiser"].activeSelf);
         Assert.False(Scenes.Named["FPSDropdown"].activeSelf);
         Assert.Contains("ACH_MUSIC_OFF", SteamStandIn.StoredAchievements);
+        Run("1");
+        var clone = Scenes.Course1.GetComponentsInChildren<SpriteRenderer>(true).First(r => r.name == "Clone(Clone)");
+        Assert.Equal(Camera.main.orthographicSize / 550 * 0.5f, clone.sharedMaterial.GetFloat("_CamSize"), 3);
         Program.Click("PauseMenu", "CloseSettingsButtonPressed");
         Assert.Contains("i\tFPS\t2", File.ReadAllLines(Path.Combine(Data, "PlayerPrefs.txt")));
         Application.targetFrameRate = -1; cloneShaderScript.cloneFadeScalar = 1; QualitySettings.vSyncCount = 0;
@@ -229,6 +234,10 @@ public class MenuSaveAndEventTests : GameTest
         NewGame();
         Assert.Equal(MusicPlayer.AUDIO_ID.Area1Track1, Music.currentTrackId);
         Assert.Equal(0.5f, Source("Area1Track1").volume);
+        Run("30");
+        Assert.DoesNotContain(Audio.Instance.GetComponentsInChildren<AudioSource>(), a => a.name == "MetalFootstep");
+        Run("40 Move=-1,0");
+        Assert.Contains(Audio.Instance.GetComponentsInChildren<AudioSource>(), a => a.name == "MetalFootstep" && a.isPlaying);
         Run("2 Jump");
         Assert.Equal("Big jump", Scenes.Player.audioSource.clip.name);
         FallToZone2();
@@ -321,6 +330,7 @@ public class MenuSaveAndEventTests : GameTest
         Wait(4);
         Assert.False(Scenes.Named["Credits"].activeSelf);
         Assert.Equal(1, On<TMP_Text>("CreditsEnd").alpha);
+        Assert.True(Scenes.Named["CreditsEnd"].activeInHierarchy);
         Assert.Equal(1, PlayerPrefs.GetInt("SeenFakeCreditsCutscene"));
     }
 
@@ -340,6 +350,21 @@ public class MenuSaveAndEventTests : GameTest
     // ---- job 23: Steam achievements and stats ----
 
     [Fact]
+    public void Teleporters_box_sends_its_achievement_and_the_secret_zip_movers_box_counts_a_secret()
+    {
+        NewGame();
+        Cash = 180;
+        Run("415 Move=1,0");
+        Run("1 Jump"); Run("45");
+        Assert.Contains("ACH_TELEPORTERS", SteamStandIn.StoredAchievements);
+        Run("23 Move=-1,0");
+        Run("1 Jump"); Run("45");
+        Assert.Contains("ACH_SECRET_1", SteamStandIn.StoredAchievements);
+        Assert.Equal(1, SteamStandIn.StoredStats["Secrets"]);
+        Assert.Equal(1, PlayerPrefs.GetInt("SECRET_ZIP_MOVERS_BOX"));
+    }
+
+    [Fact]
     public void Deaths_are_counted_by_the_steam_client_with_the_100th_death_achievement()
     {
         NewGame();
@@ -357,7 +382,8 @@ public class MenuSaveAndEventTests : GameTest
     public void End_demo_box_sets_the_flag_and_the_menu_code_comes_from_the_account()
     {
         NewGame();
-        Put(6690);
+        Run("804 Move=1,0");
+        Run("10");
         Run("15 Jump");
         Assert.True(Scenes.Named["DemoEndPanel"].activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("snfDemoCompleted"));
@@ -365,7 +391,9 @@ public class MenuSaveAndEventTests : GameTest
         Program.Start(Data);
         Run("20");
         Transform menu = Scenes.Named["NormalButton"].transform.parent;
-        Assert.False(menu.Find("CodePanel").gameObject.activeSelf);
+        GameObject panel = menu.Find("CodePanel").gameObject;
+        Assert.True(panel.activeSelf);
+        Assert.False(menu.Find("CodePanel/CodeCover").gameObject.activeSelf);
         Assert.True(menu.Find("BsideButton").gameObject.activeSelf);
         static void Checked(string code)
         {
@@ -376,7 +404,8 @@ public class MenuSaveAndEventTests : GameTest
         string code = Text("UniqueCode");
         Checked(code);
         SteamStandIn.ClientRunning = false;
-        menu.Find("CodePanel").gameObject.SetActive(true);
+        panel.SetActive(false);
+        panel.SetActive(true);
         Assert.NotEqual(code, Text("UniqueCode"));
         Checked(Text("UniqueCode"));
         Program.Click("WishlistButton", "openLink");

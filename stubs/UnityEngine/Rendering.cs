@@ -18,6 +18,7 @@ namespace UnityEngine
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         /// <summary>Whether there is anything to draw (a sprite renderer needs a sprite).</summary>
         internal virtual bool Draws => true;
+        public Material sharedMaterial { get => shared; set { shared = value; instanced = false; } }
         /// <summary>As in Unity: the first read makes this renderer its own copy of the shared material.</summary>
         public Material material
         {
@@ -159,6 +160,7 @@ namespace UnityEngine
             keywords = new HashSet<string>(source.keywords);
         }
         public void SetFloat(string name, float value) => props.SetFloat(name, value);
+        public float GetFloat(string name) => props.values.TryGetValue(Shader.PropertyToID(name), out object v) ? (float)v : 0f;
         public void SetVector(string name, Vector4 value) => props.SetVector(name, value);
     }
 
