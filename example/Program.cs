@@ -1,7 +1,7 @@
 // The host: starts the game from its boot scene on the stand-in engine and plays it from typed lines.
 //   N [Action[=x[,y]] ...]          hold those input actions for N frames (all others released)
 //   click <object> <method> [arg]   call a public method on a component of that object, as a UI control does
-//   quit                            stop (so does the end of input)
+//   quit                            stop (so do the end of input and the game's Application.Quit)
 // After each line one status line is printed: scene, player, currencies, the running course.
 using System;
 using System.Globalization;
@@ -18,11 +18,12 @@ public static class Program
         Start(args.Length > 0 ? args[0] : null);
         Console.WriteLine(Status());
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
             if (!RunCommand(line)) break;
             Console.WriteLine(Status());
         }
+        PlayerPrefs.Save();   // as Unity does when the application quits
         return Engine.Errors.Count == 0 ? 0 : 1;
     }
 

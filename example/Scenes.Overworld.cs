@@ -47,7 +47,6 @@ public static partial class Scenes
         var swapper = Obj("BlockSwapper", m).AddComponent<colouredBlockSwapper>();
         Obj("ButtonToGlyphDict", m).AddComponent<ButtonToGlyphDict>();
         Add<PlayerinputBugWorkaround>(Obj("PlayerinputBugWorkaround", m), "shittyFuckingBuggedThing", Named["PlayerInput"].GetComponent<UnityEngine.InputSystem.PlayerInput>());
-        Add<VmanScript>(Obj("Vman", m), "sceneChanger", Transition.gameObject);
         GameObject globalLight = Obj("GlobalLight", m);
         var gl = globalLight.AddComponent<Light2D>(); gl.lightType = Light2D.LightType.Global; gl.intensity = 1;
         Named["GlobalLight"] = globalLight;
@@ -67,7 +66,6 @@ public static partial class Scenes
         // ---- player ----
         BuildPlayer(swapper, globalLight);
         Set(Cam, "player", Player.transform);
-        Add<Saveloader>(Obj("Saveloader", m), "player", Player);
 
         // ---- HUD, pause menu (the player's pauseMenu) ----
         BuildHud(prefabs);
@@ -81,6 +79,9 @@ public static partial class Scenes
         Add<ZoneDisableLoadList>(Zone2, "toLoad", new GameObject[0]);
         GameObject loading = UiText("LoadingText", Named["HUD"].transform, "Loading...");
         Add<ZoneLoader>(Obj("ZoneLoader", m), "allZones", new[] { Zone1, Zone2 }, "loadingText", loading, "activeZone", 1);
+        // The loads read the singletons above; the Vman wakes after them and pays clones from loaded courses.
+        Add<Saveloader>(Obj("Saveloader", m), "player", Player);
+        Add<VmanScript>(Obj("Vman", m), "sceneChanger", Transition.gameObject);
         BuildZone1(prefabs, swapper, globalLight);
         BuildZone2(prefabs);
         Set(swapper, "orange", new[] { Named["OrangeBlocks"] });
@@ -337,6 +338,7 @@ public static partial class Scenes
         Add<MusicController>(TriggerObj("MusicZone Area2", z, 10200, g + 300, 400, 600), "CourseTrack", MusicPlayer.AUDIO_ID.Area2Track1,
             "IsArea1", false, "jumpToNextTrack", true);
         Add<longFallColliderController>(TriggerObj("LongFallEnd", z, 10200, g + 60, 400, 100), "NewCutsceneMode", Movement.cutsceneModes.none, "longFallMult", 1f);
+        TriggerObj("Checkpoint2", z, 10200, g + 100, 400, 200).AddComponent<checkpointScript>();   // where the long fall lands
         Teleporter2 = TeleporterAt("Teleporter2", z, 9600, g, 2);
         Set(Teleporter1, "downTeleporter", Teleporter2);
         Set(Teleporter2, "upTeleporter", Teleporter1);
@@ -472,7 +474,7 @@ public static partial class Scenes
             Add<KeypromptSetter>(keyprompt, "actionToPrompt", ActionRef(prompt), "fonts", new[] { Font("Regular"), Font("Glyphs") });
         }
         var box = Add<upgradeBox>(g, "upgrade", up, "globalUpgrade", global, "movementUpgrade", move,
-            "visible", visible, "upgradeCurrency", currency, "upgradeCost", cost, "upgradeScaleFactor", scale,
+            "visible", visible, "upgradeCurrency", currency, "upgradeCost", cost, "baseUpgradeCost", cost, "upgradeScaleFactor", scale,
             "upgradeAddFactor", 0.0, "upgradePowerScaleFactor", 1.0, "Cap", cap, "effectMult", effectMult,
             "upgradeCostDisplay", Text("Cost", g.transform, 0, -20), "upgradeNameDisplay", Text("Name", g.transform, 0, 60),
             "tierEffectDisplay", Text("Effect", g.transform, 0, 20), "buyMaxNumDisplay", Text("BuyMax", g.transform, 0, -80),

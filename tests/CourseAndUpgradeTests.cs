@@ -134,6 +134,7 @@ public class CourseAndUpgradeTests : GameTest
     public void Job11_PlantedTreeGrows_AndComesBackFromASaveAsSaved()
     {
         NewGame();
+        SaveAndRestart();   // the tree box is saved before its segment ever woke
         Cash = 5000;
         Stand(8250);
         Hop();

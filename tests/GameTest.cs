@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Localization.Settings;
@@ -49,6 +51,23 @@ public abstract class GameTest : IDisposable
     }
 
     protected static void Run(string line) => Program.RunCommand(line);
+
+    /// <summary>A new program run on this test's data folder: the example host as a process of its own, fed these
+    /// typed lines; returns its status lines and fails on a script error.</summary>
+    protected string[] NewRun(params string[] lines)
+    {
+        var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        start.ArgumentList.Add(typeof(Program).Assembly.Location);
+        start.ArgumentList.Add(Data);
+        using Process run = Process.Start(start);
+        var errors = run.StandardError.ReadToEndAsync();
+        run.StandardInput.Write(string.Join("\n", lines) + "\n");
+        run.StandardInput.Close();
+        string[] status = run.StandardOutput.ReadToEnd().Split('\n').Where(l => l.StartsWith("[")).ToArray();
+        run.WaitForExit();
+        Assert.True(run.ExitCode == 0, errors.Result);
+        return status;
+    }
 
     public void Dispose()
     {

@@ -45,12 +45,14 @@ public class MenuSaveAndEventTests : GameTest
     public void Autosave_after_30_seconds_is_loaded_by_a_new_start()
     {
         NewGame();
+        FallToZone2();
         Cash = 1234;
         globalStats.Instance.UpdateVmanScore(2);
         Wait(25, 0.25f);
         Assert.False(File.Exists(SaveFile()));
         Wait(6, 0.25f);
         Assert.True(File.Exists(SaveFile()));
+        Assert.StartsWith("[Overworld] pos=(10200.0,-2962.0) vel=(0.0,0.0) ground | Cash=1234 ", NewRun("20", "click MenuCanvas changeScene", "100")[^1] + " ");
         Restart();
         Assert.Equal(1234, Cash);
         Assert.Equal(25, globalStats.Instance.vmanMult);
@@ -84,10 +86,8 @@ public class MenuSaveAndEventTests : GameTest
         Saveloader.Instance.manualSave();
         Assert.True(File.Exists(SaveFile("Savedatahardbackup")));
         Assert.False(File.Exists(SaveFile()));
-        Restart("changeSceneHard");
-        Assert.Equal(70, Cash);
-        Restart();
-        Assert.Equal(0, Cash);
+        Assert.EndsWith("| Cash=70", NewRun("20", "click MenuCanvas changeSceneHard", "100")[^1]);
+        Assert.EndsWith("| Cash=0", NewRun("20", "click MenuCanvas changeScene", "100")[^1]);
     }
 
     // ---- job 17: pause menu ----
@@ -116,6 +116,13 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Equal("Continue", Text("StartButtonText"));
         Restart();
         Assert.False(Scenes.Player.isRespawningAtCheckpoints);
+    }
+
+    [Fact]
+    public void Quit_in_the_pause_menu_ends_the_program()
+    {
+        // The boot's status line and one for each line up to the Quit; the last line is not run.
+        Assert.Equal(6, NewRun("20", "click NormalButton OnPressed", "100", "1 Pause", "click PauseMenu QuitGame", "10").Length);
     }
 
     [Fact]
@@ -174,6 +181,13 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Equal("es", LocalizationSettings.SelectedLocale.Identifier.Code);
         Assert.True(Scenes.Named["InputVisualiser"].activeSelf);
         Assert.Equal(0.001f, On<Slider>("MusicSlider").value);
+    }
+
+    [Fact]
+    public void A_setting_stored_without_an_explicit_save_is_kept_when_the_program_ends()
+    {
+        NewRun("20", "click MenuCanvas settingsButtonPressed", "1", "click InputVisToggle SetIsOnWithoutNotify true", "click SettingsBit onInputVisChanged");
+        Assert.Contains("i\tInputVis\t1", File.ReadAllLines(Path.Combine(Data, PlayerPrefs.FileName)));
     }
 
     // ---- job 19: key rebinding and key prompts ----
