@@ -561,7 +561,8 @@ public static partial class Scenes
             return a;
         }).ToArray();
         lights.SetActive(false);
-        var restart = Box("Emergency lights box", z, 8700, 400, LU.GLOBAL, 50, 2, 10, global: GU.increasedWatts, visible: false);
+        // Under course 2's upgrades (x 8700 in the world), as the breaker box is: the course's save keeps both shown or hidden.
+        var restart = Box("Emergency lights box", Course2.transform.Find("Upgrades"), 3600, 400, LU.GLOBAL, 50, 2, 10, global: GU.increasedWatts, visible: false);
         var breakerBox = Box("C2 trip breaker", Course2.transform.Find("Upgrades"), 8 * 180, 150, LU.prestige, 5000, 1, 1,
             course: Course2, clones: Course2.GetComponentInChildren<clonesScript>());
         Breaker = Add<tripBreakerScript>(Obj("TripBreaker", z, 8700, 300),

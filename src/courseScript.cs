@@ -85,7 +85,6 @@ public class courseScript : SaveableObject
     private Vector2[] bestScales;
 
     private bool countedForVman;
-    private SaveObject? pendingLoad;
 
     private void Awake()
     {
@@ -94,10 +93,8 @@ public class courseScript : SaveableObject
 
     private void Start()
     {
-        ApplyPendingLoad();
         if (hasBestRun)
         {
-            clones.updateClonePath(bestPath, bestSprites, bestScales, bestTime);
             ShowTime(bestTime);
         }
         fullUpdate();
@@ -466,7 +463,6 @@ public class courseScript : SaveableObject
 
     public override void save(string folder)
     {
-        ApplyPendingLoad();
         var obj = new SaveObject
         {
             _tier = tier,
@@ -476,6 +472,8 @@ public class courseScript : SaveableObject
             _upgradeLevels = new List<double>(),
             _boxTimesUsed = new List<int>(),
             _boxBaseCosts = new List<double>(),
+            _boxCosts = new List<double>(),
+            _boxShown = new List<bool>(),
             _boxBaseCapMults = new List<double>(),
             _boxBuyMax = new List<bool>(),
             _boxUpgrades = new List<localUpgrades.localUpgradeSet>(),
@@ -496,6 +494,9 @@ public class courseScript : SaveableObject
         {
             obj._boxTimesUsed.Add(box.TimesUsed);
             obj._boxBaseCosts.Add(box.baseUpgradeCost);
+            obj._boxCosts.Add(box.upgradeCost);
+            // The breaker, the overgrowth state and prestige show and hide boxes.
+            obj._boxShown.Add(box.gameObject.activeSelf);
             obj._boxBaseCapMults.Add(box.baseCapMult);
             obj._boxBuyMax.Add(box.buyMax);
             // A breaker prestige turns the movement box into the emergency lights box.
@@ -532,8 +533,9 @@ public class courseScript : SaveableObject
 
     /// <summary>
     /// Runs from Saveloader's Awake, before the boxes' and clones' Start, so their counts, prices
-    /// and the tier are in place when they set themselves up. Upgrade levels and the clone path
-    /// wait for Start, once localUpgrades has built its table. A missing file throws to the caller.
+    /// and the tier are in place when they set themselves up; the levels (localUpgrades has built
+    /// its table in its earlier Awake), the clone path and the rewards are in place for any later
+    /// Awake that pays clones (VmanScript). A missing file throws to the caller.
     /// </summary>
     public override void load(string folder)
     {
@@ -553,8 +555,17 @@ public class courseScript : SaveableObject
             boxes[i].baseCapMult = obj._boxBaseCapMults[i];
             boxes[i].buyMax = obj._boxBuyMax[i];
             boxes[i].upgrade = obj._boxUpgrades[i];
+            if (boxes[i].upgrade == localUpgrades.localUpgradeSet.activateNextBreakerLights)
+            {
+                // The breaker prices the lights box apart from its base (localUpgrades.OnPrestige),
+                // so the base is set to give back the saved price.
+                boxes[i].CalcBoxCost();
+                boxes[i].baseUpgradeCost *= obj._boxCosts[i] / boxes[i].upgradeCost;
+            }
             // The box then rebuilds its cap and price from these in Start.
             boxes[i].init = false;
+            boxes[i].visible = obj._boxShown[i];
+            boxes[i].gameObject.SetActive(obj._boxShown[i]);
         }
         clones.cloneCount = obj._cloneCount;
 
@@ -577,19 +588,6 @@ public class courseScript : SaveableObject
             }
         }
 
-        pendingLoad = obj;
-        localUpgradesScript.init = false;
-        init = false;
-    }
-
-    private void ApplyPendingLoad()
-    {
-        if (pendingLoad == null)
-        {
-            return;
-        }
-        SaveObject obj = pendingLoad.Value;
-        pendingLoad = null;
         for (int i = 0; i < obj._upgradeNames.Count && i < obj._upgradeLevels.Count; i++)
         {
             if (Enum.TryParse(obj._upgradeNames[i], out localUpgrades.localUpgradeSet upgrade))
@@ -597,6 +595,13 @@ public class courseScript : SaveableObject
                 localUpgradesScript.localUpgradeDict[upgrade] = obj._upgradeLevels[i];
             }
         }
+        if (hasBestRun)
+        {
+            clones.updateClonePath(bestPath, bestSprites, bestScales, bestTime);
+        }
+        RecalcRewards();
+        localUpgradesScript.init = false;
+        init = false;
     }
 
     private playerSpriteLookup SpriteLookup()
@@ -622,6 +627,8 @@ public class courseScript : SaveableObject
         public List<double> _upgradeLevels;
         public List<int> _boxTimesUsed;
         public List<double> _boxBaseCosts;
+        public List<double> _boxCosts;
+        public List<bool> _boxShown;
         public List<double> _boxBaseCapMults;
         public List<bool> _boxBuyMax;
         public List<localUpgrades.localUpgradeSet> _boxUpgrades;

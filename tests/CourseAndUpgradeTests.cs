@@ -182,6 +182,25 @@ public class CourseAndUpgradeTests : GameTest
         Assert.Equal(0.9f, Zone1("AreaLights/Area1Lights/Light").GetComponent<Light2D>().intensity, 3);
         Assert.Equal(LU.activateNextBreakerLights, Box("C1 movement wallJump").upgrade);
     }
+    [Fact]
+    public void TripBreaker_ContinuedInANewRun_KeepsTheLightsBoxPriceAndTheBoxesItShowed()
+    {
+        NewGame("Course2Button");
+        Cash = 50000;
+        Stand(6540);
+        Hop();
+        Assert.Equal(3000, Box("C1 movement wallJump").upgradeCost);
+        Assert.True(Box("Emergency lights box").gameObject.activeSelf);
+        Cash = 3140;
+        Scenes.Player.respawnPoint = new Vector2(2400, 50);   // the new run starts under course 1's lights box
+        Program.Click("PauseMenu", "changeScene");
+        // Buy the lights box, the double jump box (x 2900), then jump over the spikes and air-jump into the emergency lights box (x 8700).
+        string[] run = NewRun("20", "click MenuCanvas changeScene", "100", "1 Jump", "45", "60 Move=1,0", "1 Jump", "45",
+            "458 Move=1,0", "8 Move=1,0 Jump", "231 Move=1,0", "20 Jump", "5", "20 Jump", "45");
+        Assert.EndsWith("| Cash=140", run[5]);
+        Assert.EndsWith("| Cash=50", run[^1]);
+    }
+
     // ---------------------------------------------------------------- courses and clones
 
     [Fact]

@@ -282,9 +282,10 @@ public class MenuSaveAndEventTests : GameTest
     // ---- job 21: VMAN speedrun ----
 
     /// <summary>Buys the VMAN box (its alcove is walled off from the spawn) with a 3 s time upgrade: a 4 s run.</summary>
-    void StartVman(double vmanTime = 3)
+    void StartVman(double vmanTime = 3, bool runCourse1 = false)
     {
         NewGame();
+        if (runCourse1) Run("200 Move=1,0");
         globalStats.currencyLookup[Cur.GreenPower] = 100;
         globalStats.globalUpgradeDict[GU.vmanTime] = vmanTime;
         Put(-1450);
@@ -317,6 +318,18 @@ public class MenuSaveAndEventTests : GameTest
         for (int i = 0; i < 20 && VmanScript.vmanScore != 0; i++) Run("10");
         Assert.Equal(1, globalStats.Instance.vmanScore);
         Assert.Equal(5, globalStats.Instance.vmanMult);
+    }
+
+    [Fact]
+    public void Clones_of_the_loaded_courses_pay_a_finite_amount_at_the_run_end_and_keep_paying()
+    {
+        StartVman(runCourse1: true);
+        Run("170 Move=1,0");
+        for (int i = 0; i < 20 && VmanScript.vmanScore != 0; i++) Run("10");
+        double paid = Cash;
+        Assert.True(double.IsFinite(paid) && paid > 0, "Cash " + paid);
+        Run("200");
+        Assert.True(Cash > paid, "Cash " + Cash);
     }
 
     [Fact]
