@@ -32,7 +32,7 @@ public abstract class GameTest : IDisposable
     /// <summary>Boots to the main menu and presses a new-game button; returns once the Overworld runs.</summary>
     protected void NewGame(string button = "NormalButton") => FromMenu(button, "OnPressed");
 
-    /// <summary>A new start of the game that continues the saved one (the menu's continue button).</summary>
+    /// <summary>The menu's continue button in this process, whose statics stay (a new start is NewRun's).</summary>
     protected void Restart(string method = "changeScene")
     {
         Assert.Empty(Engine.Errors);
