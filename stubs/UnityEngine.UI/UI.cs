@@ -69,6 +69,7 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn;
         public bool isOn { get => m_IsOn; set => Set(value, true); }
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
         void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
@@ -85,6 +86,7 @@ namespace UnityEngine.UI
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
         public float value { get => m_Value; set => Set(value, true); }
+        public void SetValueWithoutNotify(float input) => Set(input, false);
         /// <summary>Clamps to [minValue, maxValue]; the event fires only on a change.</summary>
         void Set(float input, bool notify)
         {
