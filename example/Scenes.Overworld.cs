@@ -99,7 +99,7 @@ public static partial class Scenes
         var body = p.AddComponent<Rigidbody2D>();
         body.gravityScale = 0; body.constraints = RigidbodyConstraints2D.FreezeRotation;
         var col = p.AddComponent<BoxCollider2D>();
-        col.size = new Vector2(52, 72); col.offset = new Vector2(0, -2);
+        col.size = new Vector2(52, 76); col.offset = new Vector2(0, 0);
         var audio = p.AddComponent<AudioSource>();
         var light = p.AddComponent<Light2D>();
         light.intensity = 1; light.pointLightOuterRadius = 600;
@@ -123,7 +123,7 @@ public static partial class Scenes
             "dashBoostMin", 2f, "dashBoostMax", 8f, "dashBoostUpwards", 50f,
             "audioSource", audio, "bigJumpSFX", Clips("Big jump"), "smallJumpSFX", Clips("Small jump"), "dashSFX", Clips("Dash"),
             "airJumpSFX", Clips("Air jump"), "deathSFX", Clips("Death"), "MetalSlideSFX", Clip("Metal slide"), "GrassSlideSFX", Clip("Grass slide"),
-            "normalCollider", col, "defaultColliderSize", new Vector2(52, 72), "defaultColliderOffset", new Vector2(0, -2),
+            "normalCollider", col, "defaultColliderSize", new Vector2(52, 76), "defaultColliderOffset", new Vector2(0, 0),
             "dashColliderSize", new Vector2(52, 64), "dashColliderOffset", new Vector2(0, -6),
             "dashJumpMagnitude", 30f, "hyperJumpMagnitude", 60f, "hyperJumpHeightMod", 0.6f,
             "momentumDecay", 5f, "MovingOppositeMomentumDecay", 40f, "flatMomentumDecay", 5f,

@@ -189,7 +189,7 @@ public class MovementAndWorldTests : GameTest
         NewGame();
         GameObject step = Scenes.Obj("Step", Scenes.Zone1.transform, 300, 10, "Ground", "Ground");
         step.AddComponent<BoxCollider2D>().size = new Vector2(200, 20);
-        Assert.True(MaxY(40, "Move=1,0") >= 20 + 30);
+        Until(() => P.onGround && Math.Abs(Pos.y - (20 + 38)) < 0.5f, "Move=1,0", 40);
     }
 
     // ---- job 3: hazards, checkpoints, respawn, quick reset, long falls ----
