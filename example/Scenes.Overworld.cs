@@ -43,7 +43,7 @@ public static partial class Scenes
         GameObject floatingText = Obj("FloatingText", prefabs.transform);
         floatingText.AddComponent<TextMeshPro>();
         Add<FloatingNumberScript>(Obj("FloatingNumbers", m), "floatingTextPrefab", floatingText, "baseTextLifetime", 1.5f);
-        Add<FloatingOrigin>(Obj("FloatingOrigin", m), "threshold", 25000f);
+        Obj("FloatingOrigin", m).AddComponent<FloatingOrigin>();
         var swapper = Obj("BlockSwapper", m).AddComponent<colouredBlockSwapper>();
         Obj("ButtonToGlyphDict", m).AddComponent<ButtonToGlyphDict>();
         Add<PlayerinputBugWorkaround>(Obj("PlayerinputBugWorkaround", m), "shittyFuckingBuggedThing", Named["PlayerInput"].GetComponent<UnityEngine.InputSystem.PlayerInput>());

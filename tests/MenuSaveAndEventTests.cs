@@ -343,7 +343,8 @@ public class MenuSaveAndEventTests : GameTest
     {
         StartVman(30);
         FallToZone2();
-        Put(7800, Scenes.Zone2GroundY + 38);
+        Vector3 origin = FloatingOrigin.Instance.currentOrigin;
+        Put(7800 + origin.x, Scenes.Zone2GroundY + 38 + origin.y);
         Run("20 Move=-1,0");
         Assert.Equal(MusicPlayer.AUDIO_ID.none, Music.currentTrackId);
         Assert.True(Source("Vman").volume <= 0);

@@ -12,6 +12,8 @@ public class MovementAndWorldTests : GameTest
     static Movement P => Scenes.Player;
     static Vector3 Pos => P.transform.position;
     static Vector3 CamPos => Scenes.Cam.transform.position;
+    /// <summary>The world shift so far: a point placed at p in the scene is now at p + Origin.</summary>
+    static Vector3 Origin => FloatingOrigin.Instance.currentOrigin;
     static GameObject Named(string n) => Scenes.Named[n];
 
     /// <summary>Puts the player at (x, y) and lets it settle (and the camera catch up) for the given frames.</summary>
@@ -96,7 +98,7 @@ public class MovementAndWorldTests : GameTest
     {
         NewGame();
         At(9900, 38);
-        Until(() => Pos.x >= pressX, "Move=1,0");
+        Until(() => Pos.x - Origin.x >= pressX, "Move=1,0");
         Run("4 Move=1,0 Jump");
         Assert.Equal(jumps, P.Velocity.y > 0);
     }
@@ -270,7 +272,7 @@ public class MovementAndWorldTests : GameTest
         }
         Assert.Equal(-1.5f * P.maxDownwardsSpeed * 10, fastest, 1f);
         Until(() => P.onGround);
-        Assert.Equal(Scenes.Zone2GroundY + 38, Pos.y, 0.5f);
+        Assert.Equal(Scenes.Zone2GroundY + 38 + Origin.y, Pos.y, 0.5f);
         Assert.Equal(Movement.cutsceneModes.none, P.cutsceneMode);
         Assert.Equal(2, Singleton<ZoneLoader>.Instance.activeZone);
         Assert.True(Scenes.Zone2.activeSelf && !Scenes.Zone1.activeSelf);
@@ -281,19 +283,21 @@ public class MovementAndWorldTests : GameTest
     public void World_shift_keeps_the_camera_and_respawns_at_the_checkpoint()
     {
         NewGame();
-        Scenes.Set(FloatingOrigin.Instance, "threshold", 6850f);
         At(6700, 38);
+        Run("10 Move=1,0");
+        At(9900, 38);
         Vector3 camOffset = default;
         for (int i = 0; i < 60 && FloatingOrigin.Instance.currentOrigin == Vector3.zero; i++) { camOffset = CamPos - Pos; Run("1 Move=1,0"); }
         Vector3 origin = FloatingOrigin.Instance.currentOrigin;
-        Assert.True(origin.x < -6850 && ((Vector2)Pos).magnitude < 50);
+        Assert.True(origin.x <= -10000 && ((Vector2)Pos).magnitude < 50);
         Assert.Equal(origin, Scenes.Zone1.transform.position);
         Assert.True(Vector3.Distance(camOffset, CamPos - Pos) < 10, "camera jumped by the shift");
         Vector3 checkpoint = Named("Checkpoint").transform.position;
         Assert.Equal(6800 + origin.x, checkpoint.x, 1f);
         for (int death = 0; death < 2; death++)
         {
-            Until(() => P.cutsceneMode == Movement.cutsceneModes.deathFreeze, "Move=1,0");
+            if (death == 0) Run("1 QuickReset");
+            else Until(() => P.cutsceneMode == Movement.cutsceneModes.deathFreeze, "Move=1,0");
             Run("45");
             Assert.Equal(checkpoint.x, Pos.x, 1f);
             Assert.True(P.onGround);
@@ -424,7 +428,7 @@ public class MovementAndWorldTests : GameTest
         Vector3 camOffset = CamPos - Pos;
         Run("2 Move=0,1");
         Assert.Equal(Scenes.Teleporter1.transform.position.x, Pos.x, 100f);
-        Assert.Equal(38, Pos.y, 1f);
+        Assert.Equal(38 + Origin.y, Pos.y, 1f);
         Assert.True(Scenes.Zone1.activeSelf && !Scenes.Zone2.activeSelf);
         Assert.True(Vector3.Distance(camOffset, CamPos - Pos) < 30);
     }
