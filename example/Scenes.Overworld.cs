@@ -216,7 +216,7 @@ public static partial class Scenes
         Block("Ground", z, 4200, -200, 11600, 400);           // x -1600 .. 10000, top y = 0
         Block("LeftWall", z, -1650, 700, 100, 1400);
         Block("MossLedge", z, -1000, 500, 300, 40, "Moss");  // moss ground: does not refill charges
-        Block("ClimbWall", z, -700, 500, 60, 1000);           // a wall to slide on and jump from (x -730 .. -670)
+        Block("ClimbWall", z, -700, 240, 60, 480);            // a wall to slide on and climb by wall jumps and an air jump (x -730 .. -670)
         Block("RightWall", z, 10450, 600, 100, 1600);
         Block("EastGround", z, 15750, -200, 10500, 400);      // x 10500 .. 21000: where far start presets land
         Named["Overgrowth"] = Sprite("Overgrowth", z, 0, 200);
