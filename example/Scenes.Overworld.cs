@@ -251,10 +251,14 @@ public static partial class Scenes
         Box("Zip movers box", z, 3260, 150, LU.GLOBAL, 80, 1, 1, global: GU.zipMoversUnlocked);
         var tpBox = Box("Teleporters box", z, 3440, 150, LU.GLOBAL, 100, 1, 1, global: GU.unlockTeleporters);
         Box("Global watts box", z, 3620, 150, LU.GLOBAL, 30, 1.5, 25, global: GU.cashPerLoop);
+        // West of the spawn: green clones (they pay green power) and the completion boost.
+        Box("Green clones box", z, -200, 150, LU.GLOBAL, 50, 1.5, 10, global: GU.greenCloneClance, effectMult: 10);
+        Box("Completion boost box", z, -380, 150, LU.GLOBAL, 150, 1, 1, global: GU.compBoostUnlocked);
 
         // The alcove behind the door at the left wall, with the VMAN box; the door opens from its box.
         Door = Mover("Door", z, new[] { new Vector2(-1300, 150), new Vector2(-1300, 450) }, 40, 300, 1f, false, false);
         Box("Door box", z, -1150, 150, LU.GLOBAL, 25, 1, 1, global: GU.area2DoorOpen).SetRef("doorToOpen", Door);
+        Box("Block swap box", z, -1000, 150, LU.Movement, 60, 1, 1, move: MU.unlockBlockSwap, prompt: "Dash");
         var vman = Box("VMAN box", z, -1450, 150, LU.GLOBAL, 100, 1, 1000, global: GU.startVmanSpeedrun, currency: Cur.GreenPower, effectMult: 1);
         vman.SetRef("statuePrestigeText", Text("VmanDuration", vman.transform, 0, 80).gameObject, "durationString", L("VMAN_DURATION", "Duration: {0}s"));
         Box("VMAN time box", z, -1450, 400, LU.GLOBAL, 50, 2, 10, global: GU.vmanTime, currency: Cur.GreenPower, effectMult: 1);
@@ -358,6 +362,8 @@ public static partial class Scenes
         rpAtomBox.SetRef("atomColliderScript", AtomCollider, "coursesToReset", Courses);
         Box("Atom level box", z1, 9450, 150, LU.GLOBAL, 10, 5, 10, global: GU.atomLevelChance, currency: Cur.AtomicPower).SetRef("atomColliderScript", AtomCollider);
         Box("NP box", z1, 9600, 150, LU.GLOBAL, 20, 3, 20, global: GU.increasedNuclearPower, currency: Cur.AtomicPower);
+        Box("Atom exemption box", z1, 8550, 150, LU.GLOBAL, 500, 1, 1, global: GU.exemptCourseFromAtomPrestige)
+            .SetRef("courseToExemptReference", Course2, "NumberOfCourseToAffect", "2");
         Set(AtomCollider, "spritePrefab", atomPrefab); Set(AtomCollider, "baseRingSize", 60f); Set(AtomCollider, "ringSize", 40f);
         Set(AtomCollider, "atomSpawnPoint", new Vector3(0, -200, 0)); Set(AtomCollider, "lerpRate", 4f);
         Set(AtomCollider, "craftPS", Particles("CraftPS", atoms.transform));
