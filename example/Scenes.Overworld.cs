@@ -217,7 +217,7 @@ public static partial class Scenes
         Block("LeftWall", z, -1650, 700, 100, 1400);
         Block("MossLedge", z, -1000, 500, 300, 40, "Moss");  // moss ground: does not refill charges
         Block("ClimbWall", z, -700, 240, 60, 480);            // a wall to slide on and climb by wall jumps and an air jump (x -730 .. -670)
-        Block("RightWall", z, 10450, 600, 100, 1600);
+        Block("RightWall", z, 10450, -180, 100, 440);         // the pit's east side, a step up from the east ground: the zone 2 to 1 path jumps the pit from it
         Block("EastGround", z, 15750, -200, 10500, 400);      // x 10500 .. 21000: where far start presets land
         Named["Overgrowth"] = Sprite("Overgrowth", z, 0, 200);
         Named["NormalDecor"] = Sprite("NormalDecor", z, 0, 200);
@@ -385,6 +385,9 @@ public static partial class Scenes
             "rubbleNpEffectString", L("RUBBLE_NP_EFFECT", "x{0} nuclear power"));
 
         Add<a1Statesetter>(TriggerObj("A1StateSetter", z, 11450, g + 100, 40, 200), "state", globalStats.area1states.normal);
+        // The zone 2 to 1 path: a lift up to the east ground, where a zone changer loads zone 1 (past the path's gate).
+        Mover("PathLift", z, new[] { new Vector2(11200, g + 15), new Vector2(11200, -15) }, 200, 30, 4f, true, false);
+        Add<zoneChanger>(TriggerObj("ZoneChanger to 1", z, 11200, 100, 200, 100), "zoneToLoad", 1);
 
         // Endings: the fake credits, then the real credits, and the end credits trigger.
         GameObject fake = TriggerObj("FakeCredits", z, 7700, g + 100, 60, 200);
