@@ -463,6 +463,17 @@ public class MovementAndWorldTests : GameTest
             Assert.True(path.Find(t).gameObject.activeSelf, t);
             Assert.Equal(1f, path.Find(t).localScale.y);
         }
+        // The path back: down the pit, the lift from zone 2 up to its zone changer, west through the path and over the pit.
+        Until(() => Scenes.Zone2.activeSelf && P.onGround, "Move=1,0");
+        Transform lift = Named("PathLift").transform;
+        Until(() => lift.position.y - Origin.y < Scenes.Zone2GroundY + 20);
+        Until(() => Pos.x - Origin.x > 11150, "Move=1,0");
+        Until(() => Singleton<ZoneLoader>.Instance.activeZone == 1 && P.onGround);
+        Until(() => Pos.x - Origin.x < 10480, "Move=-1,0");
+        Run("8 Move=-1,0 Jump");
+        Until(() => P.onGround, "Move=-1,0");
+        Assert.True(Pos.x - Origin.x < 10000 && Scenes.Zone1.activeSelf);
+        Assert.Equal(38, Pos.y - Origin.y, 1f);
     }
 
     // ---- job 15: camera ----
