@@ -267,13 +267,20 @@ public class MenuSaveAndEventTests : GameTest
 
     // ---- job 21: VMAN speedrun ----
 
-    /// <summary>Buys the VMAN box (its alcove is walled off from the spawn) with a 3 s time upgrade: a 4 s run.</summary>
+    /// <summary>Climbs from the spawn over the wall to the alcove (wall jumps and an air jump), opens its door and
+    /// buys the VMAN box with a 3 s time upgrade: a 4 s run.</summary>
     void StartVman(double vmanTime = 3)
     {
         NewGame();
         globalStats.currencyLookup[Cur.GreenPower] = 100;
         globalStats.globalUpgradeDict[GU.vmanTime] = vmanTime;
-        Put(-1450);
+        Cash = 25;
+        Scenes.Player.wallJumpUnlocked = Scenes.Player.doubleJumpUnlocked = true;
+        Scenes.Player.maxAirJumps = 1;
+        foreach (string line in new[] { "80 Move=-1,0", "30", "1 Move=-1,0 Jump", "1 Move=-1,0", "10 Move=-1,0 Jump", "3 Move=-1,0",
+            "1 Move=-1,0 Jump", "17 Move=-1,0", "1 Move=-1,0 Jump", "10 Move=-1,0", "1 Move=-1,0 Jump", "17 Move=-1,0",
+            "1 Move=-1,0 Jump", "12 Move=-1,0", "10", "40 Move=-1,0", "40", "25 Move=-1,0", "5", "30 Jump", "90", "38 Move=-1,0", "5" })
+            Run(line);
         Run("20 Jump");
         for (int i = 0; i < 20 && VmanScript.vmanTimeLeft == 0; i++) Run("10");
     }
