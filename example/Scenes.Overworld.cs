@@ -43,7 +43,7 @@ public static partial class Scenes
         GameObject floatingText = Obj("FloatingText", prefabs.transform);
         floatingText.AddComponent<TextMeshPro>();
         Add<FloatingNumberScript>(Obj("FloatingNumbers", m), "floatingTextPrefab", floatingText, "baseTextLifetime", 1.5f);
-        Add<FloatingOrigin>(Obj("FloatingOrigin", m), "threshold", 25000f);
+        Obj("FloatingOrigin", m).AddComponent<FloatingOrigin>();
         var swapper = Obj("BlockSwapper", m).AddComponent<colouredBlockSwapper>();
         Obj("ButtonToGlyphDict", m).AddComponent<ButtonToGlyphDict>();
         Add<PlayerinputBugWorkaround>(Obj("PlayerinputBugWorkaround", m), "shittyFuckingBuggedThing", Named["PlayerInput"].GetComponent<UnityEngine.InputSystem.PlayerInput>());
@@ -103,7 +103,7 @@ public static partial class Scenes
         var body = p.AddComponent<Rigidbody2D>();
         body.gravityScale = 0; body.constraints = RigidbodyConstraints2D.FreezeRotation;
         var col = p.AddComponent<BoxCollider2D>();
-        col.size = new Vector2(52, 72); col.offset = new Vector2(0, -2);
+        col.size = new Vector2(52, 76); col.offset = new Vector2(0, 0);
         var audio = p.AddComponent<AudioSource>();
         var light = p.AddComponent<Light2D>();
         light.intensity = 1; light.pointLightOuterRadius = 600;
@@ -127,7 +127,7 @@ public static partial class Scenes
             "dashBoostMin", 2f, "dashBoostMax", 8f, "dashBoostUpwards", 50f,
             "audioSource", audio, "bigJumpSFX", Clips("Big jump"), "smallJumpSFX", Clips("Small jump"), "dashSFX", Clips("Dash"),
             "airJumpSFX", Clips("Air jump"), "deathSFX", Clips("Death"), "MetalSlideSFX", Clip("Metal slide"), "GrassSlideSFX", Clip("Grass slide"),
-            "normalCollider", col, "defaultColliderSize", new Vector2(52, 72), "defaultColliderOffset", new Vector2(0, -2),
+            "normalCollider", col, "defaultColliderSize", new Vector2(52, 76), "defaultColliderOffset", new Vector2(0, 0),
             "dashColliderSize", new Vector2(52, 64), "dashColliderOffset", new Vector2(0, -6),
             "dashJumpMagnitude", 30f, "hyperJumpMagnitude", 60f, "hyperJumpHeightMod", 0.6f,
             "momentumDecay", 5f, "MovingOppositeMomentumDecay", 40f, "flatMomentumDecay", 5f,
@@ -220,8 +220,8 @@ public static partial class Scenes
         Block("Ground", z, 4200, -200, 11600, 400);           // x -1600 .. 10000, top y = 0
         Block("LeftWall", z, -1650, 700, 100, 1400);
         Block("MossLedge", z, -1000, 500, 300, 40, "Moss");  // moss ground: does not refill charges
-        Block("ClimbWall", z, -700, 500, 60, 1000);           // a wall to slide on and jump from (x -730 .. -670)
-        Block("RightWall", z, 10450, 600, 100, 1600);
+        Block("ClimbWall", z, -700, 240, 60, 480);            // a wall to slide on and climb by wall jumps and an air jump (x -730 .. -670)
+        Block("RightWall", z, 10450, -180, 100, 440);         // the pit's east side, a step up from the east ground: the zone 2 to 1 path jumps the pit from it
         Block("EastGround", z, 15750, -200, 10500, 400);      // x 10500 .. 21000: where far start presets land
         Named["Overgrowth"] = Sprite("Overgrowth", z, 0, 200);
         Named["NormalDecor"] = Sprite("NormalDecor", z, 0, 200);
@@ -255,10 +255,14 @@ public static partial class Scenes
         Box("Zip movers box", z, 3260, 150, LU.GLOBAL, 80, 1, 1, global: GU.zipMoversUnlocked).SetRef("isSecret", true, "achievement", "SECRET_ZIP_MOVERS_BOX");
         var tpBox = Box("Teleporters box", z, 3440, 150, LU.GLOBAL, 100, 1, 1, global: GU.unlockTeleporters);
         Box("Global watts box", z, 3620, 150, LU.GLOBAL, 30, 1.5, 25, global: GU.cashPerLoop);
+        // West of the spawn: green clones (they pay green power) and the completion boost.
+        Box("Green clones box", z, -200, 150, LU.GLOBAL, 50, 1.5, 10, global: GU.greenCloneClance, effectMult: 10);
+        Box("Completion boost box", z, -380, 150, LU.GLOBAL, 150, 1, 1, global: GU.compBoostUnlocked);
 
         // The alcove behind the door at the left wall, with the VMAN box; the door opens from its box.
         Door = Mover("Door", z, new[] { new Vector2(-1300, 150), new Vector2(-1300, 450) }, 40, 300, 1f, false, false);
         Box("Door box", z, -1150, 150, LU.GLOBAL, 25, 1, 1, global: GU.area2DoorOpen).SetRef("doorToOpen", Door);
+        Box("Block swap box", z, -1000, 150, LU.Movement, 60, 1, 1, move: MU.unlockBlockSwap, prompt: "Dash");
         var vman = Box("VMAN box", z, -1450, 150, LU.GLOBAL, 100, 1, 1000, global: GU.startVmanSpeedrun, currency: Cur.GreenPower, effectMult: 1);
         vman.SetRef("statuePrestigeText", Text("VmanDuration", vman.transform, 0, 80).gameObject, "durationString", L("VMAN_DURATION", "Duration: {0}s"));
         Box("VMAN time box", z, -1450, 400, LU.GLOBAL, 50, 2, 10, global: GU.vmanTime, currency: Cur.GreenPower, effectMult: 1);
@@ -362,6 +366,8 @@ public static partial class Scenes
         rpAtomBox.SetRef("atomColliderScript", AtomCollider, "coursesToReset", Courses);
         Box("Atom level box", z1, 9450, 150, LU.GLOBAL, 10, 5, 10, global: GU.atomLevelChance, currency: Cur.AtomicPower).SetRef("atomColliderScript", AtomCollider);
         Box("NP box", z1, 9600, 150, LU.GLOBAL, 20, 3, 20, global: GU.increasedNuclearPower, currency: Cur.AtomicPower);
+        Box("Atom exemption box", z1, 8550, 150, LU.GLOBAL, 500, 1, 1, global: GU.exemptCourseFromAtomPrestige)
+            .SetRef("courseToExemptReference", Course2, "NumberOfCourseToAffect", "2");
         Set(AtomCollider, "spritePrefab", atomPrefab); Set(AtomCollider, "baseRingSize", 60f); Set(AtomCollider, "ringSize", 40f);
         Set(AtomCollider, "atomSpawnPoint", new Vector3(0, -200, 0)); Set(AtomCollider, "lerpRate", 4f);
         Set(AtomCollider, "craftPS", Particles("CraftPS", atoms.transform));
@@ -383,6 +389,9 @@ public static partial class Scenes
             "rubbleNpEffectString", L("RUBBLE_NP_EFFECT", "x{0} nuclear power"));
 
         Add<a1Statesetter>(TriggerObj("A1StateSetter", z, 11450, g + 100, 40, 200), "state", globalStats.area1states.normal);
+        // The zone 2 to 1 path: a lift up to the east ground, where a zone changer loads zone 1 (past the path's gate).
+        Mover("PathLift", z, new[] { new Vector2(11200, g + 15), new Vector2(11200, -15) }, 200, 30, 4f, true, false);
+        Add<zoneChanger>(TriggerObj("ZoneChanger to 1", z, 11200, 100, 200, 100), "zoneToLoad", 1);
 
         // Endings: the fake credits, then the real credits, and the end credits trigger.
         GameObject fake = TriggerObj("FakeCredits", z, 7700, g + 100, 60, 200);

@@ -52,7 +52,8 @@ public class MenuSaveAndEventTests : GameTest
         Assert.False(File.Exists(SaveFile()));
         Wait(6, 0.25f);
         Assert.True(File.Exists(SaveFile()));
-        Assert.StartsWith("[Overworld] pos=(10200.0,-2962.0) vel=(0.0,0.0) ground | Cash=1234 ", NewRun("20", "click MenuCanvas changeScene", "100")[^1] + " ");
+        // Zone 2's checkpoint (10200, -2900) is past the world shift's threshold: the world shifts it to the origin at once.
+        Assert.StartsWith("[Overworld] pos=(0.0,-61.5) vel=(0.0,0.0) ground | Cash=1234 ", NewRun("20", "click MenuCanvas changeScene", "100")[^1] + " ");
         Restart();
         Assert.Equal(1234, Cash);
         Assert.Equal(25, globalStats.Instance.vmanMult);
@@ -284,14 +285,21 @@ public class MenuSaveAndEventTests : GameTest
 
     // ---- job 21: VMAN speedrun ----
 
-    /// <summary>Buys the VMAN box (its alcove is walled off from the spawn) with a 3 s time upgrade: a 4 s run.</summary>
+    /// <summary>Climbs from the spawn over the wall to the alcove (wall jumps and an air jump), opens its door and
+    /// buys the VMAN box with a 3 s time upgrade: a 4 s run.</summary>
     void StartVman(double vmanTime = 3, bool runCourse1 = false)
     {
         NewGame();
-        if (runCourse1) Run("200 Move=1,0");
+        if (runCourse1) { Run("200 Move=1,0"); Run("1 QuickReset"); Run("30"); }
         globalStats.currencyLookup[Cur.GreenPower] = 100;
         globalStats.globalUpgradeDict[GU.vmanTime] = vmanTime;
-        Put(-1450);
+        Cash = 25;
+        Scenes.Player.wallJumpUnlocked = Scenes.Player.doubleJumpUnlocked = true;
+        Scenes.Player.maxAirJumps = 1;
+        foreach (string line in new[] { "80 Move=-1,0", "30", "1 Move=-1,0 Jump", "1 Move=-1,0", "10 Move=-1,0 Jump", "3 Move=-1,0",
+            "1 Move=-1,0 Jump", "17 Move=-1,0", "1 Move=-1,0 Jump", "10 Move=-1,0", "1 Move=-1,0 Jump", "17 Move=-1,0",
+            "1 Move=-1,0 Jump", "12 Move=-1,0", "10", "40 Move=-1,0", "40", "25 Move=-1,0", "5", "30 Jump", "90", "38 Move=-1,0", "5" })
+            Run(line);
         Run("20 Jump");
         for (int i = 0; i < 20 && VmanScript.vmanTimeLeft == 0; i++) Run("10");
     }
@@ -366,7 +374,8 @@ public class MenuSaveAndEventTests : GameTest
     {
         StartVman(30);
         FallToZone2();
-        Put(7800, Scenes.Zone2GroundY + 38);
+        Vector3 origin = FloatingOrigin.Instance.currentOrigin;
+        Put(7800 + origin.x, Scenes.Zone2GroundY + 38 + origin.y);
         Run("20 Move=-1,0");
         Assert.Equal(MusicPlayer.AUDIO_ID.none, Music.currentTrackId);
         Assert.True(Source("Vman").volume <= 0);

@@ -12,6 +12,8 @@ public class MovementAndWorldTests : GameTest
     static Movement P => Scenes.Player;
     static Vector3 Pos => P.transform.position;
     static Vector3 CamPos => Scenes.Cam.transform.position;
+    /// <summary>The world shift so far: a point placed at p in the scene is now at p + Origin.</summary>
+    static Vector3 Origin => FloatingOrigin.Instance.currentOrigin;
     static GameObject Named(string n) => Scenes.Named[n];
 
     /// <summary>Puts the player at (x, y) and lets it settle (and the camera catch up) for the given frames.</summary>
@@ -96,7 +98,7 @@ public class MovementAndWorldTests : GameTest
     {
         NewGame();
         At(9900, 38);
-        Until(() => Pos.x >= pressX, "Move=1,0");
+        Until(() => Pos.x - Origin.x >= pressX, "Move=1,0");
         Run("4 Move=1,0 Jump");
         Assert.Equal(jumps, P.Velocity.y > 0);
     }
@@ -189,7 +191,7 @@ public class MovementAndWorldTests : GameTest
         NewGame();
         GameObject step = Scenes.Obj("Step", Scenes.Zone1.transform, 300, 10, "Ground", "Ground");
         step.AddComponent<BoxCollider2D>().size = new Vector2(200, 20);
-        Assert.True(MaxY(40, "Move=1,0") >= 20 + 30);
+        Until(() => P.onGround && Math.Abs(Pos.y - (20 + 38)) < 0.5f, "Move=1,0", 40);
     }
 
     // ---- job 3: hazards, checkpoints, respawn, quick reset, long falls ----
@@ -270,7 +272,7 @@ public class MovementAndWorldTests : GameTest
         }
         Assert.Equal(-1.5f * P.maxDownwardsSpeed * 10, fastest, 1f);
         Until(() => P.onGround);
-        Assert.Equal(Scenes.Zone2GroundY + 38, Pos.y, 0.5f);
+        Assert.Equal(Scenes.Zone2GroundY + 38 + Origin.y, Pos.y, 0.5f);
         Assert.Equal(Movement.cutsceneModes.none, P.cutsceneMode);
         Assert.Equal(2, Singleton<ZoneLoader>.Instance.activeZone);
         Assert.True(Scenes.Zone2.activeSelf && !Scenes.Zone1.activeSelf);
@@ -281,19 +283,21 @@ public class MovementAndWorldTests : GameTest
     public void World_shift_keeps_the_camera_and_respawns_at_the_checkpoint()
     {
         NewGame();
-        Scenes.Set(FloatingOrigin.Instance, "threshold", 6850f);
         At(6700, 38);
+        Run("10 Move=1,0");
+        At(9900, 38);
         Vector3 camOffset = default;
         for (int i = 0; i < 60 && FloatingOrigin.Instance.currentOrigin == Vector3.zero; i++) { camOffset = CamPos - Pos; Run("1 Move=1,0"); }
         Vector3 origin = FloatingOrigin.Instance.currentOrigin;
-        Assert.True(origin.x < -6850 && ((Vector2)Pos).magnitude < 50);
+        Assert.True(origin.x <= -10000 && ((Vector2)Pos).magnitude < 50);
         Assert.Equal(origin, Scenes.Zone1.transform.position);
         Assert.True(Vector3.Distance(camOffset, CamPos - Pos) < 10, "camera jumped by the shift");
         Vector3 checkpoint = Named("Checkpoint").transform.position;
         Assert.Equal(6800 + origin.x, checkpoint.x, 1f);
         for (int death = 0; death < 2; death++)
         {
-            Until(() => P.cutsceneMode == Movement.cutsceneModes.deathFreeze, "Move=1,0");
+            if (death == 0) Run("1 QuickReset");
+            else Until(() => P.cutsceneMode == Movement.cutsceneModes.deathFreeze, "Move=1,0");
             Run("45");
             Assert.Equal(checkpoint.x, Pos.x, 1f);
             Assert.True(P.onGround);
@@ -424,7 +428,7 @@ public class MovementAndWorldTests : GameTest
         Vector3 camOffset = CamPos - Pos;
         Run("2 Move=0,1");
         Assert.Equal(Scenes.Teleporter1.transform.position.x, Pos.x, 100f);
-        Assert.Equal(38, Pos.y, 1f);
+        Assert.Equal(38 + Origin.y, Pos.y, 1f);
         Assert.True(Scenes.Zone1.activeSelf && !Scenes.Zone2.activeSelf);
         Assert.True(Vector3.Distance(camOffset, CamPos - Pos) < 30);
     }
@@ -459,6 +463,17 @@ public class MovementAndWorldTests : GameTest
             Assert.True(path.Find(t).gameObject.activeSelf, t);
             Assert.Equal(1f, path.Find(t).localScale.y);
         }
+        // The path back: down the pit, the lift from zone 2 up to its zone changer, west through the path and over the pit.
+        Until(() => Scenes.Zone2.activeSelf && P.onGround, "Move=1,0");
+        Transform lift = Named("PathLift").transform;
+        Until(() => lift.position.y - Origin.y < Scenes.Zone2GroundY + 20);
+        Until(() => Pos.x - Origin.x > 11150, "Move=1,0");
+        Until(() => Singleton<ZoneLoader>.Instance.activeZone == 1 && P.onGround);
+        Until(() => Pos.x - Origin.x < 10480, "Move=-1,0");
+        Run("8 Move=-1,0 Jump");
+        Until(() => P.onGround, "Move=-1,0");
+        Assert.True(Pos.x - Origin.x < 10000 && Scenes.Zone1.activeSelf);
+        Assert.Equal(38, Pos.y - Origin.y, 1f);
     }
 
     // ---- job 15: camera ----
