@@ -307,6 +307,7 @@ public static partial class Scenes
         // The zone 2 to 1 path (its zone 1 end, east of the pit): closed until omni dash is bought, then the
         // trunks grow it open. The omni dash box resets the area 1 courses, so it stands in zone 1 with them.
         GameObject path = Obj("Zone2to1Path", z, 11000, 0);
+        TriggerObj("Checkpoint East", z, 11100, 50, 60, 200).AddComponent<checkpointScript>();   // where the path from zone 2 comes up
         GameObject closed = Block("PathClosed", path.transform, 0, 300, 100, 600);
         GameObject open = Obj("PathOpen", path.transform);
         GameObject blocker = Tiles("PathBlockerTiles", path.transform, 0, 600, 100, 40);

@@ -474,6 +474,9 @@ public class MovementAndWorldTests : GameTest
         Until(() => P.onGround, "Move=-1,0");
         Assert.True(Pos.x - Origin.x < 10000 && Scenes.Zone1.activeSelf);
         Assert.Equal(38, Pos.y - Origin.y, 1f);
+        Run("1 QuickReset");   // respawns in zone 1, at the checkpoint where the path came up
+        Until(() => P.onGround);
+        Assert.Equal(11100, Pos.x - Origin.x, 10f);
     }
 
     // ---- job 15: camera ----
