@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: holds its parameters and the state played; a trigger given a clip event (AddClipEvent) sends that message after the clip's length, and a looping clip's event (AddLoopEvent) repeats while an integer parameter holds its value.
+// Stand-in for Unity's Animator (nothing is drawn, so states and clips are not played): holds its integer parameters; a trigger given a clip event (AddClipEvent) sends that message after the clip's length, and a looping clip's event (AddLoopEvent) repeats while an integer parameter holds its value.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,13 +8,10 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
-        readonly HashSet<int> triggers = new HashSet<int>();
         List<(int trigger, string function, float length)> clipEvents = new List<(int, string, float)>();
         List<(int parameter, int value, string function, float length)> loopEvents = new List<(int, int, string, float)>();
         [NonSerialized] float loopTime;
         [NonSerialized] bool looping;
-        int stateHash;
-        float stateStart, stateOffset;
         public float speed = 1f;
 
         public static int StringToHash(string name)
@@ -52,11 +49,7 @@ namespace UnityEngine
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id)
         {
-            var events = clipEvents.Where(e => e.trigger == id).ToList();
-            if (events.Count == 0) { triggers.Add(id); return; }
-            triggers.Remove(id);
-            stateHash = id; stateStart = Time.time; stateOffset = 0f;
-            foreach (var e in events)
+            foreach (var e in clipEvents.Where(e => e.trigger == id))
             {
                 float delay = speed > 0f ? e.length / speed : e.length;
                 string function = e.function;
@@ -80,9 +73,8 @@ namespace UnityEngine
         public int GetInteger(string name) => ints.TryGetValue(StringToHash(name), out int v) ? v : 0;
         public int GetInteger(int id) => ints.TryGetValue(id, out int v) ? v : 0;
 
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { stateHash = stateNameHash; stateStart = Time.time; stateOffset = Math.Max(0f, normalizedTime); }
-        /// <summary>Jumps the current state to the given point of its clip (0..1).</summary>
-        public void ForceStateNormalizedTime(float normalizedTime) { stateOffset = normalizedTime; stateStart = Time.time; }
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { }
+        public void ForceStateNormalizedTime(float normalizedTime) { }
         public void Update(float deltaTime) { }
     }
 }
