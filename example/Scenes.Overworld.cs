@@ -259,8 +259,9 @@ public static partial class Scenes
         Box("Green clones box", z, -200, 150, LU.GLOBAL, 50, 1.5, 10, global: GU.greenCloneClance, effectMult: 10);
         Box("Completion boost box", z, -380, 150, LU.GLOBAL, 150, 1, 1, global: GU.compBoostUnlocked);
 
-        // The alcove behind the door at the left wall, with the VMAN box; the door opens from its box.
-        Door = Mover("Door", z, new[] { new Vector2(-1300, 150), new Vector2(-1300, 450) }, 40, 300, 1f, false, false);
+        // The alcove behind the door at the left wall, with the VMAN box; the door opens from its box. It is as high as the
+        // left wall, so nothing gets over it from the moss ledge; open, it leaves a 300 high way in.
+        Door = Mover("Door", z, new[] { new Vector2(-1300, 700), new Vector2(-1300, 1000) }, 40, 1400, 1f, false, false);
         Box("Door box", z, -1150, 150, LU.GLOBAL, 25, 1, 1, global: GU.area2DoorOpen).SetRef("doorToOpen", Door);
         Box("Block swap box", z, -1000, 150, LU.Movement, 60, 1, 1, move: MU.unlockBlockSwap, prompt: "Dash");
         var vman = Box("VMAN box", z, -1450, 150, LU.GLOBAL, 100, 1, 1000, global: GU.startVmanSpeedrun, currency: Cur.GreenPower, effectMult: 1);
@@ -294,7 +295,7 @@ public static partial class Scenes
         MovingPlatform = Mover("MovingPlatform", z, new[] { new Vector2(h + 700, 250), new Vector2(h + 1100, 250) }, 200, 30, 2f, true, false);
         Mover("ZipMover", z, new[] { new Vector2(h + 1300, 400), new Vector2(h + 1300, 800) }, 150, 30, 0.6f, false, true);
         Add<longFallColliderController>(TriggerObj("LongFallZone", z, 10200, -1500, 400, 2800), "NewCutsceneMode", Movement.cutsceneModes.longfall, "longFallMult", 1.5f);
-        Add<zoneChanger>(TriggerObj("ZoneChanger to 2", z, 10200, -2500, 400, 100), "zoneToLoad", 2);
+        Add<zoneChanger>(TriggerObj("ZoneChanger to 2", z, 10200, -2700, 400, 500), "zoneToLoad", 2);   // down over zone 2's landing checkpoint
         Add<LoadingPopupScript>(TriggerObj("LoadingPopup", z, 10200, -2300, 400, 100), "LoadingText", Named["LoadingText"]);
         Add<camSizeTrigger>(TriggerObj("CamSize Pit", z, 10200, 100, 400, 200), "size", 900f);
         Add<camSizeTrigger>(TriggerObj("CamSize Normal", z, 9600, 100, 40, 200), "size", 600f);
@@ -303,12 +304,13 @@ public static partial class Scenes
         BuildTree(z, 8400);
         BuildBreaker(z, globalLight);
         Teleporter1 = TeleporterAt("Teleporter1", z, 9000, 0, 1);
+        Teleporter1.gameObject.AddComponent<checkpointScript>();   // a teleport's arrival is a checkpoint of the zone it lands in
         tpBox.SetRef("ObjectReference", Teleporter1.gameObject, "triggerAchievement", true, "achievement", "ACH_TELEPORTERS");
-        // The zone 2 to 1 path (its zone 1 end, east of the pit): closed until omni dash is bought, then the
-        // trunks grow it open. The omni dash box resets the area 1 courses, so it stands in zone 1 with them.
+        // The zone 2 to 1 path (its zone 1 end, east of the pit): shown closed until omni dash is bought, then the
+        // trunks grow it open. It walls no one in: the way west is the jump over the pit from the RightWall step. The omni dash box resets the area 1 courses, so it stands in zone 1 with them.
         GameObject path = Obj("Zone2to1Path", z, 11000, 0);
-        TriggerObj("Checkpoint East", z, 11100, 50, 60, 200).AddComponent<checkpointScript>();   // where the path from zone 2 comes up
-        GameObject closed = Block("PathClosed", path.transform, 0, 300, 100, 600);
+        TriggerObj("Checkpoint East", z, 11185, 50, 230, 200).AddComponent<checkpointScript>();   // where the path from zone 2 comes up, over the lift's top
+        GameObject closed = Sprite("PathClosed", path.transform, 0, 300);
         GameObject open = Obj("PathOpen", path.transform);
         GameObject blocker = Tiles("PathBlockerTiles", path.transform, 0, 600, 100, 40);
         var z21 = Add<Zone2to1TransitionController>(path, "trunks", new[] { Sprite("Trunk0", path.transform, 0, 200), Sprite("Trunk1", path.transform, 0, 400) },
@@ -348,6 +350,7 @@ public static partial class Scenes
         Add<longFallColliderController>(TriggerObj("LongFallEnd", z, 10200, g + 60, 400, 100), "NewCutsceneMode", Movement.cutsceneModes.none, "longFallMult", 1f);
         TriggerObj("Checkpoint2", z, 10200, g + 100, 400, 200).AddComponent<checkpointScript>();   // where the long fall lands
         Teleporter2 = TeleporterAt("Teleporter2", z, 9600, g, 2);
+        Teleporter2.gameObject.AddComponent<checkpointScript>();
         Set(Teleporter1, "downTeleporter", Teleporter2);
         Set(Teleporter2, "upTeleporter", Teleporter1);
 
@@ -391,7 +394,8 @@ public static partial class Scenes
 
         Add<a1Statesetter>(TriggerObj("A1StateSetter", z, 11450, g + 100, 40, 200), "state", globalStats.area1states.normal);
         // The zone 2 to 1 path: a lift up to the east ground, where a zone changer loads zone 1 (past the path's gate).
-        Mover("PathLift", z, new[] { new Vector2(11200, g + 15), new Vector2(11200, -15) }, 200, 30, 4f, true, false);
+        // The lift is under a root of its own, so a zone change never stops it mid-move.
+        Mover("PathLift", Obj("PathLiftRoot").transform, new[] { new Vector2(11200, g + 15), new Vector2(11200, -15) }, 200, 30, 4f, true, false);
         Add<zoneChanger>(TriggerObj("ZoneChanger to 1", z, 11200, 100, 200, 100), "zoneToLoad", 1);
 
         // Endings: the fake credits, then the real credits, and the end credits trigger.

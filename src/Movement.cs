@@ -1024,6 +1024,7 @@ public class Movement : SaveableObject
 				Velocity.y = 0f;
 				onGround = true;
 				OnWall = false;
+				wallCoyoteFrames = 0f;
 				coyoteFrames = maxCoyoteFrames;
 				DisableAllWallslideParticles();
 			}

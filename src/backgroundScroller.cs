@@ -51,7 +51,7 @@ public class backgroundScroller : MonoBehaviour
         virtualBgPosition.y = y;
 
         // 計算xy軸的移動距離，保持z軸不變
-        transform.position = new Vector3(virtualBgPosition.x, virtualBgPosition.y,transform.position.z);
+        transform.position = new Vector3(zeroPoint.x + virtualBgPosition.x, zeroPoint.y + virtualBgPosition.y,transform.position.z);
 
 		// 替換被影像的原始位置
         lastCamPosition = cam.position;
@@ -68,5 +68,6 @@ public class backgroundScroller : MonoBehaviour
 	public void Translate(Vector3 shiftOffset)
 	{
 		lastCamPosition += shiftOffset;
+		zeroPoint += shiftOffset;
 	}
 }

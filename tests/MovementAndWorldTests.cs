@@ -146,6 +146,21 @@ public class MovementAndWorldTests : GameTest
         Assert.Equal(P.maxWallJumps, P.wallJumpsLeft);
     }
 
+    [Fact]
+    public void Landing_from_a_wall_slide_leaves_no_wall_jump_for_a_second_press_after_a_jump()
+    {
+        NewGame();
+        P.wallJumpUnlocked = P.doubleJumpUnlocked = true; P.maxAirJumps = 1;
+        At(-640, 38);
+        Run("20 Move=-1,0 Jump");
+        Until(() => P.OnWall, "Move=-1,0");
+        Until(() => P.onGround, "Move=-1,0");
+        Run("30 Move=1,0");
+        Run("10");
+        foreach (string line in new[] { "1 Jump", "1", "1 Jump", "3" }) Run(line);
+        Assert.Equal(0, P.Velocity.x);   // not a wall jump, 500 px from the wall
+    }
+
     [Theory]
     [InlineData(0f, 200f, true)]
     [InlineData(-1000f, 600f, false)]
@@ -286,12 +301,14 @@ public class MovementAndWorldTests : GameTest
         At(6700, 38);
         Run("10 Move=1,0");
         At(9900, 38);
-        Vector3 camOffset = default;
-        for (int i = 0; i < 60 && FloatingOrigin.Instance.currentOrigin == Vector3.zero; i++) { camOffset = CamPos - Pos; Run("1 Move=1,0"); }
+        Vector3 camOffset = default, bgOffset = default;
+        Transform bg = GameObject.Find("FarBackground").transform;
+        for (int i = 0; i < 60 && FloatingOrigin.Instance.currentOrigin == Vector3.zero; i++) { camOffset = CamPos - Pos; bgOffset = bg.position - CamPos; Run("1 Move=1,0"); }
         Vector3 origin = FloatingOrigin.Instance.currentOrigin;
         Assert.True(origin.x <= -10000 && ((Vector2)Pos).magnitude < 50);
         Assert.Equal(origin, Scenes.Zone1.transform.position);
         Assert.True(Vector3.Distance(camOffset, CamPos - Pos) < 10, "camera jumped by the shift");
+        Assert.True(Vector2.Distance(bgOffset, bg.position - CamPos) < 10, "background jumped by the shift");
         Vector3 checkpoint = Named("Checkpoint").transform.position;
         Assert.Equal(6800 + origin.x, checkpoint.x, 1f);
         for (int death = 0; death < 2; death++)
@@ -382,11 +399,18 @@ public class MovementAndWorldTests : GameTest
     {
         NewGame();
         globalStats.currencyLookup[globalStats.Currencies.Cash] = 100;
+        foreach (string line in new[] { "60 Move=-1,0", "30 Move=-1,0 Jump" })
+        {
+            At(-900, 558, 10);   // on the moss ledge, above the shut door's old top
+            Run(line);
+            Run("60");
+            Assert.True(Pos.x > -1280, line + " got behind the shut door");
+        }
         At(-1150, 38, 10);
         Run("20 Jump");
         Run("60");
         Assert.Equal(75, globalStats.currencyLookup[globalStats.Currencies.Cash]);
-        Assert.Equal(450, Scenes.Door.transform.position.y, 1f);
+        Assert.Equal(1000, Scenes.Door.transform.position.y, 1f);
         Run("60 Move=-1,0");
         Assert.True(Pos.x < -1400);
     }
@@ -476,7 +500,54 @@ public class MovementAndWorldTests : GameTest
         Assert.Equal(38, Pos.y - Origin.y, 1f);
         Run("1 QuickReset");   // respawns in zone 1, at the checkpoint where the path came up
         Until(() => P.onGround);
-        Assert.Equal(11100, Pos.x - Origin.x, 10f);
+        Assert.Equal(11185, Pos.x - Origin.x, 10f);
+    }
+
+    /// <summary>Stands the player in zone 2 at its teleporter, both teleporters visited.</summary>
+    void ToTeleporter2()
+    {
+        NewGame();
+        globalStats.globalUpgradeDict[GU.unlockTeleporters] = 1;
+        At(Scenes.Teleporter1.transform.position.x, 38, 10);
+        At(10200, -2300);
+        Until(() => Singleton<globalStats>.Instance.visitedTeleporters.Contains(2), "Move=-1,0");
+        Run("10");
+    }
+
+    [Fact]
+    public void After_a_teleport_or_the_lift_a_respawn_or_continue_stands_in_the_active_zone()
+    {
+        ToTeleporter2();
+        foreach (string stick in new[] { "0,1", "0,-1" })
+        {
+            Run("2 Move=" + stick);
+            Run("30");
+            Run("1 QuickReset");
+            Run("60");
+            Assert.True(P.onGround && Scenes.Zone1.activeSelf == (stick == "0,1"), "after teleport " + stick + " at " + Pos);
+            Run("10");
+        }
+        Until(() => Pos.x - Origin.x > 11150, "Move=1,0");
+        Until(() => Singleton<ZoneLoader>.Instance.activeZone == 1 && P.onGround);
+        P.onDeath();
+        Run("60");
+        Assert.True(P.onGround && Scenes.Zone1.activeSelf, "after the lift at " + Pos);
+        Saveloader.Instance.manualSave();
+        Assert.EndsWith("ground", NewRun("20", "click MenuCanvas changeScene", "100")[^1].Split(" | ")[0]);
+    }
+
+    [Fact]
+    public void A_round_trip_between_teleporters_teleports_once_a_use()
+    {
+        ToTeleporter2();
+        for (int i = 0; i < 4; i++)
+        {
+            TeleporterScript to = i % 2 == 0 ? Scenes.Teleporter1 : Scenes.Teleporter2;
+            Run("2 Move=0," + (i % 2 == 0 ? "1" : "-1"));
+            Run("30");
+            Assert.True(P.onGround && to.gameObject.activeInHierarchy, "use " + i + " at " + Pos);
+            Assert.Equal(to.transform.position.x, Pos.x, 100f);
+        }
     }
 
     // ---- job 15: camera ----

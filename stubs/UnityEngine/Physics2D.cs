@@ -198,7 +198,8 @@ namespace UnityEngine
         static void Send(Collider2D to, string message, object arg)
         {
             foreach (GameObject g in new[] { to.gameObject, to.attachedRigidbody?.gameObject }.Distinct())
-                if (g != null && !g.destroyed && g.activeInHierarchy) Engine.SendMessage(g, message, arg);
+                // An Exit also reaches a side whose collider was switched off (callbacksOnDisable).
+                if (g != null && !g.destroyed && (g.activeInHierarchy || message.EndsWith("Exit2D"))) Engine.SendMessage(g, message, arg);
         }
 
         internal static void Reset() { touching.Clear(); }
