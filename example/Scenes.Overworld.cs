@@ -307,7 +307,8 @@ public static partial class Scenes
         Teleporter1.gameObject.AddComponent<checkpointScript>();   // a teleport's arrival is a checkpoint of the zone it lands in
         tpBox.SetRef("ObjectReference", Teleporter1.gameObject, "triggerAchievement", true, "achievement", "ACH_TELEPORTERS");
         // The zone 2 to 1 path (its zone 1 end, east of the pit): shown closed until omni dash is bought, then the
-        // trunks grow it open. It walls no one in: the way west is the jump over the pit from the RightWall step. The omni dash box resets the area 1 courses, so it stands in zone 1 with them.
+        // trunks grow it open. It walls no one in: the way west is the jump over the pit from the RightWall step.
+        // The omni dash box resets the area 1 courses, so it stands in zone 1 with them.
         GameObject path = Obj("Zone2to1Path", z, 11000, 0);
         TriggerObj("Checkpoint East", z, 11185, 50, 230, 200).AddComponent<checkpointScript>();   // where the path from zone 2 comes up, over the lift's top
         GameObject closed = Sprite("PathClosed", path.transform, 0, 300);

@@ -440,15 +440,7 @@ public class MovementAndWorldTests : GameTest
     [Fact]
     public void Teleporter_takes_the_player_to_a_visited_linked_teleporter()
     {
-        NewGame();
-        globalStats.globalUpgradeDict[GU.unlockTeleporters] = 1;
-        At(Scenes.Teleporter1.transform.position.x, 38, 10);
-        Run("3 Move=0,-1");
-        Assert.Equal(1, Singleton<ZoneLoader>.Instance.activeZone);
-        At(10200, -2300);
-        Assert.Equal(2, Singleton<ZoneLoader>.Instance.activeZone);
-        Until(() => Singleton<globalStats>.Instance.visitedTeleporters.Contains(2), "Move=-1,0");
-        Run("10");
+        ToTeleporter2();
         Vector3 camOffset = CamPos - Pos;
         Run("2 Move=0,1");
         Assert.Equal(Scenes.Teleporter1.transform.position.x, Pos.x, 100f);
@@ -503,13 +495,17 @@ public class MovementAndWorldTests : GameTest
         Assert.Equal(11185, Pos.x - Origin.x, 10f);
     }
 
-    /// <summary>Stands the player in zone 2 at its teleporter, both teleporters visited.</summary>
+    /// <summary>Stands the player in zone 2 at its teleporter, both teleporters visited (down from the first does
+    /// nothing before the second is visited).</summary>
     void ToTeleporter2()
     {
         NewGame();
         globalStats.globalUpgradeDict[GU.unlockTeleporters] = 1;
         At(Scenes.Teleporter1.transform.position.x, 38, 10);
+        Run("3 Move=0,-1");
+        Assert.Equal(1, Singleton<ZoneLoader>.Instance.activeZone);
         At(10200, -2300);
+        Assert.Equal(2, Singleton<ZoneLoader>.Instance.activeZone);
         Until(() => Singleton<globalStats>.Instance.visitedTeleporters.Contains(2), "Move=-1,0");
         Run("10");
     }
