@@ -287,11 +287,12 @@ public class AtomColliderSystem: SaveableObject
         }
         //remove last added atom's luminosity and mass
         Singleton<globalStats>.Instance.effectiveAtomCount -= Mathf.Pow(atomTierEffectiveness + 10 * (tier), tier) * atomProdMod;
+        Singleton<globalStats>.Instance.grossAtomCount -= 1 + tier * (tier - 1);
         Singleton<globalStats>.Instance.AtomCountInTermsOfWhiteAtoms -= Singleton<Utilities>.Instance.Factorial(2 + tier) / 2;
         //add new atom next tier effectiveness
         Singleton<globalStats>.Instance.effectiveAtomCount += Mathf.Pow(atomTierEffectiveness + 10 * (tier + 1), tier + 1)*atomProdMod;
         Singleton<globalStats>.Instance.AtomCountInTermsOfWhiteAtoms += Singleton<Utilities>.Instance.Factorial(2 + tier+1) / 2;
-        Singleton<globalStats>.Instance.grossAtomCount += 1 + tier*(tier - 1);
+        Singleton<globalStats>.Instance.grossAtomCount += 1 + (tier + 1) * tier;
         craftPS.startColor = tierColors[tier + 1];
         var main = craftPS.main;
         main.startSize = new ParticleSystem.MinMaxCurve(50*(1+tier*0.25f), 85 * (1 + tier * 0.25f));
@@ -306,6 +307,7 @@ public class AtomColliderSystem: SaveableObject
         contents[tier][2 + tier].GetComponent<TrailRenderer>().endColor = tierColors[tier + 1];
         //remove any unneeded atoms
         contents[tier].RemoveRange(0, 3 + tier);
+        contentsTargetLocs[tier].RemoveRange(0, 3 + tier);
         Singleton<globalStats>.Instance.RecalcNpRewardPerTick();
         npDisplay.UpdateDisplay(contents.Count+1);
         if (firstTime)

@@ -78,7 +78,7 @@ public class Audio : Singleton<Audio>
     /// <summary>
     /// Here pitch is an offset from 1, not an absolute value: pitch 0.2 with variance 0 gives 1.2.
     /// </summary>
-    public void PlayAudioSetPitch(AUDIO_ID id, float volume = 1.0f, float pitch= 1.0f, float variance = 0)
+    public void PlayAudioSetPitch(AUDIO_ID id, float volume = 1.0f, float pitch= 0f, float variance = 0)
     {
         foreach (AudioRef i in audioLibrary)
         {
@@ -151,9 +151,8 @@ public class Audio : Singleton<Audio>
 
     IEnumerator IE_AudioSourceCleanUp(AudioSource audioSource)
     {
-        // Waits the clip's unscaled length; a changed pitch alters real playback time, and this
-        // wait does not take that into account.
-        yield return new WaitForSeconds(audioSource.clip.length);
+        // Waits the clip's length at its pitch, since a lower pitch plays it for longer.
+        yield return new WaitForSeconds(audioSource.clip.length / Mathf.Abs(audioSource.pitch));
         Destroy(audioSource.gameObject);
     }
 }

@@ -11,8 +11,8 @@ public class EndCreditsTrigger : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Only objects carrying Movement start the credits. Every such entry starts another
-        // coroutine.
+        // Only objects carrying Movement start the credits. Every such entry restarts the logo
+        // sequence.
         if (collision.GetComponent<Movement>() == null)
         {
             return;
@@ -20,6 +20,7 @@ public class EndCreditsTrigger : MonoBehaviour
 
         credits.SetActive(true);
 
+        StopAllCoroutines();
         StartCoroutine(IE_DoCredits());
     }
 

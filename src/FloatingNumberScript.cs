@@ -23,12 +23,11 @@ public class FloatingNumberScript : Singleton<FloatingNumberScript>
 
     public void spawnNewFloatingNumber(Tuple<string, Color> textData, float sizeMult, Vector3 position, bool compBoosted = false)
     {
-        if (!ActuallySpawnText) {
+        // Pool size is fixed by Start, so with all 200 texts active at once the number is skipped.
+        if (!ActuallySpawnText || inactiveTextInPool.Count == 0) {
             return;
         }
 
-        // Pool size is fixed by Start, so with all 200 texts active at once the empty stack makes
-        // Pop throw InvalidOperationException.
         TextReferenceCache curr = inactiveTextInPool.Pop();
         curr.gameObject.SetActive(true);
         curr.transform.position = position;

@@ -71,6 +71,7 @@ public class KeybindSetterItemScript : MonoBehaviour
         action.action.actionMap.Enable();
         updateText();
         waitingForInputPopup.SetActive(false);
+        obj.Dispose();
     }
 
     private void updateText()

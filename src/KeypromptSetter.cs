@@ -40,9 +40,11 @@ public class KeypromptSetter : MonoBehaviour
                 break;
             case "Gamepad":
                 displayString = actionToPrompt.action.bindings[1].ToDisplayString();
-                // Unlike the keyboard path, there is no fallback here; an unmapped button makes
-                // the indexer throw KeyNotFoundException.
-                displayString = buttonGlyphDict[displayString];
+                // An unmapped button keeps its display string.
+                if (buttonGlyphDict.ContainsKey(displayString))
+                {
+                    displayString = buttonGlyphDict[displayString];
+                }
                 stringToSet.font = fonts[1];
                 break;
             // An unknown scheme logs and leaves the prompt empty.

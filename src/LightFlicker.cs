@@ -31,8 +31,8 @@ public class LightFlicker : MonoBehaviour
         // Both values use the same noise sample, so intensity and radius rise and fall together.
         // Perlin output is roughly 0 to 1, so intensity stays between min and min times (1 +
         // flickerIntensity).
-        light2D.intensity = minIntensity * (1 + Mathf.PerlinNoise1D(Time.time + seed * flickerSpeed) * flickerIntensity);
+        light2D.intensity = minIntensity * (1 + Mathf.PerlinNoise1D(Time.time * flickerSpeed + seed) * flickerIntensity);
         // Radius uses a twentieth of the flicker; with flickerIntensity 3 it grows by up to 15%.
-        light2D.pointLightOuterRadius = minRadius * (1 + Mathf.PerlinNoise1D(Time.time + seed * flickerSpeed) * flickerIntensity/20);
+        light2D.pointLightOuterRadius = minRadius * (1 + Mathf.PerlinNoise1D(Time.time * flickerSpeed + seed) * flickerIntensity/20);
     }
 }

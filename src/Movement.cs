@@ -1998,7 +1998,7 @@ public class Movement : SaveableObject
 			audioSource.loop = false;
 			break;
 		case "smallJump":
-			audioSource.clip = bigJumpSFX[UnityEngine.Random.Range(0, bigJumpSFX.Length)];
+			audioSource.clip = smallJumpSFX[UnityEngine.Random.Range(0, smallJumpSFX.Length)];
 			audioSource.loop = false;
 			break;
 		case "land":
@@ -2104,6 +2104,7 @@ public class Movement : SaveableObject
 			}
 			spriteRenderer2.color = color;
 		}
+		list.Reverse();
 		foreach (int item in list)
 		{
 			try
@@ -2724,7 +2725,7 @@ public class Movement : SaveableObject
 		IList currencyValues = Enum.GetValues(typeof(globalStats.Currencies));
 		for (int j = 0; j < currencyValues.Count; j++)
 		{
-			globalStats.Currencies currencies = (globalStats.Currencies)values[j];
+			globalStats.Currencies currencies = (globalStats.Currencies)currencyValues[j];
 			list2.Add(new SerializedCurrencyDict(currencies, globalStats.currencyLookup[currencies]));
 		}
 		// The temp file is written first. Then the live file is moved aside and the temp file is

@@ -56,6 +56,7 @@ public class MusicPlayer : Singleton<MusicPlayer>
         {
             if (audioLibrary[i].id == id)
             {
+                StopAllCoroutines();
                 StartCoroutine(SwapMusic(audioLibrary[i], id, 100f));
                 // Tracks chosen during Vman are not saved, so the next Start resumes the previous
                 // area's music.
@@ -73,6 +74,7 @@ public class MusicPlayer : Singleton<MusicPlayer>
     {
         oldAudioPlayer.clip = null;
         currentAudioPlayer.clip = null;
+        currentTrackId = AUDIO_ID.none;
     }
     public void playNewMusic(AUDIO_ID id, float transitionSpeedMult = 0.05f, bool isLooping = true, bool forceChange = false)
     {
@@ -83,6 +85,7 @@ public class MusicPlayer : Singleton<MusicPlayer>
         for (int i = 0; i < audioLibrary.Length; i++) {
             if (audioLibrary[i].id == id)
             {
+                StopAllCoroutines();
                 StartCoroutine(SwapMusic(audioLibrary[i], id, transitionSpeedMult, isLooping));
                 if (VmanScript.isCurrentlyVman == false) 
                 {

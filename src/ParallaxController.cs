@@ -17,6 +17,6 @@ public class ParallaxController : MonoBehaviour
 
         // A factor of 0 keeps the layer on its parent; larger factors shift it further towards the
         // camera.
-        transform.position = startpos - new Vector3(distancex, distancey, transform.position.z);
+        transform.position = new Vector3(startpos.x - distancex, startpos.y - distancey, transform.position.z);
     }
 }

@@ -81,6 +81,7 @@ public class PlatformMover : MonoBehaviour
                 gear.speed = 0;
             }
             linearV = Vector2.zero;
+            body.linearVelocity = Vector2.zero;
             diff = Vector2.zero;
             // reset stays on for two physics steps so a running advance coroutine sees it and
             // exits.

@@ -70,9 +70,8 @@ public class SettingsScript : MonoBehaviour
         }
         else
         {
-            // Sets the index to 60, not an option labelled 60, unless the dropdown has that many
-            // options.
-            FPS.value = 60;
+            // Selects the option labelled 60, the rate applied below.
+            FPS.value = FPS.options.FindIndex(option => option.text == "60");
             Application.targetFrameRate = 60;
         }
         if (PlayerPrefs.HasKey("Vsync"))

@@ -51,7 +51,7 @@ public class TreeController : SaveableObject
     {
         foreach (int i in newSegments)
         {
-            try { GrownSegments.Add(i); TreeSegments[i].gameObject.SetActive(true); }
+            try { TreeSegments[i].gameObject.SetActive(true); GrownSegments.Add(i); }
             catch(System.Exception e) { Debug.Log(e); }
             
         }
@@ -103,7 +103,7 @@ public class TreeController : SaveableObject
         boxTimesUsed.Add(plantTreeBox.TimesUsed);
         boxActive.Add(plantTreeBox.isActive);
         boxCaps.Add(plantTreeBox.Cap);
-        boxBaseCaps.Add(plantTreeBox.Cap);
+        boxBaseCaps.Add(plantTreeBox.baseCap);
         boxBaseCapMults.Add(plantTreeBox.baseCapMult);
 
         foreach(TreeSegmentActivationComponent segment in TreeSegments)
@@ -119,7 +119,7 @@ public class TreeController : SaveableObject
                 boxTimesUsed.Add(u.TimesUsed);
                 boxActive.Add(u.isActive);
                 boxCaps.Add(u.Cap);
-                boxBaseCaps.Add(u.Cap);
+                boxBaseCaps.Add(u.baseCap);
                 boxBaseCapMults.Add(u.baseCapMult);
             }
             else

@@ -305,8 +305,8 @@ public class clonesScript : MonoBehaviour
                 cloneKillPsMain.startSizeMultiplier = (1 + cloneBigness[i] * 0.33f) * 30;
                 var temp = cloneKillPs.transform;
                 // A negative end scale means the sprite faces left there, so the emitter's x scale
-                // is flipped as well.
-                temp.localScale *= new Vector2(-1, 1);
+                // is made negative as well.
+                temp.localScale = new Vector3(-Mathf.Abs(temp.localScale.x), temp.localScale.y, temp.localScale.z);
             }
 
             DetermineKillParticleColour(i);
@@ -342,7 +342,7 @@ public class clonesScript : MonoBehaviour
                     globalStats.currencyLookup[globalStats.Currencies.RedPower] = Singleton<globalStats>.Instance.rpCap;
                 }
 
-                FloatingNumberScript.Instance.spawnNewFloatingNumber(CashDisplay.updateCashDisplay(Unity.Mathematics.math.ceil(rpReward), globalStats.Currencies.RedPower, "0e0"), 1 + cloneBigness[i] * 0.4f, activeClones[i].transform.position, compMultUsed);
+                if (FloatingNumberScript.Instance != null) FloatingNumberScript.Instance.spawnNewFloatingNumber(CashDisplay.updateCashDisplay(Unity.Mathematics.math.ceil(rpReward), globalStats.Currencies.RedPower, "0e0"), 1 + cloneBigness[i] * 0.4f, activeClones[i].transform.position, compMultUsed);
             }
 
             if (cloneIsGreen[i])
@@ -350,7 +350,7 @@ public class clonesScript : MonoBehaviour
                 var gpReward = course.gpReward * (1 + cloneBigness[i] * 2) * Singleton<globalStats>.Instance.CloneDustGpCdMult * compMult;
                 globalStats.currencyLookup[globalStats.Currencies.GreenPower] += Unity.Mathematics.math.ceil(gpReward);
 
-                FloatingNumberScript.Instance.spawnNewFloatingNumber(CashDisplay.updateCashDisplay(Unity.Mathematics.math.ceil(gpReward), globalStats.Currencies.GreenPower, "0e0"), 1 + cloneBigness[i] * 0.4f, activeClones[i].transform.position, compMultUsed);
+                if (FloatingNumberScript.Instance != null) FloatingNumberScript.Instance.spawnNewFloatingNumber(CashDisplay.updateCashDisplay(Unity.Mathematics.math.ceil(gpReward), globalStats.Currencies.GreenPower, "0e0"), 1 + cloneBigness[i] * 0.4f, activeClones[i].transform.position, compMultUsed);
             }
 
             if (cloneIsBlue[i])
@@ -358,7 +358,7 @@ public class clonesScript : MonoBehaviour
                 var bpReward = (1 + cloneBigness[i] * 2) * Singleton<globalStats>.Instance.CloneDustGpCdMult * compMult;
                 globalStats.currencyLookup[globalStats.Currencies.GreenPower] += Unity.Mathematics.math.ceil(bpReward);
 
-                FloatingNumberScript.Instance.spawnNewFloatingNumber(CashDisplay.updateCashDisplay(Unity.Mathematics.math.ceil(bpReward), globalStats.Currencies.GreenPower, "0e0"), 1 + cloneBigness[i] * 0.4f, activeClones[i].transform.position, compMultUsed);
+                if (FloatingNumberScript.Instance != null) FloatingNumberScript.Instance.spawnNewFloatingNumber(CashDisplay.updateCashDisplay(Unity.Mathematics.math.ceil(bpReward), globalStats.Currencies.GreenPower, "0e0"), 1 + cloneBigness[i] * 0.4f, activeClones[i].transform.position, compMultUsed);
             }
 
             if (upgrades.localUpgradeDict[localUpgrades.localUpgradeSet.enableCloneDustGeneration] >= 1)
@@ -366,7 +366,7 @@ public class clonesScript : MonoBehaviour
                 var dcReward = course.CdReward * (1 + cloneBigness[i] * 2) * compMult * Singleton<globalStats>.Instance.CloneDustGpCdMult;
                 globalStats.currencyLookup[globalStats.Currencies.CloneDust] += Unity.Mathematics.math.ceil(dcReward);
 
-                FloatingNumberScript.Instance.spawnNewFloatingNumber(CashDisplay.updateCashDisplay(Unity.Mathematics.math.ceil(dcReward), globalStats.Currencies.CloneDust, "0e0"), 1 + cloneBigness[i] * 0.4f, activeClones[i].transform.position, compMultUsed);
+                if (FloatingNumberScript.Instance != null) FloatingNumberScript.Instance.spawnNewFloatingNumber(CashDisplay.updateCashDisplay(Unity.Mathematics.math.ceil(dcReward), globalStats.Currencies.CloneDust, "0e0"), 1 + cloneBigness[i] * 0.4f, activeClones[i].transform.position, compMultUsed);
 
                 Singleton<globalStats>.Instance.RecalcCloneDustMult();
             }

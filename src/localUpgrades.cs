@@ -515,7 +515,7 @@ public class localUpgrades : MonoBehaviour
 				// For a wall-jump box, a cost of 50 left by the reset becomes 500.
 				multiplier = 10f;
             }
-			else if (MovementBox.movementUpgrade == upgradeBox.movementUpgrades.wallJump)
+			else if (MovementBox.movementUpgrade == upgradeBox.movementUpgrades.dash)
             {
 				multiplier = 5f;
             }

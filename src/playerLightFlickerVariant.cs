@@ -29,6 +29,6 @@ public class playerLightFlickerVariant : MonoBehaviour
     private void LateUpdate()
     {
         // With flickerIntensity 1.5, noise 0 to 1 scales the base by 1 to 2.5.
-        light2D.intensity = minIntensity *(1 + (Mathf.PerlinNoise1D(Time.time + (seed*flickerSpeed)) * flickerIntensity));
+        light2D.intensity = minIntensity *(1 + (Mathf.PerlinNoise1D(Time.time * flickerSpeed + seed) * flickerIntensity));
     }
 }

@@ -26,7 +26,7 @@ public class spikeScript : MonoBehaviour
                 playerKilled = true;
             }
             // With graceFrames 1, the second consecutive physics step inside kills.
-            if (counter > graceFrames)
+            else if (counter > graceFrames)
             {
                 collision.gameObject.GetComponent<Movement>().onDeath();
                 //Rotate player to spike rotation

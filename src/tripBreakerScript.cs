@@ -73,8 +73,7 @@ public class tripBreakerScript : SaveableObject
     /// </summary>
     public void fixedArea(int courseNumber)
     {
-        // Passing areaLights.Length still reaches areaLights[courseNumber], which is beyond the
-        // last index.
+        // The last course, areaLights.Length, fixes its own area and has no next area to light.
         if (courseNumber <= areaLights.Length)
         {
             //Fix the other area
@@ -89,6 +88,7 @@ public class tripBreakerScript : SaveableObject
             }
 
             //Light up the next adear
+            if (courseNumber == areaLights.Length) return;
             areaLights[courseNumber].SetActive(true);
             lerpLightSet(courseNumber);
             activeLights[courseNumber] = true;

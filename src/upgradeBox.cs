@@ -121,7 +121,7 @@ public class upgradeBox : MonoBehaviour
 			{
 				SteamUserStats.SetAchievement("ACH_SECRET_1");
 				Singleton<globalStats>.Instance.secretsFound++;
-				SteamUserStats.SetStat("Secrets",Singleton<globalStats>.Instance.secretsFound+1);
+				SteamUserStats.SetStat("Secrets",Singleton<globalStats>.Instance.secretsFound);
 				Debug.Log("Secrets found "+Singleton<globalStats>.Instance.secretsFound.ToString());
 				if (Singleton<globalStats>.Instance.secretsFound == 17)
 				{
@@ -752,9 +752,9 @@ public class upgradeBox : MonoBehaviour
 		// has outgrown the cash.
 		IEnumerator buyMaxRoutine()
 		{
-			estimatedNumCanBuyRn = GetNumPlayerCouldBuy().Item1;
-			onUsePS.Emit(4 + estimatedNumCanBuyRn);//do this now, since they have the correct amount of cash when this routine starts
-			for (int i = 0; i < estimatedNumCanBuyRn; i++)
+			int numToBuy = estimatedNumCanBuyRn = GetNumPlayerCouldBuy().Item1;
+			onUsePS.Emit(4 + numToBuy);//do this now, since they have the correct amount of cash when this routine starts
+			for (int i = 0; i < numToBuy; i++)
 			{
 				if (globalStats.currencyLookup[upgradeCurrency] >= upgradeCost)
 				{

@@ -101,6 +101,7 @@ public class CourseAndUpgradeTests : GameTest
         Run("30");
         Assert.Equal(3, Stats.AtomCountInTermsOfWhiteAtoms);
         Assert.Equal(0.11, Stats.effectiveAtomCount, 6);
+        Assert.Equal(1, Stats.grossAtomCount);
         Assert.Equal(0.11 * (1 + 3 / 60.0), Stats.NPrewardPerTick, 6);
         Assert.Equal(Stats.NPrewardPerTick * 6000, Stats.NPrewardCap, 6);
         double np = globalStats.currencyLookup[Cur.AtomicPower];
@@ -171,6 +172,7 @@ public class CourseAndUpgradeTests : GameTest
         Assert.Equal((2.0, 2.5), (Scenes.Course2.tier, Scenes.Course2.rewardTier));
         upgradeBox lights = Box("C2 movement dash");
         Assert.Equal(LU.activateNextBreakerLights, lights.upgrade);
+        Assert.Equal(15000, lights.upgradeCost);   // five times the dash box's reset price
         Cash = lights.upgradeCost;
         Stand(6000);
         Hop();
@@ -228,6 +230,20 @@ public class CourseAndUpgradeTests : GameTest
         Run("50 Move=1,0"); Run("20"); Run("90 Move=1,0");
         Assert.Null(Singleton<CurrencyDisplayController>.Instance.currentCourse);
         Assert.Equal(fast, clones.pathLength);
+    }
+
+    [Fact]
+    public void ARunFinishedFacingLeft_SendsEachCloneKillBurstLeft()
+    {
+        NewGame();
+        // Over the finish line with a jump, then back into it walking left.
+        foreach (string line in new[] { "125 Move=1,0", "30 Move=1,0 Jump", "30 Move=1,0", "40 Move=-1,0" }) Run(line);
+        Transform burst = Clones(Scenes.Course1).transform.Find("CloneKillPS");
+        for (int kills = 1; kills <= 2; kills++)
+        {
+            for (int i = 0; i < 400 && Cash < 5 * kills; i++) Run("1");
+            Assert.Equal(new Vector3(-1, 1, 1), burst.localScale);
+        }
     }
 
     [Fact]

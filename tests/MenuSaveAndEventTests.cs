@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using Steamworks;
 using TMPro;
@@ -281,6 +282,9 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Equal(MusicPlayer.AUDIO_ID.Area1Track1, Music.currentTrackId);
         Assert.InRange(Source("Area1Track1").volume, 0.03f, 0.1f);
         Assert.InRange(Source("Area2Track1").volume, 0.4f, 0.47f);
+        Music.JumpToNewMusic(MusicPlayer.AUDIO_ID.Area2Track1);
+        Run("30");
+        Assert.Equal((0.5f, 0f), (Source("Area2Track1").volume, Source("Area1Track1").volume));
     }
 
     // ---- job 21: VMAN speedrun ----
@@ -462,6 +466,11 @@ public class MenuSaveAndEventTests : GameTest
         // The lamp's radius rises with its intensity (one noise sample: 0.8·(1 + 3n) and 300·(1 + 0.15n)).
         Assert.Equal(300 * (1 + (lamp.intensity / 0.8f - 1) / 20), lamp.pointLightOuterRadius, 2);
         Assert.True(playerLight.intensity >= 0.9f && playerLight.intensity <= 2.25f && playerLight.intensity != 1);
+        typeof(LightFlicker).GetField("flickerSpeed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lamp.GetComponent<LightFlicker>(), 0f);
+        Run("1");
+        float still = lamp.intensity;
+        Run("5");
+        Assert.Equal(still, lamp.intensity);   // no speed, no flicker
         Assert.True(bob.localPosition.y != 300 && Mathf.Abs(bob.localPosition.y - 300) < 0.25f);
         float fan = decor.transform.Find("Fan").GetComponent<Animator>().speed;
         Assert.True(fan >= 0.8f && fan <= 1.2f && fan != 1);

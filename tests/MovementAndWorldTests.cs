@@ -378,6 +378,12 @@ public class MovementAndWorldTests : GameTest
         Assert.Equal(7900, Scenes.MovingPlatform.transform.position.x, 1f);
         Assert.Equal(7900, Pos.x, 5f);
         Assert.True(P.onGround && Pos.y > 290);
+        Run("60");   // on its way back when the zone goes off and on again
+        Singleton<ZoneLoader>.Instance.LoadZone(2);
+        Run("5");
+        Singleton<ZoneLoader>.Instance.LoadZone(1);
+        Run("60");
+        Assert.Equal(7500, Scenes.MovingPlatform.transform.position.x, 1f);
     }
 
     [Fact]
@@ -594,6 +600,10 @@ public class MovementAndWorldTests : GameTest
         Assert.Equal(CamPos.x * 0.5f, GameObject.Find("Parallax").transform.position.x, 1f);
         Assert.Equal(CamPos.x * 0.9f, GameObject.Find("FarBackground").transform.position.x, 1f);
         Assert.Equal(CamPos.y * 0.9f, GameObject.Find("FarBackground").transform.position.y, 1f);
+        Transform layer = GameObject.Find("Parallax").transform;
+        layer.position += new Vector3(0, 0, 5);   // a layer behind its parent
+        Run("1");
+        Assert.Equal(5, layer.position.z);
     }
 
     [Fact]
