@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using System.Linq;
 using Steamworks;
 using TMPro;
@@ -466,7 +465,7 @@ public class MenuSaveAndEventTests : GameTest
         // The lamp's radius rises with its intensity (one noise sample: 0.8·(1 + 3n) and 300·(1 + 0.15n)).
         Assert.Equal(300 * (1 + (lamp.intensity / 0.8f - 1) / 20), lamp.pointLightOuterRadius, 2);
         Assert.True(playerLight.intensity >= 0.9f && playerLight.intensity <= 2.25f && playerLight.intensity != 1);
-        typeof(LightFlicker).GetField("flickerSpeed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lamp.GetComponent<LightFlicker>(), 0f);
+        Scenes.Set(lamp.GetComponent<LightFlicker>(), "flickerSpeed", 0f);
         Run("1");
         float still = lamp.intensity;
         Run("5");
