@@ -711,8 +711,8 @@ public class Movement : SaveableObject
 				}
 			}
 			sr = base.transform.Find("Sprite").GetComponent<SpriteRenderer>();
-			SpriteRenderer[] componentsInChildren = base.transform.parent.Find("Afterimages").GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer spriteRenderer in componentsInChildren)
+			SpriteRenderer[] afterimageRenderers = base.transform.parent.Find("Afterimages").GetComponentsInChildren<SpriteRenderer>();
+			foreach (SpriteRenderer spriteRenderer in afterimageRenderers)
 			{
 				inactiveAfterimages.Push(spriteRenderer);
 				spriteRenderer.gameObject.SetActive(value: false);
@@ -780,60 +780,59 @@ public class Movement : SaveableObject
 			}
 		}
 		HandleAfterimages();
-		float num = 10f;
-		float num2 = 0f;
+		float stepRayHeight = 10f;
+		float dashRayReach = 0f;
 		if (cutsceneMode == cutsceneModes.dash)
 		{
-			num2 = 2f;
-			num += 10f;
+			dashRayReach = 2f;
+			stepRayHeight += 10f;
 		}
-		Vector2 vector;
-		Vector2 vector2;
-		Vector2 end;
-		Vector2 end2;
+		Vector2 stepSideRayStart;
+		Vector2 stepFloorRayStart;
+		Vector2 headSideRayStart;
+		Vector2 footSideRayStart;
 		if (facingRight)
 		{
-			vector = base.transform.position + new Vector3(24f, num);
-			vector2 = base.transform.position + new Vector3(27f + num2, num);
-			end = base.transform.position + new Vector3(15f, 19f);
-			end2 = base.transform.position + new Vector3(15f, -18f);
+			stepSideRayStart = base.transform.position + new Vector3(24f, stepRayHeight);
+			stepFloorRayStart = base.transform.position + new Vector3(27f + dashRayReach, stepRayHeight);
+			headSideRayStart = base.transform.position + new Vector3(15f, 19f);
+			footSideRayStart = base.transform.position + new Vector3(15f, -18f);
 		}
 		else
 		{
-			vector = base.transform.position + new Vector3(-24f, num);
-			vector2 = base.transform.position + new Vector3(-27f - num2, num);
-			end = base.transform.position + new Vector3(-15f, 19f);
-			end2 = base.transform.position + new Vector3(-15f, -18f);
+			stepSideRayStart = base.transform.position + new Vector3(-24f, stepRayHeight);
+			stepFloorRayStart = base.transform.position + new Vector3(-27f - dashRayReach, stepRayHeight);
+			headSideRayStart = base.transform.position + new Vector3(-15f, 19f);
+			footSideRayStart = base.transform.position + new Vector3(-15f, -18f);
 		}
-		Debug.DrawRay(vector, wallJumpFacing * (6f + num2), Color.red);
-		Debug.DrawRay(vector2, Vector2.down * (33f + num), Color.red);
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(vector, wallJumpFacing, 6f + num2, groundRaycastLayer);
-		RaycastHit2D raycastHit2D2 = Physics2D.Raycast(vector2, Vector2.down, 33f + num, groundRaycastLayer);
-		RaycastHit2D raycastHit2D3 = Physics2D.Raycast(end2, wallJumpFacing, 14f, groundRaycastLayer);
-		RaycastHit2D raycastHit2D4 = Physics2D.Raycast(end, wallJumpFacing, 14f, groundRaycastLayer);
-		RaycastHit2D raycastHit2D5;
+		Debug.DrawRay(stepSideRayStart, wallJumpFacing * (6f + dashRayReach), Color.red);
+		Debug.DrawRay(stepFloorRayStart, Vector2.down * (33f + stepRayHeight), Color.red);
+		RaycastHit2D stepSideHit = Physics2D.Raycast(stepSideRayStart, wallJumpFacing, 6f + dashRayReach, groundRaycastLayer);
+		RaycastHit2D stepFloorHit = Physics2D.Raycast(stepFloorRayStart, Vector2.down, 33f + stepRayHeight, groundRaycastLayer);
+		RaycastHit2D footSideHit = Physics2D.Raycast(footSideRayStart, wallJumpFacing, 14f, groundRaycastLayer);
+		RaycastHit2D headSideHit = Physics2D.Raycast(headSideRayStart, wallJumpFacing, 14f, groundRaycastLayer);
+		RaycastHit2D sideHit;
 		if (onGround || dashActive)
 		{
-			raycastHit2D5 = raycastHit2D;
+			sideHit = stepSideHit;
 		}
 		else
 		{
-			raycastHit2D5 = raycastHit2D3;
+			sideHit = footSideHit;
 		}
 		// Steps up a ledge only while moving faster than half top speed and not rising, with the
 		// lower side ray clear and floor found ahead. The upper side ray must also be clear, so
 		// walls are not climbed.
-		if (dashFramesRemaining != dashFrames && (bool)raycastHit2D2 && !raycastHit2D5 && !raycastHit2D4 && Mathf.Abs(Velocity.x) > runSpeed * 10f / 2f && body.linearVelocityY < 10f)
+		if (dashFramesRemaining != dashFrames && stepFloorHit && !sideHit && !headSideHit && Mathf.Abs(Velocity.x) > runSpeed * 10f / 2f && body.linearVelocityY < 10f)
 		{
-			Vector3 by = base.transform.position;
-			Vector2 v = default(Vector2);
-			v.y = raycastHit2D2.point.y + defaultColliderSize.y + defaultColliderOffset.y;
-			if (v.y > base.transform.position.y)
+			Vector3 positionBeforeStep = base.transform.position;
+			float stepTop = stepFloorHit.point.y + defaultColliderSize.y + defaultColliderOffset.y;
+			if (stepTop > base.transform.position.y)
 			{
 				// The 38 subtracted keeps the player's feet at the stepped surface instead of the
 				// collider top.
-				base.transform.position = new Vector2(base.transform.position.x, v.y - 38f);
-				stepUpAnim.onSteppedUp(by - base.transform.position);
+				base.transform.position = new Vector2(base.transform.position.x, stepTop - 38f);
+				stepUpAnim.onSteppedUp(positionBeforeStep - base.transform.position);
 			}
 		}
 		if (WaitingForDashInput)
@@ -921,76 +920,76 @@ public class Movement : SaveableObject
 		{
 			DashBounceFrames--;
 		}
-		Vector2 vector;
-		Vector2 vector2;
-		Vector2 vector3;
-		Vector2 vector4;
-		Vector2 vector5;
-		Vector2 end;
-		Vector2 end2;
+		Vector2 backFootRayStart;
+		Vector2 backBlockingRayStart;
+		Vector2 frontFootRayStart;
+		Vector2 frontBlockingRayStart;
+		Vector2 middleFootRayStart;
+		Vector2 headWallRayStart;
+		Vector2 footWallRayStart;
 		if (facingRight)
 		{
-			vector = base.transform.position + new Vector3(-15f, -18f, 0f);
-			vector2 = base.transform.position + new Vector3(-9f, -18f, 0f);
-			vector3 = base.transform.position + new Vector3(25f, -18f, 0f);
-			vector4 = base.transform.position + new Vector3(21f, -18f, 0f);
-			vector5 = base.transform.position + new Vector3(6f, -18f, 0f);
-			end = base.transform.position + new Vector3(15f, 19f, 0f);
-			end2 = base.transform.position + new Vector3(15f, -18f, 0f);
+			backFootRayStart = base.transform.position + new Vector3(-15f, -18f, 0f);
+			backBlockingRayStart = base.transform.position + new Vector3(-9f, -18f, 0f);
+			frontFootRayStart = base.transform.position + new Vector3(25f, -18f, 0f);
+			frontBlockingRayStart = base.transform.position + new Vector3(21f, -18f, 0f);
+			middleFootRayStart = base.transform.position + new Vector3(6f, -18f, 0f);
+			headWallRayStart = base.transform.position + new Vector3(15f, 19f, 0f);
+			footWallRayStart = base.transform.position + new Vector3(15f, -18f, 0f);
 			wallJumpFacing = Vector2.right;
 		}
 		else
 		{
-			vector = base.transform.position + new Vector3(15f, -18f, 0f);
-			vector2 = base.transform.position + new Vector3(9f, -18f, 0f);
-			vector3 = base.transform.position + new Vector3(-25f, -18f, 0f);
-			vector4 = base.transform.position + new Vector3(-21f, -18f, 0f);
-			vector5 = base.transform.position + new Vector3(-6f, -18f, 0f);
-			end = base.transform.position + new Vector3(-15f, 19f);
-			end2 = base.transform.position + new Vector3(-15f, -18f);
+			backFootRayStart = base.transform.position + new Vector3(15f, -18f, 0f);
+			backBlockingRayStart = base.transform.position + new Vector3(9f, -18f, 0f);
+			frontFootRayStart = base.transform.position + new Vector3(-25f, -18f, 0f);
+			frontBlockingRayStart = base.transform.position + new Vector3(-21f, -18f, 0f);
+			middleFootRayStart = base.transform.position + new Vector3(-6f, -18f, 0f);
+			headWallRayStart = base.transform.position + new Vector3(-15f, 19f);
+			footWallRayStart = base.transform.position + new Vector3(-15f, -18f);
 			wallJumpFacing = Vector2.left;
 		}
-		Debug.DrawRay(vector, Vector2.down * 23f, Color.green);
-		Debug.DrawRay(vector3, Vector2.down * 23f, Color.green);
-		Debug.DrawRay(vector5, Vector2.down * 23f, Color.green);
-		Debug.DrawRay(vector2, Vector2.down * 23f, Color.blue);
-		Debug.DrawRay(vector4, Vector2.down * 23f, Color.blue);
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(vector, Vector2.down, 22f, groundRaycastLayer);
-		RaycastHit2D raycastHit2D2 = Physics2D.Raycast(vector2, Vector2.down, 22f, blockingGroundRaycastLayer);
-		RaycastHit2D raycastHit2D3 = Physics2D.Raycast(vector3, Vector2.down, 22f, groundRaycastLayer);
-		RaycastHit2D raycastHit2D4 = Physics2D.Raycast(vector4, Vector2.down, 22f, blockingGroundRaycastLayer);
-		RaycastHit2D raycastHit2D5 = Physics2D.Raycast(vector5, Vector2.down, 22f, groundRaycastLayer);
-		RaycastHit2D raycastHit2D6 = Physics2D.Raycast(vector, Vector2.down, 5f, groundRaycastLayer);
-		RaycastHit2D raycastHit2D7 = Physics2D.Raycast(vector3, Vector2.down, 5f, groundRaycastLayer);
-		RaycastHit2D raycastHit2D8 = Physics2D.Raycast(vector, Vector2.down, -25f, groundRaycastLayer);
-		RaycastHit2D raycastHit2D9 = Physics2D.Raycast(vector3, Vector2.down, -25f, groundRaycastLayer);
-		float num = 0f;
+		Debug.DrawRay(backFootRayStart, Vector2.down * 23f, Color.green);
+		Debug.DrawRay(frontFootRayStart, Vector2.down * 23f, Color.green);
+		Debug.DrawRay(middleFootRayStart, Vector2.down * 23f, Color.green);
+		Debug.DrawRay(backBlockingRayStart, Vector2.down * 23f, Color.blue);
+		Debug.DrawRay(frontBlockingRayStart, Vector2.down * 23f, Color.blue);
+		RaycastHit2D backGroundHit = Physics2D.Raycast(backFootRayStart, Vector2.down, 22f, groundRaycastLayer);
+		RaycastHit2D backBlockingHit = Physics2D.Raycast(backBlockingRayStart, Vector2.down, 22f, blockingGroundRaycastLayer);
+		RaycastHit2D frontGroundHit = Physics2D.Raycast(frontFootRayStart, Vector2.down, 22f, groundRaycastLayer);
+		RaycastHit2D frontBlockingHit = Physics2D.Raycast(frontBlockingRayStart, Vector2.down, 22f, blockingGroundRaycastLayer);
+		RaycastHit2D middleGroundHit = Physics2D.Raycast(middleFootRayStart, Vector2.down, 22f, groundRaycastLayer);
+		RaycastHit2D backShortHit = Physics2D.Raycast(backFootRayStart, Vector2.down, 5f, groundRaycastLayer);
+		RaycastHit2D frontShortHit = Physics2D.Raycast(frontFootRayStart, Vector2.down, 5f, groundRaycastLayer);
+		RaycastHit2D backReverseHit = Physics2D.Raycast(backFootRayStart, Vector2.down, -25f, groundRaycastLayer);
+		RaycastHit2D frontReverseHit = Physics2D.Raycast(frontFootRayStart, Vector2.down, -25f, groundRaycastLayer);
+		float wallRayReach = 0f;
 		if (currentlyTouchedMovingPlatform != null || dashActive)
 		{
-			num = 3f;
+			wallRayReach = 3f;
 		}
-		Debug.DrawRay(end2, wallJumpFacing * 12f, Color.green);
-		Debug.DrawRay(end, wallJumpFacing * 12f, Color.green);
-		RaycastHit2D raycastHit2D10 = Physics2D.Raycast(end2, wallJumpFacing, 12f + num, groundRaycastLayer);
-		RaycastHit2D raycastHit2D11 = Physics2D.Raycast(end, wallJumpFacing, 12f + num, groundRaycastLayer);
-		RaycastHit2D raycastHit2D12 = Physics2D.Raycast(end2, wallJumpFacing, 12f + num, blockingGroundRaycastLayer);
-		RaycastHit2D raycastHit2D13 = Physics2D.Raycast(end, wallJumpFacing, 12f + num, blockingGroundRaycastLayer);
+		Debug.DrawRay(footWallRayStart, wallJumpFacing * 12f, Color.green);
+		Debug.DrawRay(headWallRayStart, wallJumpFacing * 12f, Color.green);
+		RaycastHit2D footWallHit = Physics2D.Raycast(footWallRayStart, wallJumpFacing, 12f + wallRayReach, groundRaycastLayer);
+		RaycastHit2D headWallHit = Physics2D.Raycast(headWallRayStart, wallJumpFacing, 12f + wallRayReach, groundRaycastLayer);
+		RaycastHit2D footWallBlockingHit = Physics2D.Raycast(footWallRayStart, wallJumpFacing, 12f + wallRayReach, blockingGroundRaycastLayer);
+		RaycastHit2D headWallBlockingHit = Physics2D.Raycast(headWallRayStart, wallJumpFacing, 12f + wallRayReach, blockingGroundRaycastLayer);
 		// The short rays touch ground while the -25 length rays miss. Away from moving platforms,
 		// this lifts the player 10 units instead of leaving them stuck there.
-		if ((bool)raycastHit2D6 || (bool)raycastHit2D7)
+		if (backShortHit || frontShortHit)
 		{
-			if (!raycastHit2D8 && !raycastHit2D9 && currentlyTouchedMovingPlatform == null)
+			if (!backReverseHit && !frontReverseHit && currentlyTouchedMovingPlatform == null)
 			{
 				base.transform.position += new Vector3(0f, 10f, 0f);
 			}
 		}
-		if ((raycastHit2D5.collider != null && raycastHit2D2.collider == null && raycastHit2D4.collider == null) || (raycastHit2D.collider != null && raycastHit2D2.collider == null) || (raycastHit2D3.collider != null && raycastHit2D4.collider == null && Velocity.y < 200f))
+		if ((middleGroundHit.collider != null && backBlockingHit.collider == null && frontBlockingHit.collider == null) || (backGroundHit.collider != null && backBlockingHit.collider == null) || (frontGroundHit.collider != null && frontBlockingHit.collider == null && Velocity.y < 200f))
 		{
 			if ((!touchingSideOfMovingBlock || currentlyTouchedMovingPlatform == null) && !recentlyJumped)
 			{
-				if (raycastHit2D.collider != null)
+				if (backGroundHit.collider != null)
 				{
-					if (raycastHit2D.collider.CompareTag("Ground"))
+					if (backGroundHit.collider.CompareTag("Ground"))
 					{
 						touchedSolidGround(touchedGround: true);
 					}
@@ -999,9 +998,9 @@ public class Movement : SaveableObject
 						touchedMossyGround(touchedGround: true);
 					}
 				}
-				else if (raycastHit2D3.collider != null)
+				else if (frontGroundHit.collider != null)
 				{
-					if (raycastHit2D3.collider.CompareTag("Ground"))
+					if (frontGroundHit.collider.CompareTag("Ground"))
 					{
 						touchedSolidGround(touchedGround: true);
 					}
@@ -1010,9 +1009,9 @@ public class Movement : SaveableObject
 						touchedMossyGround(touchedGround: true);
 					}
 				}
-				else if (raycastHit2D5.collider != null)
+				else if (middleGroundHit.collider != null)
 				{
-					if (raycastHit2D5.collider.CompareTag("Ground"))
+					if (middleGroundHit.collider.CompareTag("Ground"))
 					{
 						touchedSolidGround(touchedGround: true);
 					}
@@ -1034,12 +1033,12 @@ public class Movement : SaveableObject
 			// A wall counts only when the side ray hits plain ground and not the blocking layer.
 			// The player must also be airborne, not rising faster than 200 unless dashing, and not
 			// already inside a wall jump push.
-			if (((raycastHit2D10.collider != null && raycastHit2D12.collider == null) || (raycastHit2D11.collider != null && raycastHit2D13.collider == null)) && !onGround && (Velocity.y <= 200f || dashActive) && wallJumpUnlocked && wallJumpDirection == 0f)
+			if (((footWallHit.collider != null && footWallBlockingHit.collider == null) || (headWallHit.collider != null && headWallBlockingHit.collider == null)) && !onGround && (Velocity.y <= 200f || dashActive) && wallJumpUnlocked && wallJumpDirection == 0f)
 			{
-				if (raycastHit2D10.collider != null)
+				if (footWallHit.collider != null)
 				{
 					emitWallSlideParticlesThisFrame = true;
-					if (raycastHit2D10.collider.CompareTag("Ground"))
+					if (footWallHit.collider.CompareTag("Ground"))
 					{
 						touchedSolidGround(touchedGround: false);
 					}
@@ -1048,10 +1047,10 @@ public class Movement : SaveableObject
 						touchedMossyGround(touchedGround: false);
 					}
 				}
-				else if (raycastHit2D11.collider != null)
+				else if (headWallHit.collider != null)
 				{
 					emitWallSlideParticlesThisFrame = false;
-					if (raycastHit2D11.collider.CompareTag("Ground"))
+					if (headWallHit.collider.CompareTag("Ground"))
 					{
 						touchedSolidGround(touchedGround: false);
 					}
@@ -1060,7 +1059,7 @@ public class Movement : SaveableObject
 						touchedMossyGround(touchedGround: false);
 					}
 				}
-				bool flag = false;
+				bool wallJumped = false;
 				if (wallBouncePossible && jumpBuffer)
 				{
 					MostRecentUpwardsMoveWasNormalJump = false;
@@ -1069,8 +1068,8 @@ public class Movement : SaveableObject
 					cutsceneMode = cutsceneModes.none;
 					endDash(capVerticalV: false);
 					SpecialWallJump(1f, wallBounceMovementLock, Vector2.up * wallBounceMagnitude.y);
-					addMomentum(new Vector2(0f - wallJumpDirection, 0f), wallBounceMagnitude.x);
-					flag = true;
+					addMomentum(new Vector2(-wallJumpDirection, 0f), wallBounceMagnitude.x);
+					wallJumped = true;
 				}
 				else if (cutsceneMode == cutsceneModes.dash && dashDirection.y <= 0f)
 				{
@@ -1083,10 +1082,10 @@ public class Movement : SaveableObject
 					{
 						MostRecentUpwardsMoveWasNormalJump = false;
 						SpecialWallJump(0.6f, 1f, base.transform.up * dashBoostUpwards);
-						flag = true;
+						wallJumped = true;
 					}
 				}
-				if (!flag && Velocity.y <= 200f)
+				if (!wallJumped && Velocity.y <= 200f)
 				{
 					momentum = Vector2.zero;
 					// Setting -1 marks that the final cling has started, so the cling begins only
@@ -1136,21 +1135,21 @@ public class Movement : SaveableObject
 				}
 			}
 		}
-		float num2 = 1f;
+		float gravityMult = 1f;
 		// Holding down at more than 0.6 raises gravity and the terminal cap by 1.4x, unless the
 		// player is already rising quickly.
 		if (MoveAxis.y < -0.6 && body.linearVelocityY < 300f)
 		{
-			num2 = 1.4f;
+			gravityMult = 1.4f;
 		}
 		timeInAir += Time.fixedDeltaTime;
 		if (Velocity.y < -75f && !OnWall && !onGround)
 		{
-			Velocity.y -= 50f * Time.fixedDeltaTime * gravity * fastFallMod * num2;
+			Velocity.y -= 50f * Time.fixedDeltaTime * gravity * fastFallMod * gravityMult;
 		}
 		else if (!isFinalWallClingActive)
 		{
-			Velocity.y -= 50f * Time.fixedDeltaTime * gravity * num2;
+			Velocity.y -= 50f * Time.fixedDeltaTime * gravity * gravityMult;
 		}
 		else
 		{
@@ -1162,9 +1161,9 @@ public class Movement : SaveableObject
 		}
 		// Above terminal speed, speed is eased back toward the cap rather than snapped to it. The
 		// long-fall cutscene is exempt because it clamps separately.
-		if (Velocity.y < (0f - maxDownwardsSpeed) * 8f * num2 && cutsceneMode != cutsceneModes.longfall)
+		if (Velocity.y < -maxDownwardsSpeed * 8f * gravityMult && cutsceneMode != cutsceneModes.longfall)
 		{
-			Velocity.y = Mathf.Lerp(Velocity.y, (0f - maxDownwardsSpeed) * 8f * num2, PostMaxDownwardsSpeedDrag);
+			Velocity.y = Mathf.Lerp(Velocity.y, -maxDownwardsSpeed * 8f * gravityMult, PostMaxDownwardsSpeedDrag);
 		}
 		// Gives a small upward push near the top of an arc, between 200 and -50 vertical speed,
 		// which makes the apex float. MoveLeftAndRight grants extra air control while this flag is
@@ -1223,7 +1222,7 @@ public class Movement : SaveableObject
 					canHyper = true;
 				}
 			}
-			else if (dashDirection.y > 0f && dashDirection.x != 0f && ((raycastHit2D10.collider != null) || (raycastHit2D11.collider != null)) && wallJumpUnlocked)
+			else if (dashDirection.y > 0f && dashDirection.x != 0f && ((footWallHit.collider != null) || (headWallHit.collider != null)) && wallJumpUnlocked)
 			{
 				dashDirection.x = 0f;
 				dashDirection.Normalize();
@@ -1232,17 +1231,17 @@ public class Movement : SaveableObject
 					wallBouncePossible = true;
 				}
 			}
-			Vector2 v2 = dashDirection;
+			Vector2 dashMoveDirection = dashDirection;
 			if (dashDirection.y > 0f)
 			{
 				// Mathf.Lerp clamps t to 0..1. Upward dash speed is therefore full early in the
 				// dash and drops toward DashDroopBaseline of its y as framesSinceLastDash nears
 				// dashFrames.
-				v2.y = Mathf.Lerp(0f, dashDirection.y, DashDroopBaseline + DashDroopIntensityOverTime * (dashFrames - framesSinceLastDash));
+				dashMoveDirection.y = Mathf.Lerp(0f, dashDirection.y, DashDroopBaseline + DashDroopIntensityOverTime * (dashFrames - framesSinceLastDash));
 			}
 			// Velocities use the tuning value times 10. runSpeed 2000 means a top run speed of
 			// 20000.
-			Velocity = v2 * dashSpeed * 10f;
+			Velocity = dashMoveDirection * dashSpeed * 10f;
 			CheckForSuperJump();
 			determineSpriteDirection();
 			break;
@@ -1254,9 +1253,9 @@ public class Movement : SaveableObject
 		case cutsceneModes.longfall:
 			Velocity.x = 0f;
 			Velocity.y -= 50f * Time.fixedDeltaTime * gravity / 2f;
-			if (Velocity.y < (0f - longfallMult) * maxDownwardsSpeed * 10f)
+			if (Velocity.y < -longfallMult * maxDownwardsSpeed * 10f)
 			{
-				Velocity.y = (0f - longfallMult) * maxDownwardsSpeed * 10f;
+				Velocity.y = -longfallMult * maxDownwardsSpeed * 10f;
 			}
 			break;
 		case cutsceneModes.spring:
@@ -1378,15 +1377,15 @@ public class Movement : SaveableObject
 			}
 			if (wallJumpsLeft > 0)
 			{
-				Velocity.y += 50f * Time.fixedDeltaTime * (gravity - (float)wallSlideFriction);
-				if (Velocity.y < (float)(-maxWallSlideSpeed) * speedMult * 0.8f)
+				Velocity.y += 50f * Time.fixedDeltaTime * (gravity - wallSlideFriction);
+				if (Velocity.y < -maxWallSlideSpeed * speedMult * 0.8f)
 				{
-					Velocity.y = Mathf.Lerp(Velocity.y, (float)(-maxWallSlideSpeed) * speedMult, PostMaxDownwardsSpeedDrag);
+					Velocity.y = Mathf.Lerp(Velocity.y, -maxWallSlideSpeed * speedMult, PostMaxDownwardsSpeedDrag);
 				}
 			}
 			else
 			{
-				Velocity.y += 50f * Time.fixedDeltaTime * (gravity - (float)(wallSlideFriction + 2));
+				Velocity.y += 50f * Time.fixedDeltaTime * (gravity - (wallSlideFriction + 2));
 			}
 		}
 		if (!OnWall && wallJumpsLeft > 0)
@@ -1476,11 +1475,9 @@ public class Movement : SaveableObject
 		CancelInvoke("cancelJumpBuffer");
 		coyoteFrames = 0f;
 		onGround = false;
-		Transform transform = base.transform;
-		Transform transform2 = base.transform;
 		// Lifting 2 units and setting recentlyJumped for 0.03 s stops the ground rays from
 		// re-grounding the player on the next physics step.
-		transform.position = (transform2.position = transform2.position + new Vector3(0f, 2f));
+		base.transform.position += new Vector3(0f, 2f);
 		recentlyJumped = true;
 		Invoke("endRecentJump", 0.03f);
 		playSFX("bigJump");
@@ -1499,20 +1496,17 @@ public class Movement : SaveableObject
 		}
 		normalCollider.offset = dashColliderOffset;
 		normalCollider.size = dashColliderSize;
-		Vector2 vector;
 		if (canHyper)
 		{
 			MostRecentUpwardsMoveWasNormalJump = false;
 			Velocity.y = jumpForce * hyperJumpHeightMod;
 			if (MoveAxis.x > 0f)
 			{
-				vector = Vector2.right;
-				addMomentum(vector, hyperJumpMagnitude);
+				addMomentum(Vector2.right, hyperJumpMagnitude);
 			}
 			else if (MoveAxis.x < 0f)
 			{
-				vector = Vector2.left;
-				addMomentum(vector, hyperJumpMagnitude);
+				addMomentum(Vector2.left, hyperJumpMagnitude);
 			}
 			// Pre-dash momentum is added back only when it points the same way as the dash, and
 			// only if this hyper starts at least 4 units lower than the last one. Repeating the
@@ -1536,18 +1530,15 @@ public class Movement : SaveableObject
 			Velocity.y = jumpForce;
 			if (MoveAxis.x > 0f)
 			{
-				vector = Vector2.right;
-				addMomentum(vector, dashJumpMagnitude);
+				addMomentum(Vector2.right, dashJumpMagnitude);
 			}
 			else if (MoveAxis.x < 0f)
 			{
-				vector = Vector2.left;
-				addMomentum(vector, dashJumpMagnitude);
+				addMomentum(Vector2.left, dashJumpMagnitude);
 			}
 			else
 			{
-				vector = new Vector2(dashDirection.x, 0f);
-				addMomentum(vector, dashJumpMagnitude);
+				addMomentum(new Vector2(dashDirection.x, 0f), dashJumpMagnitude);
 			}
 		}
 	}
@@ -1558,37 +1549,37 @@ public class Movement : SaveableObject
 		{
 			return;
 		}
-		Vector2 zero = Vector2.zero;
+		Vector2 inheritedV = Vector2.zero;
 		if (triggeredByJump)
 		{
 			movingPlatformCoyote = -1f;
-			float num = -9999999f;
+			float largestMagnitude = -9999999f;
 			foreach (Vector2 item in platformMomentumHistory)
 			{
-				if (item.magnitude > num)
+				if (item.magnitude > largestMagnitude)
 				{
-					num = item.magnitude;
-					zero = item;
+					largestMagnitude = item.magnitude;
+					inheritedV = item;
 				}
 			}
 		}
 		else
 		{
-			zero = linearV;
+			inheritedV = linearV;
 		}
 		// Within the cooldown, a new inheritance replaces the previous one only if it is at least
 		// as strong. The older amount is subtracted first, so two inheritances never stack.
 		if (movingPlatformInheritCooldown > 0f)
 		{
-			if (lastInheritedPlatformV.sqrMagnitude > zero.sqrMagnitude)
+			if (lastInheritedPlatformV.sqrMagnitude > inheritedV.sqrMagnitude)
 			{
 				return;
 			}
 			momentum -= lastInheritedPlatformV;
 			lastInheritedPlatformV = Vector2.zero;
 		}
-		momentum += zero;
-		lastInheritedPlatformV = zero;
+		momentum += inheritedV;
+		lastInheritedPlatformV = inheritedV;
 		movingPlatformInheritCooldown = MaxMovingPlatformInheritCd;
 		if (currentlyTouchedMovingPlatform != null)
 		{
@@ -1659,7 +1650,7 @@ public class Movement : SaveableObject
 		wallJumpsLeft--;
 		wallCoyoteFrames = 0f;
 		OnWall = false;
-		wallJumpDirection = (0f - base.transform.localScale.x) * directionMagnitudeMod;
+		wallJumpDirection = -base.transform.localScale.x * directionMagnitudeMod;
 		Velocity.x = runSpeed * wallJumpDirection * 10f;
 		base.transform.position += new Vector3(wallJumpDirection, 1f);
 		Velocity.y = wallJumpForce;
@@ -1708,7 +1699,7 @@ public class Movement : SaveableObject
 				dashFramesRemaining = dashFrames;
 				if (MoveAxis == Vector2.zero || (!omniDashUnlocked && MoveAxis.x == 0f))
 				{
-					dashDirection = new Vector2(facingRight ? 1 : (-1), 0f);
+					dashDirection = new Vector2(facingRight ? 1 : -1, 0f);
 					WaitingForDashInput = true;
 				}
 				else
@@ -1732,7 +1723,7 @@ public class Movement : SaveableObject
 				if (OnWall && wallCoyoteFrames == maxWallCoyoteFrames)
 				{
 					facingRight = !facingRight;
-					dashDirection.x = (facingRight ? 1 : (-1));
+					dashDirection.x = facingRight ? 1 : -1;
 					Debug.Log(OnWall);
 					Debug.Log(wallCoyoteFrames.ToString() + " " + maxWallCoyoteFrames.ToString());
 					wallCoyoteFrames = 0f;
@@ -1787,9 +1778,7 @@ public class Movement : SaveableObject
 				CancelInvoke("cancelJumpBuffer");
 				coyoteFrames = 0f;
 				onGround = false;
-				Transform transform = base.transform;
-				Transform transform2 = base.transform;
-				transform.position = (transform2.position = transform2.position + new Vector3(0f, 5f));
+				base.transform.position += new Vector3(0f, 5f);
 				Velocity.y = jumpForce;
 				recentlyJumped = true;
 				Invoke("endRecentJump", 0.03f);
@@ -1841,7 +1830,7 @@ public class Movement : SaveableObject
 								// on the next line. That value is zero when a wall push is not in
 								// progress.
 								base.transform.position += new Vector3(wallJumpDirection, 1f);
-								wallJumpDirection = 0f - base.gameObject.transform.localScale.x;
+								wallJumpDirection = -base.gameObject.transform.localScale.x;
 								Velocity.y = wallJumpForce;
 								wallJumpMovementLockRemaining = wallJumpMovementLockFrames;
 								Velocity.x = runSpeed * wallJumpDirection * 10f;
@@ -1951,9 +1940,9 @@ public class Movement : SaveableObject
 			{
 				Velocity.x = 1f * runSpeed * 10f;
 			}
-			else if (Velocity.x < (0f - runSpeed) * 10f)
+			else if (Velocity.x < -runSpeed * 10f)
 			{
-				Velocity.x = (0f - runSpeed) * 10f;
+				Velocity.x = -runSpeed * 10f;
 			}
 		}
 		else
@@ -2070,7 +2059,7 @@ public class Movement : SaveableObject
 		// The timer adds distance rather than time, so afterimages space out evenly by distance
 		// travelled. The pool comes from the Afterimages children, and Pop throws if every one is
 		// in use.
-		if ((momentum.magnitude > afterimageMomentumMagnitudeRequired && body.linearVelocity.magnitude > 400f) || body.linearVelocityY < (0f - maxDownwardsSpeed * 10f) - 1f || dashActive)
+		if ((momentum.magnitude > afterimageMomentumMagnitudeRequired && body.linearVelocity.magnitude > 400f) || body.linearVelocityY < -maxDownwardsSpeed * 10f - 1f || dashActive)
 		{
 			if (dashActive)
 			{
@@ -2092,20 +2081,20 @@ public class Movement : SaveableObject
 				activeAfterimages.Add(spriteRenderer);
 			}
 		}
-		List<int> list = new List<int>();
+		List<int> expiredAfterimages = new List<int>();
 		for (int i = 0; i < activeAfterimages.Count; i++)
 		{
 			afterimageTimeAlive[i] += Time.deltaTime / afterimageLifetime;
-			SpriteRenderer spriteRenderer2 = activeAfterimages[i];
+			SpriteRenderer afterimage = activeAfterimages[i];
 			Color color = Color.Lerp(afterimageColors[0], afterimageColors[1], afterimageTimeAlive[i]);
 			if (afterimageTimeAlive[i] >= 1f)
 			{
-				list.Add(i);
+				expiredAfterimages.Add(i);
 			}
-			spriteRenderer2.color = color;
+			afterimage.color = color;
 		}
-		list.Reverse();
-		foreach (int item in list)
+		expiredAfterimages.Reverse();
+		foreach (int item in expiredAfterimages)
 		{
 			try
 			{
@@ -2118,7 +2107,7 @@ public class Movement : SaveableObject
 			{
 			}
 		}
-		list.Clear();
+		expiredAfterimages.Clear();
 	}
 
 	/// <summary>
@@ -2205,14 +2194,14 @@ public class Movement : SaveableObject
 		if (SteamManager.Initialized)
 		{
 			Steamworks.SteamUserStats.SetAchievement("ACH_DIE");
-			Steamworks.SteamUserStats.GetStat("Deaths", out int pData);
-			Steamworks.SteamUserStats.SetStat("Deaths", pData + 1);
+			Steamworks.SteamUserStats.GetStat("Deaths", out int deaths);
+			Steamworks.SteamUserStats.SetStat("Deaths", deaths + 1);
 			// Exact equality fires each death achievement once, on the 100th and 500th death.
-			if (pData + 1 == 100)
+			if (deaths + 1 == 100)
 			{
 				Steamworks.SteamUserStats.SetAchievement("ACH_DIE_100");
 			}
-			else if (pData + 1 == 500)
+			else if (deaths + 1 == 500)
 			{
 				Steamworks.SteamUserStats.SetAchievement("ACH_DIE_500");
 			}
@@ -2326,11 +2315,11 @@ public class Movement : SaveableObject
 					// Landing dust scales with drop height. A 300-unit drop emits 5 + 4 = 9
 					// particles, capped at 20. A landing more than 150 above the jump start emits
 					// none.
-					float num = heightOfLastJumpStart - base.transform.position.y;
-					if (num > -150f)
+					float dropHeight = heightOfLastJumpStart - base.transform.position.y;
+					if (dropHeight > -150f)
 					{
-						int emitParams = Mathf.Min(5 + (int)num / 75, 20);
-						metalLandParticles.Emit(emitParams);
+						int particleCount = Mathf.Min(5 + (int)dropHeight / 75, 20);
+						metalLandParticles.Emit(particleCount);
 					}
 				}
 				PlayFootstep();
@@ -2364,7 +2353,7 @@ public class Movement : SaveableObject
 					emission.rateOverTime = 0f;
 				}
 				// Emission is 30 at maxWallSlideSpeed and scales down linearly as the slide slows.
-				float rateOverTime = Velocity.y / (0f - (float)maxWallSlideSpeed) * 30f;
+				float rateOverTime = Velocity.y / -maxWallSlideSpeed * 30f;
 				emission = metalWallParticles.emission;
 				emission.rateOverTime = rateOverTime;
 			}
@@ -2398,11 +2387,11 @@ public class Movement : SaveableObject
 				if (timeInAir > 0.8f)
 				{
 					playSFX("grassLand");
-					float num = heightOfLastJumpStart - base.transform.position.y;
-					if (num > -150f)
+					float dropHeight = heightOfLastJumpStart - base.transform.position.y;
+					if (dropHeight > -150f)
 					{
-						int emitParams = Mathf.Min(4 + (int)num / 65, 16);
-						grassLandParticles.Emit(emitParams);
+						int particleCount = Mathf.Min(4 + (int)dropHeight / 65, 16);
+						grassLandParticles.Emit(particleCount);
 					}
 				}
 				else
@@ -2438,7 +2427,7 @@ public class Movement : SaveableObject
 				}
 				// Grass emission has a 7 offset, so slow slides emit nothing. At full slide speed
 				// it emits 25 - 7 = 18.
-				float rateOverTime = Mathf.Max(Velocity.y / (0f - (float)maxWallSlideSpeed) * 25f - 7f, 0f);
+				float rateOverTime = Mathf.Max(Velocity.y / -maxWallSlideSpeed * 25f - 7f, 0f);
 				emission = grassWallParticles.emission;
 				emission.rateOverTime = rateOverTime;
 			}
@@ -2487,19 +2476,19 @@ public class Movement : SaveableObject
 		// 6 = 8, so each half takes about 1/8 s.
 		Vector2 targetScale = new Vector2(animSprite.localScale.y * 1.2f, animSprite.localScale.x * 0.9f) * 1f;
 		float durationMult = 2f + 60f * (initialScale.y - 0.9f);
-		float num = Time.deltaTime * durationMult;
-		while (num < 1f)
+		float progress = Time.deltaTime * durationMult;
+		while (progress < 1f)
 		{
-			num += Time.deltaTime * durationMult;
-			animSprite.localScale = Vector2.Lerp(initialScale, targetScale, num);
+			progress += Time.deltaTime * durationMult;
+			animSprite.localScale = Vector2.Lerp(initialScale, targetScale, progress);
 			animSprite.localPosition = new Vector3(0f, (animSprite.localScale.y - 1f) * 50f);
 			yield return new WaitForEndOfFrame();
 		}
-		num = 0f;
-		while (num < 1f)
+		progress = 0f;
+		while (progress < 1f)
 		{
-			num += Time.deltaTime * durationMult;
-			animSprite.localScale = Vector2.Lerp(targetScale, Vector2.one, num);
+			progress += Time.deltaTime * durationMult;
+			animSprite.localScale = Vector2.Lerp(targetScale, Vector2.one, progress);
 			animSprite.localPosition = new Vector3(0f, (animSprite.localScale.y - 1f) * 50f);
 			yield return new WaitForEndOfFrame();
 		}
@@ -2511,13 +2500,13 @@ public class Movement : SaveableObject
 	{
 		if (Velocity.y < 0f)
 		{
-			float num = 300f;
-			float num2 = 0.0028f;
+			float stretchStartSpeed = 300f;
+			float stretchPerSpeed = 0.0028f;
 			// Stretch starts above 300 fall speed and grows with the square root. At 1200 it is
 			// sqrt(900) times 0.0028 = 0.084.
-			float num3 = Mathf.Sqrt(Mathf.Max((0f - Velocity.y) - num, 0f));
-			num3 *= num2;
-			animator.transform.localScale = new Vector2(1f - num3, 1f + num3);
+			float stretch = Mathf.Sqrt(Mathf.Max(-Velocity.y - stretchStartSpeed, 0f));
+			stretch *= stretchPerSpeed;
+			animator.transform.localScale = new Vector2(1f - stretch, 1f + stretch);
 		}
 	}
 
@@ -2529,11 +2518,11 @@ public class Movement : SaveableObject
 	private IEnumerator coroutineJumpingSquashstretch()
 	{
 		Vector2 initialScale = new Vector2(0.78f, 1.19f);
-		float num = 0f;
-		while (num < 1f)
+		float progress = 0f;
+		while (progress < 1f)
 		{
-			num += Time.deltaTime * 8.2f;
-			animator.transform.localScale = Vector2.Lerp(initialScale, Vector2.one, num);
+			progress += Time.deltaTime * 8.2f;
+			animator.transform.localScale = Vector2.Lerp(initialScale, Vector2.one, progress);
 			yield return new WaitForEndOfFrame();
 		}
 		animator.transform.localScale = Vector2.one;
@@ -2549,10 +2538,10 @@ public class Movement : SaveableObject
 		IEnumerator IETimeStop()
 		{
 			Time.timeScale = 0f;
-			float num = 0f;
-			while (num <= duration)
+			float elapsed = 0f;
+			while (elapsed <= duration)
 			{
-				num += Time.unscaledDeltaTime;
+				elapsed += Time.unscaledDeltaTime;
 				yield return new WaitForEndOfFrame();
 			}
 			if (!pauseMenu.menuOpen)
@@ -2633,8 +2622,8 @@ public class Movement : SaveableObject
 		{
 			Steamworks.SteamUserStats.SetAchievement("ACH_SPRING");
 			Steamworks.SteamUserStats.StoreStats();
-			Steamworks.SteamUserStats.GetAchievement("ACH_SPRING", out var pbAchieved);
-			Debug.Log("achievement unlocked: " + pbAchieved);
+			Steamworks.SteamUserStats.GetAchievement("ACH_SPRING", out var achieved);
+			Debug.Log("achievement unlocked: " + achieved);
 		}
 		MostRecentUpwardsMoveWasNormalJump = false;
 		onGround = false;
@@ -2714,24 +2703,24 @@ public class Movement : SaveableObject
 
 	public override void save(string folder)
 	{
-		List<SerializedUpgradeDict> list = new List<SerializedUpgradeDict>();
-		IList values = Enum.GetValues(typeof(globalStats.globalUpgradeSet));
-		for (int i = 0; i < values.Count; i++)
+		List<SerializedUpgradeDict> upgrades = new List<SerializedUpgradeDict>();
+		IList upgradeValues = Enum.GetValues(typeof(globalStats.globalUpgradeSet));
+		for (int i = 0; i < upgradeValues.Count; i++)
 		{
-			globalStats.globalUpgradeSet globalUpgradeSet = (globalStats.globalUpgradeSet)values[i];
-			list.Add(new SerializedUpgradeDict(globalUpgradeSet, globalStats.globalUpgradeDict[globalUpgradeSet]));
+			globalStats.globalUpgradeSet upgrade = (globalStats.globalUpgradeSet)upgradeValues[i];
+			upgrades.Add(new SerializedUpgradeDict(upgrade, globalStats.globalUpgradeDict[upgrade]));
 		}
-		List<SerializedCurrencyDict> list2 = new List<SerializedCurrencyDict>();
+		List<SerializedCurrencyDict> currencies = new List<SerializedCurrencyDict>();
 		IList currencyValues = Enum.GetValues(typeof(globalStats.Currencies));
 		for (int j = 0; j < currencyValues.Count; j++)
 		{
-			globalStats.Currencies currencies = (globalStats.Currencies)currencyValues[j];
-			list2.Add(new SerializedCurrencyDict(currencies, globalStats.currencyLookup[currencies]));
+			globalStats.Currencies currency = (globalStats.Currencies)currencyValues[j];
+			currencies.Add(new SerializedCurrencyDict(currency, globalStats.currencyLookup[currency]));
 		}
 		// The temp file is written first. Then the live file is moved aside and the temp file is
 		// renamed into its place. If writing the JSON throws, the previous playerdata.txt is left
 		// untouched.
-		string contents = JsonUtility.ToJson(new SaveObject(base.transform.position, respawnPoint, dashUnlocked, maxAirDashes, wallJumpUnlocked, doubleJumpUnlocked, maxAirJumps, list, list2, cam.transform.position, UnityEngine.Object.FindAnyObjectByType<cameraMover>().camSize, blockSwapUnlocked, blockSwapper.isBlueActive, lightActive, lightRadius, Singleton<ZoneLoader>.Instance.activeZone, Singleton<globalStats>.Instance.currentA1State, Singleton<globalStats>.Instance.visitedTeleporters, omniDashUnlocked, Singleton<globalStats>.Instance.Zone2toZone1PathOpen, Singleton<globalStats>.Instance.vmanScore));
+		string contents = JsonUtility.ToJson(new SaveObject(base.transform.position, respawnPoint, dashUnlocked, maxAirDashes, wallJumpUnlocked, doubleJumpUnlocked, maxAirJumps, upgrades, currencies, cam.transform.position, UnityEngine.Object.FindAnyObjectByType<cameraMover>().camSize, blockSwapUnlocked, blockSwapper.isBlueActive, lightActive, lightRadius, Singleton<ZoneLoader>.Instance.activeZone, Singleton<globalStats>.Instance.currentA1State, Singleton<globalStats>.Instance.visitedTeleporters, omniDashUnlocked, Singleton<globalStats>.Instance.Zone2toZone1PathOpen, Singleton<globalStats>.Instance.vmanScore));
 		System.IO.File.WriteAllText(Application.persistentDataPath + folder + "/playerdatatemp.txt", contents);
 		System.IO.File.Delete(Application.persistentDataPath + folder + "backup/playerdata.txt");
 		if (System.IO.File.Exists(Application.persistentDataPath + folder + "/playerdata.txt"))
