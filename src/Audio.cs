@@ -45,9 +45,8 @@ public class Audio : Singleton<Audio>
     {
         // Only the first entry with a matching id is used; with no match a warning is logged and
         // nothing plays.
-        foreach (AudioRef i in audioLibrary)
+        foreach (AudioRef audioRef in audioLibrary)
         {
-            AudioRef audioRef = i;
             if (audioRef.id == id)
             {
                 //Instantiate a new source, for now just create the object dynamically
@@ -80,9 +79,8 @@ public class Audio : Singleton<Audio>
     /// </summary>
     public void PlayAudioSetPitch(AUDIO_ID id, float volume = 1.0f, float pitch= 0f, float variance = 0)
     {
-        foreach (AudioRef i in audioLibrary)
+        foreach (AudioRef audioRef in audioLibrary)
         {
-            AudioRef audioRef = i;
             if (audioRef.id == id)
             {
                 //Instantiate a new source, for now just create the object dynamically
@@ -115,9 +113,8 @@ public class Audio : Singleton<Audio>
     /// </summary>
     public void PlayAudioAtPoint(AUDIO_ID id, Vector3 position, float volume = 1.0f, float pitchVariance=0)
     {
-        foreach (AudioRef i in audioLibrary)
+        foreach (AudioRef audioRef in audioLibrary)
         {
-            AudioRef audioRef = i;
             if (audioRef.id == id)
             {
                 //Instantiate a new source, for now just create the object dynamically

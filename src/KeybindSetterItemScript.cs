@@ -66,12 +66,12 @@ public class KeybindSetterItemScript : MonoBehaviour
             action.action.PerformInteractiveRebinding().WithBindingGroup("Gamepad").WithTargetBinding(1).OnComplete(finishBinding).Start();
         }
     }
-    private void finishBinding(InputActionRebindingExtensions.RebindingOperation obj)
+    private void finishBinding(InputActionRebindingExtensions.RebindingOperation operation)
     {
         action.action.actionMap.Enable();
         updateText();
         waitingForInputPopup.SetActive(false);
-        obj.Dispose();
+        operation.Dispose();
     }
 
     private void updateText()
@@ -79,7 +79,7 @@ public class KeybindSetterItemScript : MonoBehaviour
         buttonGlyphDict = Singleton<ButtonToGlyphDict>.Instance.buttonToGlyphDict;
         keyGlyphDict = Singleton<ButtonToGlyphDict>.Instance.keyToGlyphDict;
         //updating key
-        InputAction curr = (InputAction)action;
+        InputAction curr = action;
         string keyString = "";
         string controllerString = "";
         // The composite path never sets the controller text, so it keeps what it had, or becomes

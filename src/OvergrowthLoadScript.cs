@@ -78,12 +78,12 @@ public class OvergrowthLoadScript : Singleton<OvergrowthLoadScript>
     public void OnLoad()
     {
         Debug.Log("Loading a1 state! " + Singleton<globalStats>.Instance.currentA1State);
-        bool b = false;
+        bool isOvergrown = false;
         // Overgrown raises scale factors to 1.01; any other state only recomputes costs for boxes
         // still at 1.
         if(Singleton<globalStats>.Instance.currentA1State == globalStats.area1states.Overgrown)
         {
-            b = true;
+            isOvergrown = true;
             setA1CoursePowMults();
         }
         else
@@ -104,11 +104,11 @@ public class OvergrowthLoadScript : Singleton<OvergrowthLoadScript>
 
         foreach(GameObject g in overgrowthEnable)
         {
-            g.SetActive(b);
+            g.SetActive(isOvergrown);
         }
         foreach (GameObject g in overgrowthDisable)
         {
-            g.SetActive(!b);
+            g.SetActive(!isOvergrown);
         }
 
         // In the tripBreaker menu state the first disable-list object stays hidden, so that list

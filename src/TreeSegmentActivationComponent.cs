@@ -22,10 +22,10 @@ public class TreeSegmentActivationComponent : MonoBehaviour
 
     public void growTreePart()
     {
-        StartCoroutine(be());
+        StartCoroutine(IE_GrowTreePart());
     }
 
-    IEnumerator be()
+    IEnumerator IE_GrowTreePart()
     {
         // The land stays hidden and without collision until the animation ends, so it cannot be
         // stood on mid-growth.
@@ -58,8 +58,7 @@ public class TreeSegmentActivationComponent : MonoBehaviour
             Vector2 defaultPosition = trunk.transform.localPosition;
             Vector2 defaultScale = trunk.transform.localScale;
 
-            float verticalSize = 0;
-            verticalSize += trunk.GetComponent<SpriteRenderer>().bounds.size.y;
+            float verticalSize = trunk.GetComponent<SpriteRenderer>().bounds.size.y;
             float halfVerticalSize = verticalSize / 2;
 
 

@@ -11,15 +11,15 @@ public class Utilities : Singleton<Utilities>
     /// </summary>
     public void ObjectLerp(Transform itemToLerp, Vector2 to, float rate)
     {
-        StartCoroutine(empt());
-        IEnumerator empt()
+        StartCoroutine(LerpRoutine());
+        IEnumerator LerpRoutine()
         {
-            float dist = 0;
+            float progress = 0;
             Vector2 from = itemToLerp.localPosition;
-            while (dist <= 1)
+            while (progress <= 1)
             {
-                dist += rate * Time.deltaTime;
-                itemToLerp.localPosition = Vector2.Lerp(from, to, dist);
+                progress += rate * Time.deltaTime;
+                itemToLerp.localPosition = Vector2.Lerp(from, to, progress);
                 yield return new WaitForEndOfFrame();
             }
         }

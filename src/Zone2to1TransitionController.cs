@@ -38,13 +38,13 @@ public class Zone2to1TransitionController : MonoBehaviour
 
     public void doStateVisuals()
     {
-        StartCoroutine(bf());
+        StartCoroutine(IE_GrowTrunks());
     }
 
     /// <summary>
     /// Grows each trunk in turn from its base. The first trunk also opens the path partway through.
     /// </summary>
-    IEnumerator bf()
+    IEnumerator IE_GrowTrunks()
     {
         Audio.Instance.PlayAudio(Audio.AUDIO_ID.treeGrowing);
         // All trunks are hidden first so each one appears only when its turn comes.
@@ -61,9 +61,7 @@ public class Zone2to1TransitionController : MonoBehaviour
 
             // Half the sprite height is how far the trunk is pushed down at the start, so it looks
             // rooted while it scales up.
-            float halfVerticalSize = 0;
-            halfVerticalSize += trunk.GetComponent<SpriteRenderer>().bounds.size.y;
-            halfVerticalSize /= 2;
+            float halfVerticalSize = trunk.GetComponent<SpriteRenderer>().bounds.size.y / 2;
 
             var trunkMat = trunk.GetComponent<SpriteRenderer>().material;
 

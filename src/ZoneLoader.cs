@@ -19,7 +19,7 @@ public class ZoneLoader : Singleton<ZoneLoader>
     {
         // Reloading the active zone is skipped unless forced.
         if (activeZone == zoneToLoad && !force) return;
-        IEnumerator func()
+        IEnumerator ShowLoadingThenLoad()
         {
             if (!force)
             {
@@ -36,7 +36,7 @@ public class ZoneLoader : Singleton<ZoneLoader>
             yield return new WaitForSeconds(1.5f);
             loadingText.SetActive(false);
         }
-        StartCoroutine(func());
+        StartCoroutine(ShowLoadingThenLoad());
     }
 
     private void _LoadZone(int zoneToLoad)

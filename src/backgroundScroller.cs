@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Places the background at the camera's accumulated movement times a parallax factor per axis; z
-/// is never changed.
+/// Places the background at zeroPoint plus the camera's accumulated movement times a parallax
+/// factor per axis; z is never changed.
 /// </summary>
 public class backgroundScroller : MonoBehaviour
 {

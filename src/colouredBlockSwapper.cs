@@ -31,7 +31,7 @@ public class colouredBlockSwapper : Singleton<colouredBlockSwapper>
         foreach (GameObject block in defOrderingBlockArrays[0])
         {
             block.GetComponent<TilemapCollider2D>().enabled = true;
-            // Setting .material gives each renderer its own material instance, so the opacity
+            // Reading .material gives each renderer its own material instance, so the opacity
             // change stays on this tilemap.
             block.GetComponent<TilemapRenderer>().material.SetFloat("_Opacity", 0);
             block.GetComponent<Tilemap>().color = new Color(1 , 1, 1, 1f);

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Rendering.Universal;
 
 /// <summary>
-/// Flickers the attached 2D light around just under its starting intensity using Perlin noise.
+/// Flickers the attached 2D light upward from just under its starting intensity using Perlin noise.
 /// </summary>
 [RequireComponent(typeof(Light2D))]
 public class playerLightFlickerVariant : MonoBehaviour
@@ -19,8 +19,7 @@ public class playerLightFlickerVariant : MonoBehaviour
         //Get the component and a random seed value
         light2D = GetComponent<Light2D>();
         player = GetComponent<Movement>();
-        // The flicker only raises intensity from this base, so the light hovers around its
-        // original level.
+        // The flicker only raises intensity from this base, just under the light's original level.
         minIntensity = light2D.intensity - 0.1f;
         // A random offset per light keeps several flickers from moving in step.
         seed = Random.Range(0, 100);
