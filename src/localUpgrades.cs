@@ -464,7 +464,7 @@ public class localUpgrades : MonoBehaviour
 
 	/// <summary>
 	/// Resets this course for a new prestige run. A breaker prestige additionally converts the
-	/// movement box into the emergency-lights upgrade at a higher cost. The tier values and flags
+	/// movement box into the emergency-lights upgrade at a scaled cost. The tier values and flags
 	/// are passed through unchanged to the course's own reset.
 	/// </summary>
 	public void OnPrestige(bool isResettingCloneTime, double newTier, double newRewardTier, bool isBreakerPrestige = false, bool isAtomPrestige = false, bool useA1PrestigeMod = true)
@@ -481,8 +481,8 @@ public class localUpgrades : MonoBehaviour
 		// Keys are copied with ToList because assigning through the indexer while enumerating the
 		// live Keys collection throws InvalidOperationException. Only values change here, so the
 		// key set stays complete.
-		foreach (localUpgradeSet box in localUpgradeDict.Keys.ToList()) {
-			localUpgradeDict[box] = 0;
+		foreach (localUpgradeSet upgrade in localUpgradeDict.Keys.ToList()) {
+			localUpgradeDict[upgrade] = 0;
 		}
 
 		// Clones are reset before the course. Both lookups search the parent and its descendants
@@ -504,7 +504,7 @@ public class localUpgrades : MonoBehaviour
         {
 			// The steps below must stay in this order. The box is reactivated first, then
 			// retargeted at the lights upgrade, then reset, and only then has its cost scaled.
-			// Scaling before onPrestige would let the reset work from an unscaled cost.
+			// Scaling before onPrestige would be lost, as the reset rebuilds the cost from its base.
 			MovementBox.reactivateAndReset();
 			
 			// A movement box holding any other upgrade keeps multiplier 1, so its cost is
@@ -520,14 +520,12 @@ public class localUpgrades : MonoBehaviour
 				multiplier = 5f;
             }
 
-			// Both fields are set so that the purchased upgrade and the one used for modifiers
-			// agree. A box with only one of them changed would apply or label a different upgrade
-			// than it charges for.
+			// modifiedLocalUpgrade is kept in step with upgrade.
 			MovementBox.upgrade = localUpgradeSet.activateNextBreakerLights;
 			MovementBox.modifiedLocalUpgrade = localUpgradeSet.activateNextBreakerLights;
 			MovementBox.onPrestige(false);
 			MovementBox.upgradeCost *= multiplier;
-			// The prompt is refreshed last so it reflects the new upgrade and the scaled cost.
+			// The prompt is refreshed last so it reflects the new upgrade.
 			MovementBox.SetBoxPromptActiveState();
         }
     }

@@ -264,8 +264,7 @@ public class upgradeBox : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds the price from scratch by replaying one scaling step per past purchase. This keeps
-	/// a loaded box at the same price it had when saved.
+	/// Rebuilds the price from scratch by replaying one scaling step per past purchase.
 	/// </summary>
 	public void CalcBoxCost()
 	{
@@ -284,7 +283,7 @@ public class upgradeBox : MonoBehaviour
 	/// <summary>
 	/// The multibuy refresh uses a random 0.2 to 0.4 s period and the colour refresh a random
 	/// offset. Many boxes then spread their work over different frames. The cancel stops a second
-	/// repeat from stacking when the box is re-enabled.
+	/// multibuy repeat from stacking when the box is re-enabled.
 	/// </summary>
 	private void OnEnable()
 	{
@@ -430,29 +429,29 @@ public class upgradeBox : MonoBehaviour
 
 		if (tripBreaker)
 		{
-			foreach (var coursesToReset in coursesToReset)
+			foreach (var courseToReset in coursesToReset)
 			{
 				// Course 5 and course 4 get different OnPrestige flags from every other course in
 				// the reset list.
-				bool isGreen = coursesToReset.courseNumber == 4;
-				if (coursesToReset.courseNumber == 5)
+				bool isGreen = courseToReset.courseNumber == 4;
+				if (courseToReset.courseNumber == 5)
 				{
-					coursesToReset.GetComponentInChildren<localUpgrades>().OnPrestige(true, course.tier,
+					courseToReset.GetComponentInChildren<localUpgrades>().OnPrestige(true, course.tier,
 						course.rewardTier,
 						false, false, true);
 				}
 				else
 				{
-					coursesToReset.GetComponentInChildren<localUpgrades>().OnPrestige(isGreen, course.tier + coursesToReset.tier, course.tier + coursesToReset.tier,
+					courseToReset.GetComponentInChildren<localUpgrades>().OnPrestige(isGreen, course.tier + courseToReset.tier, course.tier + courseToReset.tier,
 						!isGreen, false, true);
 				}
 
 				ObjectReference.GetComponent<upgradeBox>().enabled = false;
 				
 
-				coursesToReset.personalBonusDisplay.color = Color.red;
-				coursesToReset.rewardDisplay.color = Color.red;
-				coursesToReset.currentTimeDisplay.text = "CIRCUIT BROKEN";
+				courseToReset.personalBonusDisplay.color = Color.red;
+				courseToReset.rewardDisplay.color = Color.red;
+				courseToReset.currentTimeDisplay.text = "CIRCUIT BROKEN";
 			}
 
 			tripBreakerScript.TripBreaker();
@@ -607,8 +606,8 @@ public class upgradeBox : MonoBehaviour
 				{
 					tierEffectDisplay.text = string.Format(boxStrings[0].GetLocalizedString(),
 						"+" + (localUpgradeScript.localUpgradeEffectDict[upgrade]*effectMult));
-					// The singular string is used only for exactly one clone. Zero and more than
-					// one use the plural key.
+					// The singular string is used only when TimesUsed is exactly 1. Zero and more
+					// than one use the plural key.
 					if (TimesUsed == 1)
 					{
 						upgradeNameDisplay.text=string.Format(GetComponentInParent<localUpgrades>().upgradeLocalisations[LocalizationSettings.SelectedLocale.Identifier.Code][upgrade],TimesUsed* effectMult);
@@ -780,8 +779,8 @@ public class upgradeBox : MonoBehaviour
 		globalStats.currencyLookup[globalStats.Currencies.Cash] = 0;
 	}
 	/// <summary>
-	/// Applies one purchase. TimesUsed always rises. Currency is taken only outside Vman, where
-	/// purchases are free.
+	/// Applies one purchase. TimesUsed rises by one (the endDemo box takes it back). Currency is
+	/// taken only outside Vman; inside Vman purchases are free.
 	/// </summary>
 	public void DoBuyUpgrade(Collider2D collision, localUpgrades.localUpgradeSet localUpgrade, upgradeBox.movementUpgrades boxMovementUpgrade, globalStats.globalUpgradeSet boxGlobalUpgrade)
 	{
@@ -1016,7 +1015,7 @@ public class upgradeBox : MonoBehaviour
 			else if (localUpgrade == localUpgrades.localUpgradeSet.prestige)
 			{
 				// A Vman prestige returns here, before the price scaling and cap check below. The
-				// count rises but nothing else changes.
+				// count and the prestige level rise, but nothing below runs.
 				if (VmanScript.isCurrentlyVman)
 				{
 					return;
@@ -1076,15 +1075,15 @@ public class upgradeBox : MonoBehaviour
 		{
 			if (buyMax)
 			{
-				var tuple = CashDisplay.updateCashDisplay(GetNumPlayerCouldBuy().Item2, upgradeCurrency, "0.00e0");
-				upgradeCostDisplay.text = tuple.Item1;
-				upgradeCostDisplay.color = tuple.Item2;
+				var formattedCost = CashDisplay.updateCashDisplay(GetNumPlayerCouldBuy().Item2, upgradeCurrency, "0.00e0");
+				upgradeCostDisplay.text = formattedCost.Item1;
+				upgradeCostDisplay.color = formattedCost.Item2;
 			}
 			else if (!buyMax)
 			{
-				var tuple = CashDisplay.updateCashDisplay(upgradeCost, upgradeCurrency, "0.00e0");
-				upgradeCostDisplay.text = tuple.Item1;
-				upgradeCostDisplay.color = tuple.Item2;
+				var formattedCost = CashDisplay.updateCashDisplay(upgradeCost, upgradeCurrency, "0.00e0");
+				upgradeCostDisplay.text = formattedCost.Item1;
+				upgradeCostDisplay.color = formattedCost.Item2;
 			}
 		}
 	}
