@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using System.Linq;
 
 /// <summary>
 /// Drives looping runners along a course: on screen they move along clonePath and pay out when they
@@ -136,11 +135,11 @@ public class clonesScript : MonoBehaviour
                         activeClones[i].transform.localPosition = clonePath[fullPos];
                     }
                     activeSpriteRenderers[i].sprite = cloneSprites[fullPos];
-                    var tempVar = cloneScales[fullPos];
+                    var scale = cloneScales[fullPos];
                     // Each bigness level adds a third to the scale: bigness 2 gives 1.666 times
                     // the path scale.
-                    tempVar *= Vector2.one + new Vector2(cloneBigness[i] * 0.333f, cloneBigness[i] * 0.333f);
-                    activeClones[i].transform.localScale = tempVar;
+                    scale *= Vector2.one + new Vector2(cloneBigness[i] * 0.333f, cloneBigness[i] * 0.333f);
+                    activeClones[i].transform.localScale = scale;
                     if (cloneBigness[i] > 0)
                     {
                         // This shift is applied in world space, after the local position was set,
@@ -167,7 +166,7 @@ public class clonesScript : MonoBehaviour
     /// </summary>
     public void SpawnClone(double mult = 1)
     {
-        double cloneAccountingForUpgrades = upgrades.localUpgradeDict[localUpgrades.localUpgradeSet.fastCloneChance] * fastCloneLocalUpgradeEffectiveness +
+        double fastCloneAccountingForUpgrades = upgrades.localUpgradeDict[localUpgrades.localUpgradeSet.fastCloneChance] * fastCloneLocalUpgradeEffectiveness +
                                             globalStats.globalUpgradeDict[globalStats.globalUpgradeSet.fastCloneChance] * fastCloneGlobalUpgradeEffectiveness;
         int fastnessCount = 0;
         // Each pass is a further roll for one more level. The chance halves, then thirds, as the
@@ -176,7 +175,7 @@ public class clonesScript : MonoBehaviour
         for (; fastnessCount < 1 + globalStats.globalUpgradeDict[globalStats.globalUpgradeSet.maxCloneFastness]; fastnessCount++)
         {
             int randSpawn = Random.Range(0, 101);
-            if (randSpawn < cloneAccountingForUpgrades * (1f / (1 + fastnessCount)) && randSpawn < (50 + globalStats.globalUpgradeDict[globalStats.globalUpgradeSet.maxCloneFastness] * 5))
+            if (randSpawn < fastCloneAccountingForUpgrades * (1f / (1 + fastnessCount)) && randSpawn < (50 + globalStats.globalUpgradeDict[globalStats.globalUpgradeSet.maxCloneFastness] * 5))
             {
                 continue;
             }
@@ -219,13 +218,13 @@ public class clonesScript : MonoBehaviour
                 cloneBigness.Add(bignessCount);
                 AssignCloneColour();
                 var particles = newClone.GetComponent<ParticleSystem>();
-                var colour = particles.main;
+                var particlesMain = particles.main;
                 var emission = particles.emission;
                 if (fastnessCount != 0)
                 {
                     // Index fastnessCount - 1 means cloneFastnessFxColors needs one entry per
                     // reachable fastness level.
-                    colour.startColor = cloneFastnessFxColors[fastnessCount - 1];
+                    particlesMain.startColor = cloneFastnessFxColors[fastnessCount - 1];
                     emission.enabled = true;
                     emission.rateOverTime = Mathf.Max(fastnessCount * 15 - bignessCount * 14, 10);
                 }
@@ -243,14 +242,15 @@ public class clonesScript : MonoBehaviour
                 compMult = course.compBoostBonus;
             }
 
-            // Dividing by the wait set at the previous off-screen spawn, with nextCloneDue set to
-            // 1 below, scales this payout by the time that actually went by between spawns.
+            // Off screen a payout falls due about once a second (nextCloneDue is set to 1 below).
+            // Dividing by the wait set at the previous spawn pays for the clones that wait lets
+            // finish in that second.
             var offlineReward = course.reward * (1 + bignessCount * 2) * (0.1 + globalStats.globalUpgradeDict[globalStats.globalUpgradeSet.cloneMult] * 0.2 + upgrades.localUpgradeDict[localUpgrades.localUpgradeSet.cloneMult] * 0.1)
                 * compMult * mult / nextOffscreenCloneDivisor;
             globalStats.currencyLookup[globalStats.Currencies.Cash] += Unity.Mathematics.math.ceil(offlineReward);
 
-            var isClone = checkIfColourClone();
-            if (isClone[0])
+            var colourFlags = checkIfColourClone();
+            if (colourFlags[0])
             {
                 var offlineRpReward = course.rpReward * (1 + bignessCount * 2) * compMult * mult /
                                       nextOffscreenCloneDivisor;
@@ -260,13 +260,13 @@ public class clonesScript : MonoBehaviour
                     globalStats.currencyLookup[globalStats.Currencies.RedPower] = Singleton<globalStats>.Instance.rpCap;
                 }
             }
-            if (isClone[1])
+            if (colourFlags[1])
             {
                 var offlineGpReward = course.gpReward * (1 + bignessCount * 2) * Singleton<globalStats>.Instance.CloneDustGpCdMult * compMult * mult /
                                       nextOffscreenCloneDivisor;
                 globalStats.currencyLookup[globalStats.Currencies.GreenPower] += Unity.Mathematics.math.ceil(offlineGpReward);
             }
-            if (isClone[2])
+            if (colourFlags[2])
             {
                 var offlineBpReward = (1 + bignessCount * 2) * compMult * mult /
                                       nextOffscreenCloneDivisor;
@@ -303,10 +303,10 @@ public class clonesScript : MonoBehaviour
             else
             {
                 cloneKillPsMain.startSizeMultiplier = (1 + cloneBigness[i] * 0.33f) * 30;
-                var temp = cloneKillPs.transform;
+                var killPsTransform = cloneKillPs.transform;
                 // A negative end scale means the sprite faces left there, so the emitter's x scale
                 // is made negative as well.
-                temp.localScale = new Vector3(-Mathf.Abs(temp.localScale.x), temp.localScale.y, temp.localScale.z);
+                killPsTransform.localScale = new Vector3(-Mathf.Abs(killPsTransform.localScale.x), killPsTransform.localScale.y, killPsTransform.localScale.z);
             }
 
             DetermineKillParticleColour(i);
@@ -426,9 +426,9 @@ public class clonesScript : MonoBehaviour
         return (1 + cloneFastness[i] * baseFastCloneMod) * Mathf.Pow(bigCloneSpeedMult, cloneBigness[i]);
     }
 
-    public void updateClonePath(Vector2[] newPath, Sprite[] newSprites, Vector2[] newScales, float newPathLength)
+    public void updateClonePath(Vector2[] newPath, Sprite[] newSprites, Vector2[] newScales, float newPathTime)
     {
-        pathLength = newPathLength;
+        pathLength = newPathTime;
         // If cloneCount is 0 this float division gives infinity, so no clone ever falls due.
         BaseCloneInterval = pathLength / cloneCount;
         clonePath = newPath;
@@ -565,8 +565,7 @@ public class clonesScript : MonoBehaviour
 
     public void isOnScreen(bool newOnScreen)
     {
-        // The course is refreshed before the flag flips, so it still sees the old visibility
-        // state.
+        // A visibility change refreshes the course's rewards and displays.
         if (newOnScreen != onScreen)
         {
             course.fullUpdate();
@@ -580,7 +579,7 @@ public class clonesScript : MonoBehaviour
 
     public void onPrestige(bool isResettingCloneTime)
     {
-        for (int i = activeClones.ToList().Count - 1; i >= 0; i--)
+        for (int i = activeClones.Count - 1; i >= 0; i--)
         {
             DestroyClone(i);
         }

@@ -463,7 +463,7 @@ public class courseScript : SaveableObject
 
     public override void save(string folder)
     {
-        var obj = new SaveObject
+        var saveData = new SaveObject
         {
             _tier = tier,
             _rewardTier = rewardTier,
@@ -487,25 +487,25 @@ public class courseScript : SaveableObject
         // Levels are stored by name, so new enum members do not shift them.
         foreach (var level in localUpgradesScript.localUpgradeDict)
         {
-            obj._upgradeNames.Add(level.Key.ToString());
-            obj._upgradeLevels.Add(level.Value);
+            saveData._upgradeNames.Add(level.Key.ToString());
+            saveData._upgradeLevels.Add(level.Value);
         }
         foreach (upgradeBox box in Boxes())
         {
-            obj._boxTimesUsed.Add(box.TimesUsed);
-            obj._boxBaseCosts.Add(box.baseUpgradeCost);
-            obj._boxCosts.Add(box.upgradeCost);
+            saveData._boxTimesUsed.Add(box.TimesUsed);
+            saveData._boxBaseCosts.Add(box.baseUpgradeCost);
+            saveData._boxCosts.Add(box.upgradeCost);
             // The breaker, the overgrowth state and prestige show and hide boxes.
-            obj._boxShown.Add(box.gameObject.activeSelf);
-            obj._boxBaseCapMults.Add(box.baseCapMult);
-            obj._boxBuyMax.Add(box.buyMax);
+            saveData._boxShown.Add(box.gameObject.activeSelf);
+            saveData._boxBaseCapMults.Add(box.baseCapMult);
+            saveData._boxBuyMax.Add(box.buyMax);
             // A breaker prestige turns the movement box into the emergency lights box.
-            obj._boxUpgrades.Add(box.upgrade);
+            saveData._boxUpgrades.Add(box.upgrade);
         }
         if (hasBestRun)
         {
-            obj._path.AddRange(bestPath);
-            obj._scales.AddRange(bestScales);
+            saveData._path.AddRange(bestPath);
+            saveData._scales.AddRange(bestScales);
             // Sprites are stored as their index in the player's sprite list; -1 is none.
             playerSpriteLookup lookup = SpriteLookup();
             foreach (Sprite sprite in bestSprites)
@@ -515,14 +515,14 @@ public class courseScript : SaveableObject
                 {
                     index = -1;
                 }
-                obj._spriteIndices.Add(index);
+                saveData._spriteIndices.Add(index);
             }
         }
 
         // Temp file first; the old backup goes, the current file becomes the backup, then the temp
         // file is renamed into place.
         string path = Application.persistentDataPath + folder;
-        File.WriteAllText(path + "/courseDataTemp" + courseNumber + ".txt", JsonUtility.ToJson(obj));
+        File.WriteAllText(path + "/courseDataTemp" + courseNumber + ".txt", JsonUtility.ToJson(saveData));
         File.Delete(path + "backup/courseData" + courseNumber + ".txt");
         if (File.Exists(path + "/courseData" + courseNumber + ".txt"))
         {
@@ -539,48 +539,48 @@ public class courseScript : SaveableObject
     /// </summary>
     public override void load(string folder)
     {
-        SaveObject obj = JsonUtility.FromJson<SaveObject>(File.ReadAllText(Application.persistentDataPath + folder + "/courseData" + courseNumber + ".txt"));
+        SaveObject saveData = JsonUtility.FromJson<SaveObject>(File.ReadAllText(Application.persistentDataPath + folder + "/courseData" + courseNumber + ".txt"));
         FindParts();
 
-        tier = obj._tier;
-        rewardTier = obj._rewardTier;
-        exemptFromAtomPrestige = obj._exemptFromAtomPrestige;
+        tier = saveData._tier;
+        rewardTier = saveData._rewardTier;
+        exemptFromAtomPrestige = saveData._exemptFromAtomPrestige;
 
         upgradeBox[] boxes = Boxes();
-        for (int i = 0; i < boxes.Length && i < obj._boxTimesUsed.Count; i++)
+        for (int i = 0; i < boxes.Length && i < saveData._boxTimesUsed.Count; i++)
         {
-            boxes[i].TimesUsed = obj._boxTimesUsed[i];
+            boxes[i].TimesUsed = saveData._boxTimesUsed[i];
             // A box saved before its first Start has no base yet; Start would take its price.
-            boxes[i].baseUpgradeCost = obj._boxBaseCosts[i] > 0 ? obj._boxBaseCosts[i] : boxes[i].upgradeCost;
-            boxes[i].baseCapMult = obj._boxBaseCapMults[i];
-            boxes[i].buyMax = obj._boxBuyMax[i];
-            boxes[i].upgrade = obj._boxUpgrades[i];
+            boxes[i].baseUpgradeCost = saveData._boxBaseCosts[i] > 0 ? saveData._boxBaseCosts[i] : boxes[i].upgradeCost;
+            boxes[i].baseCapMult = saveData._boxBaseCapMults[i];
+            boxes[i].buyMax = saveData._boxBuyMax[i];
+            boxes[i].upgrade = saveData._boxUpgrades[i];
             if (boxes[i].upgrade == localUpgrades.localUpgradeSet.activateNextBreakerLights)
             {
                 // The breaker prices the lights box apart from its base (localUpgrades.OnPrestige),
                 // so the base is set to give back the saved price.
                 boxes[i].CalcBoxCost();
-                boxes[i].baseUpgradeCost *= obj._boxCosts[i] / boxes[i].upgradeCost;
+                boxes[i].baseUpgradeCost *= saveData._boxCosts[i] / boxes[i].upgradeCost;
             }
             // The box then rebuilds its cap and price from these in Start.
             boxes[i].init = false;
-            boxes[i].visible = obj._boxShown[i];
-            boxes[i].gameObject.SetActive(obj._boxShown[i]);
+            boxes[i].visible = saveData._boxShown[i];
+            boxes[i].gameObject.SetActive(saveData._boxShown[i]);
         }
-        clones.cloneCount = obj._cloneCount;
+        clones.cloneCount = saveData._cloneCount;
 
-        hasBestRun = obj._hasBestRun && obj._path != null && obj._path.Count >= MinPathPoints;
+        hasBestRun = saveData._hasBestRun && saveData._path != null && saveData._path.Count >= MinPathPoints;
         if (hasBestRun)
         {
-            bestTime = obj._bestTime;
-            bestPath = obj._path.ToArray();
+            bestTime = saveData._bestTime;
+            bestPath = saveData._path.ToArray();
             bestScales = new Vector2[bestPath.Length];
             bestSprites = new Sprite[bestPath.Length];
             playerSpriteLookup lookup = SpriteLookup();
             for (int i = 0; i < bestPath.Length; i++)
             {
-                bestScales[i] = obj._scales != null && i < obj._scales.Count ? obj._scales[i] : Vector2.one;
-                int index = obj._spriteIndices != null && i < obj._spriteIndices.Count ? obj._spriteIndices[i] : -1;
+                bestScales[i] = saveData._scales != null && i < saveData._scales.Count ? saveData._scales[i] : Vector2.one;
+                int index = saveData._spriteIndices != null && i < saveData._spriteIndices.Count ? saveData._spriteIndices[i] : -1;
                 if (lookup != null && index >= 0 && index < lookup.playerSprites.Length)
                 {
                     bestSprites[i] = lookup.playerSprites[index];
@@ -588,11 +588,11 @@ public class courseScript : SaveableObject
             }
         }
 
-        for (int i = 0; i < obj._upgradeNames.Count && i < obj._upgradeLevels.Count; i++)
+        for (int i = 0; i < saveData._upgradeNames.Count && i < saveData._upgradeLevels.Count; i++)
         {
-            if (Enum.TryParse(obj._upgradeNames[i], out localUpgrades.localUpgradeSet upgrade))
+            if (Enum.TryParse(saveData._upgradeNames[i], out localUpgrades.localUpgradeSet upgrade))
             {
-                localUpgradesScript.localUpgradeDict[upgrade] = obj._upgradeLevels[i];
+                localUpgradesScript.localUpgradeDict[upgrade] = saveData._upgradeLevels[i];
             }
         }
         if (hasBestRun)

@@ -284,7 +284,7 @@ public class globalStats : Singleton<globalStats>
         { globalUpgradeSet.RPcap, 500 },
         { globalUpgradeSet.NpGenerationSpeed, 100 },
         { globalUpgradeSet.wattPower, 0.01 },
-        { globalUpgradeSet.MoreRpCap, 1 }, //%
+        { globalUpgradeSet.MoreRpCap, 1 }, //multiplier
     };
     /// <summary>
     /// This holds the flat starting effect before any levels, for the few upgrades that have one.
