@@ -130,18 +130,18 @@ public class AtomColliderSystem: SaveableObject
     /// </summary>
     public void AddNewAtom(int Tier = 0)
     {
-        GameObject temp;
+        GameObject atom;
         if (inactiveGameObjects.Count > 0)
         {
-            temp = inactiveGameObjects.Pop();
-            temp.SetActive(true);
+            atom = inactiveGameObjects.Pop();
+            atom.SetActive(true);
         }
         else
         {
-            temp=GameObject.Instantiate(spritePrefab);
-            temp.transform.parent = transform;
+            atom=GameObject.Instantiate(spritePrefab);
+            atom.transform.parent = transform;
         }
-        temp.transform.position = transform.position + atomSpawnPoint;
+        atom.transform.position = transform.position + atomSpawnPoint;
         while (contents.Count <= Tier)
         {
             contents.Add(new List<GameObject>());
@@ -149,7 +149,7 @@ public class AtomColliderSystem: SaveableObject
             craftingProgress.Add(1);
             contentsTargetLocs.Add(new List<Vector2>());
         }
-        contents[Tier].Add(temp);
+        contents[Tier].Add(atom);
         contentsTargetLocs[Tier].Add(transform.position);
         // Each added atom raises three totals by tier-dependent amounts; FinishCrafting and
         // ClearAtoms must subtract the same formulas to keep them consistent. Effective count for
@@ -157,10 +157,10 @@ public class AtomColliderSystem: SaveableObject
         Singleton<globalStats>.Instance.grossAtomCount += 1+Tier*(Tier-1);
         Singleton<globalStats>.Instance.effectiveAtomCount += Mathf.Pow(atomTierEffectiveness + 10 * (Tier), Tier) * atomProdMod;
         Singleton<globalStats>.Instance.AtomCountInTermsOfWhiteAtoms += Singleton<Utilities>.Instance.Factorial(2 + Tier)/2;
-        temp.GetComponent<SpriteRenderer>().color = tierColors[Tier];
-        temp.GetComponent<TrailRenderer>().startColor = tierColors[Tier];
-        temp.GetComponent<TrailRenderer>().endColor = tierColors[Tier];
-        temp.GetComponent<TrailRenderer>().Clear();
+        atom.GetComponent<SpriteRenderer>().color = tierColors[Tier];
+        atom.GetComponent<TrailRenderer>().startColor = tierColors[Tier];
+        atom.GetComponent<TrailRenderer>().endColor = tierColors[Tier];
+        atom.GetComponent<TrailRenderer>().Clear();
         Singleton<globalStats>.Instance.RecalcNpRewardPerTick();
         // The display is given one more than the current number of tiers.
         npDisplay.UpdateDisplay(contents.Count+1);
@@ -325,15 +325,15 @@ public class AtomColliderSystem: SaveableObject
         }
         // Saved as flat pairs of (count, tier) per tier; load reads them two at a time in the same
         // order.
-        List<int> arr = new List<int>();
+        List<int> atomData = new List<int>();
         for (int tiers=0;tiers< contents.Count; tiers++)
         {
-            arr.Add(contents[tiers].Count);
-            arr.Add(tiers);
+            atomData.Add(contents[tiers].Count);
+            atomData.Add(tiers);
         }
         // Written to a temp file first, then the current file is moved to backup and the temp
         // renamed, so a failed write leaves the previous save in place.
-        string stringToSave = JsonUtility.ToJson(new SaveObject(arr.ToArray(), waitingAtoms, newAtomUpgradeBox.TimesUsed,atomTierUpCounter));
+        string stringToSave = JsonUtility.ToJson(new SaveObject(atomData.ToArray(), waitingAtoms, newAtomUpgradeBox.TimesUsed,atomTierUpCounter));
         File.WriteAllText(Application.persistentDataPath + folder + "/atomColliderDatatemp.txt", stringToSave);
         File.Delete(Application.persistentDataPath + folder + "backup/atomColliderData.txt");
         if (File.Exists(Application.persistentDataPath + folder + "/atomColliderData.txt"))
@@ -352,9 +352,9 @@ public class AtomColliderSystem: SaveableObject
         SaveObject saveObject = JsonUtility.FromJson<SaveObject>(File.ReadAllText(Application.persistentDataPath + folder + "/atomColliderData.txt"));
         for (int i = 0; i <saveObject._atomdata.Length; i+=2)
         {
-            int creatureToAdd = saveObject._atomdata[i];
+            int atomsToAdd = saveObject._atomdata[i];
             int tier = saveObject._atomdata[i + 1];
-            for (int n = 0; n < creatureToAdd; n++)
+            for (int n = 0; n < atomsToAdd; n++)
             {
                 AddNewAtom(tier);
             }

@@ -277,7 +277,7 @@ public class CashDisplay : MonoBehaviour
         }
         // Frame-rate dependent ease. Each frame closes the fraction deltaTime*lerpRate of the gap,
         // e.g. 10% per frame at 60 fps with lerpRate 6. A product above 1 overshoots.
-        displayedCash = math.lerp(displayedCash, globalStats.currencyLookup[globalStats.Currencies.Cash], (double)(Time.deltaTime * lerpRate));
+        displayedCash = math.lerp(displayedCash, globalStats.currencyLookup[globalStats.Currencies.Cash], Time.deltaTime * lerpRate);
         
         var displayStrings = CashDisplay.updateCashDisplay(displayedCash, globalStats.Currencies.Cash);
         display.text = displayStrings.Item1;
@@ -374,7 +374,7 @@ public class CashDisplay : MonoBehaviour
     /// "1.23&lt;size=85%&gt;Kw&lt;/size&gt;". regularNumber gets no marker and stays black. Needs
     /// currencyLocalisations built and the selected locale's code present.
     /// </summary>
-    public static Tuple<string, Color> updateCashDisplay(double cash, globalStats.Currencies currency, string enumFormat = "0.00e0")
+    public static Tuple<string, Color> updateCashDisplay(double cash, globalStats.Currencies currency, string scientificFormat = "0.00e0")
     {
         Color currentCashTextColour = Color.black;
 
@@ -397,8 +397,8 @@ public class CashDisplay : MonoBehaviour
         // currency is too high to convert
         if (cashToProcess >= 1E18)
         {
-            // enumFormat applies only here, at 1E18 and above.
-            output = cashToProcess.ToString(enumFormat) + unit;
+            // scientificFormat applies only here, at 1E18 and above.
+            output = cashToProcess.ToString(scientificFormat) + unit;
         }
         // currency is quadrillions
         else if (cashToProcess / 1E+15 >= 1)

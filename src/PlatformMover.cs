@@ -101,7 +101,7 @@ public class PlatformMover : MonoBehaviour
         {
             indexInPositions = 0;
         }
-        transform.transform.localPosition = Positions[indexInPositions].position;
+        transform.localPosition = Positions[indexInPositions].position;
     }
 
     IEnumerator IE_AdvanceToNextState()

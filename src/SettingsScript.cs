@@ -38,13 +38,13 @@ public class SettingsScript : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("Fullscreen") == 1)
             {
-                // Restores windowed mode at two thirds of the screen resolution, only when the
-                // game is currently fullscreen.
                 Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
                 fullscreenDropdown.value = 0;
             }
             else if (Screen.fullScreen)
             {
+                // Restores windowed mode at two thirds of the screen resolution, only when the
+                // game is currently fullscreen.
                 Screen.SetResolution((int)(Screen.currentResolution.width / 1.5), (int)(Screen.currentResolution.height / 1.5), false);
                 fullscreenDropdown.value = 1;
             }

@@ -121,7 +121,7 @@ public class TeleporterScript : MonoBehaviour
 
     private void Teleport(TeleporterScript destination)
     {
-        //prevent null, prevent unlocked
+        //prevent null, prevent unvisited
         if (destination == null || !Singleton<globalStats>.Instance.visitedTeleporters.Contains(destination.ID)) return;
 
         if (SteamManager.Initialized)

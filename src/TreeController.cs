@@ -108,7 +108,7 @@ public class TreeController : SaveableObject
 
         foreach(TreeSegmentActivationComponent segment in TreeSegments)
         {
-            bool flag = segment.isActiveAndEnabled;
+            bool wasActive = segment.isActiveAndEnabled;
             // The segment is activated briefly so a hidden box can be read. isActiveAndEnabled is
             // captured first and then restored.
             segment.gameObject.SetActive(true);
@@ -131,7 +131,7 @@ public class TreeController : SaveableObject
                 boxBaseCaps.Add(-1);
                 boxBaseCapMults.Add(-1);
             }
-            segment.gameObject.SetActive(flag);
+            segment.gameObject.SetActive(wasActive);
         }
 
         string s = JsonUtility.ToJson(new SaveObject (GrownSegments.ToArray(), boxBaseCosts, boxTimesUsed, boxActive, boxCaps, boxBaseCaps, boxBaseCapMults));
@@ -154,14 +154,14 @@ public class TreeController : SaveableObject
     public override void load(string folder)
     {
         // Reads only the main file and throws if it is absent. The backup is not consulted here.
-        SaveObject obj = JsonUtility.FromJson<SaveObject>(
+        SaveObject saveObject = JsonUtility.FromJson<SaveObject>(
             File.ReadAllText(Application.persistentDataPath + folder + "/treeData" + treeNumber + ".txt"));
 
-        plantTreeBox.baseUpgradeCost = obj._boxBaseCosts[0];
-        plantTreeBox.TimesUsed = obj._boxTimesUsed[0];
-        plantTreeBox.isActive = obj._boxActive[0];
-        plantTreeBox.Cap = obj._boxCaps[0];
-        plantTreeBox.baseCap = obj._boxBaseCaps[0];
+        plantTreeBox.baseUpgradeCost = saveObject._boxBaseCosts[0];
+        plantTreeBox.TimesUsed = saveObject._boxTimesUsed[0];
+        plantTreeBox.isActive = saveObject._boxActive[0];
+        plantTreeBox.Cap = saveObject._boxCaps[0];
+        plantTreeBox.baseCap = saveObject._boxBaseCaps[0];
 
 
         // Starts at 1 because entry 0 belongs to plantTreeBox. Segment i-1 pairs with entry i.
@@ -175,8 +175,8 @@ public class TreeController : SaveableObject
                 // the grown segments.
                 segment.gameObject.SetActive(true);
                 upgradeBox u = segment.box.GetComponent<upgradeBox>();
-                u.baseUpgradeCost = obj._boxBaseCosts[i];
-                u.TimesUsed = obj._boxTimesUsed[i];
+                u.baseUpgradeCost = saveObject._boxBaseCosts[i];
+                u.TimesUsed = saveObject._boxTimesUsed[i];
                 u.init = false;
                 // Each load adds to these global counters for every used double-jump or
                 // dash box.
@@ -194,12 +194,12 @@ public class TreeController : SaveableObject
                 }
                 if (u.Cap != -1)
                 {
-                    u.baseCapMult = obj._boxBaseCapMults[i];
+                    u.baseCapMult = saveObject._boxBaseCapMults[i];
                 }
                 else
                 {
                     u.baseCap = u.Cap;
-                    u.baseCapMult = obj._boxCaps[i] / u.baseCap;
+                    u.baseCapMult = saveObject._boxCaps[i] / u.baseCap;
                 }
                 segment.gameObject.SetActive(false);
             }
@@ -214,7 +214,7 @@ public class TreeController : SaveableObject
         }
 
         // Runs last so that grown segments end up active after the boxes are restored.
-        instaGrowSegments(obj._grownSegments);
+        instaGrowSegments(saveObject._grownSegments);
     }
 
 

@@ -87,7 +87,7 @@ public class tripBreakerScript : SaveableObject
                 fixedAreas[courseNumber - 1] = true;
             }
 
-            //Light up the next adear
+            //Light up the next area
             if (courseNumber == areaLights.Length) return;
             areaLights[courseNumber].SetActive(true);
             lerpLightSet(courseNumber);
@@ -147,23 +147,23 @@ public class tripBreakerScript : SaveableObject
     public override void load(string folder)
     {
         //Load data from json
-        SaveObject score = JsonUtility.FromJson<SaveObject>(File.ReadAllText(Application.persistentDataPath + folder + "/breakerdata.txt"));
-        activeLights = score._activeLights;
-        fixedAreas = score._fixedAreas;
-        if (score._trippedBreakerActive)
+        SaveObject saveObject = JsonUtility.FromJson<SaveObject>(File.ReadAllText(Application.persistentDataPath + folder + "/breakerdata.txt"));
+        activeLights = saveObject._activeLights;
+        fixedAreas = saveObject._fixedAreas;
+        if (saveObject._trippedBreakerActive)
         {
             globalLight.SetActive(false);
             Singleton<globalStats>.Instance.mainMenuState = area1states.tripBreaker; //Set central light to off for main menu
         }
         // Arrays come from the save; mismatched lengths throw per entry, are logged, and the loop
         // moves on.
-        for (int i = 0; i < score._activeLights.Length; i++)
+        for (int i = 0; i < saveObject._activeLights.Length; i++)
         {
             try
             {
-                bool areaActive = score._activeLights[i];
+                bool areaActive = saveObject._activeLights[i];
 
-                bool fixedArea = score._fixedAreas[i];
+                bool areaFixed = saveObject._fixedAreas[i];
                 if (areaActive)
                 {
                     allLights.SetActive(true);
@@ -177,7 +177,7 @@ public class tripBreakerScript : SaveableObject
                     }
                     catch{ }
                 }
-                if (fixedArea)
+                if (areaFixed)
                 { 
                     foreach (Transform light in areaLights[i].transform)
                     {
