@@ -231,7 +231,7 @@ public static partial class Scenes
         Named["OrangeBlocks"] = Tiles("OrangeBlocks", z, -1200, 250, 120, 40);
         Named["BlueBlocks"] = Tiles("BlueBlocks", z, -1200, 350, 120, 40);
 
-        // Music, tutorial, camera size.
+        // Music, the two courses and the tutorial.
         Add<MusicController>(TriggerObj("MusicZone Area1", z, 0, 300, 800, 800), "CourseTrack", MusicPlayer.AUDIO_ID.Area1Track1,
             "IsArea1", true, "transitionDurationMult", 0.05f, "isLooping", true);
 
@@ -314,7 +314,7 @@ public static partial class Scenes
         GameObject closed = Sprite("PathClosed", path.transform, 0, 300);
         GameObject open = Obj("PathOpen", path.transform);
         GameObject blocker = Tiles("PathBlockerTiles", path.transform, 0, 600, 100, 40);
-        var z21 = Add<Zone2to1TransitionController>(path, "trunks", new[] { Sprite("Trunk0", path.transform, 0, 200), Sprite("Trunk1", path.transform, 0, 400) },
+        Add<Zone2to1TransitionController>(path, "trunks", new[] { Sprite("Trunk0", path.transform, 0, 200), Sprite("Trunk1", path.transform, 0, 400) },
             "closedObject", closed, "openObject", open, "ps", Particles("GrowPS", path.transform), "DisableTilemapRenderer", blocker.GetComponent<Tilemap>());
         path.AddComponent<transition2to1script>();
         var omni = Box("Omni dash box", z, 9800, 150, LU.Movement, 1000, 1, 1000, move: MU.OmniDash, currency: Cur.GreenPower, prompt: "Dash");

@@ -80,7 +80,7 @@ public static partial class Scenes
     public static void BuildMainMenu()
     {
         Clear();
-        Camera cam = MainCamera(600);
+        MainCamera(600);
         EventSystemAndInput();
         GameObject managers = Obj("Managers");
         Obj("GlobalStats", managers.transform).AddComponent<globalStats>();

@@ -9,7 +9,7 @@ using Cur = globalStats.Currencies;
 using GU = globalStats.globalUpgradeSet;
 using LU = localUpgrades.localUpgradeSet;
 
-/// <summary>Jobs 6-12: courses and clones, upgrade boxes, course prestige, the atom collider, the currency HUD,
+/// <summary>Courses and clones, upgrade boxes, course prestige, the atom collider, the currency HUD,
 /// upgrade trees, the trip breaker and the area-1 states; then the rules they rest on.</summary>
 public class CourseAndUpgradeTests : GameTest
 {
@@ -31,10 +31,10 @@ public class CourseAndUpgradeTests : GameTest
     /// <summary>Back to the menu through the pause menu (which saves), then continue the save.</summary>
     void SaveAndRestart() { Program.Click("PauseMenu", "changeScene"); Restart(); }
 
-    // ---------------------------------------------------------------- job tests
+    // ---------------------------------------------------------------- the features, played as the player plays them
 
     [Fact]
-    public void Job6_RunningCourse1_ClonesReplayTheRunAndPayCash()
+    public void RunningCourse1_ClonesReplayTheRunAndPayCash()
     {
         NewGame();
         Run("100 Move=1,0");
@@ -55,7 +55,7 @@ public class CourseAndUpgradeTests : GameTest
     }
 
     [Fact]
-    public void Job7_HittingABox_TakesCashRaisesLevelPriceAndTexts()
+    public void HittingABox_TakesCashRaisesLevelPriceAndTexts()
     {
         NewGame();
         Cash = 10;
@@ -71,7 +71,7 @@ public class CourseAndUpgradeTests : GameTest
     }
 
     [Fact]
-    public void Job8_Course2Prestige_RaisesCourse1RewardTierAndCaps()
+    public void Course2Prestige_RaisesCourse1RewardTierAndCaps()
     {
         NewGame("Course2Button");
         Cash = 20000;
@@ -89,7 +89,7 @@ public class CourseAndUpgradeTests : GameTest
     }
 
     [Fact]
-    public void Job9_BoughtAtomsFuseAndMakeNuclearPowerEachStep()
+    public void BoughtAtomsFuseAndMakeNuclearPowerEachStep()
     {
         NewGame();
         Stand(9150);
@@ -113,7 +113,7 @@ public class CourseAndUpgradeTests : GameTest
     }
 
     [Fact]
-    public void Job10_HudShowsCashWithSuffixAndColour_AndSwapsPanels()
+    public void HudShowsCashWithSuffixAndColour_AndSwapsPanels()
     {
         NewGame();
         Cash = 1234;
@@ -133,7 +133,7 @@ public class CourseAndUpgradeTests : GameTest
     }
 
     [Fact]
-    public void Job11_PlantedTreeGrows_AndComesBackFromASaveAsSaved()
+    public void PlantedTreeGrows_AndComesBackFromASaveAsSaved()
     {
         NewGame();
         SaveAndRestart();   // the tree box is saved before its segment ever woke
@@ -159,7 +159,7 @@ public class CourseAndUpgradeTests : GameTest
     }
 
     [Fact]
-    public void Job12_TripBreaker_LightsGoOut_AreasRelightAsFixed_AndStateSaves()
+    public void TripBreaker_LightsGoOut_AreasRelightAsFixed_AndStateSaves()
     {
         NewGame("Course2Button");
         Cash = 50000;

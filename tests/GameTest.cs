@@ -40,11 +40,11 @@ public abstract class GameTest : IDisposable
         FromMenu("MenuCanvas", method);
     }
 
-    void FromMenu(string obj, string method)
+    void FromMenu(string objectName, string method)
     {
         Run("20");
         Assert.Equal(Scenes.MainMenu, SceneManager.GetActiveScene().name);
-        Program.Click(obj, method);
+        Program.Click(objectName, method);
         for (int i = 0; i < 20 && SceneManager.GetActiveScene().name != Scenes.Overworld; i++) Run("10");
         Assert.Equal(Scenes.Overworld, SceneManager.GetActiveScene().name);
         Run("30");

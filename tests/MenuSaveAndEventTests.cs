@@ -11,7 +11,7 @@ using Xunit;
 using Cur = globalStats.Currencies;
 using GU = globalStats.globalUpgradeSet;
 
-/// <summary>Jobs 16-25: saves, pause menu, settings, keybinds, music, VMAN, endings, Steam, demo end, visual helpers.</summary>
+/// <summary>Saves, pause menu, settings, keybinds, music, VMAN, endings, Steam, demo end, visual helpers.</summary>
 public class MenuSaveAndEventTests : GameTest
 {
     static double Cash { get => globalStats.currencyLookup[Cur.Cash]; set => globalStats.currencyLookup[Cur.Cash] = value; }
@@ -39,7 +39,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.True(Landed());
     }
 
-    // ---- job 16: save, load, autosave, backups, hard mode, play timer ----
+    // ---- save, load, autosave, backups, hard mode, play timer ----
 
     [Fact]
     public void Autosave_after_30_seconds_is_loaded_by_a_new_start()
@@ -91,7 +91,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.EndsWith("| Cash=0", NewRun("20", "click MenuCanvas changeScene", "100")[^1]);
     }
 
-    // ---- job 17: pause menu ----
+    // ---- pause menu ----
 
     [Fact]
     public void Pause_stops_time_toggles_checkpoints_and_goes_back_to_the_menu()
@@ -150,7 +150,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Equal("Delete save", Text("DeleteSaveButton"));
     }
 
-    // ---- job 18: settings ----
+    // ---- settings ----
 
     [Fact]
     public void Settings_apply_and_come_back_from_player_prefs()
@@ -177,7 +177,7 @@ public class MenuSaveAndEventTests : GameTest
         var clone = Scenes.Course1.GetComponentsInChildren<SpriteRenderer>(true).First(r => r.name == "Clone(Clone)");
         Assert.Equal(Camera.main.orthographicSize / 550 * 0.5f, clone.sharedMaterial.GetFloat("_CamSize"), 3);
         Program.Click("PauseMenu", "CloseSettingsButtonPressed");
-        Assert.Contains("i\tFPS\t2", File.ReadAllLines(Path.Combine(Data, "PlayerPrefs.txt")));
+        Assert.Contains("i\tFPS\t2", File.ReadAllLines(Path.Combine(Data, PlayerPrefs.FileName)));
         Application.targetFrameRate = -1; cloneShaderScript.cloneFadeScalar = 1; QualitySettings.vSyncCount = 0;
         LocalizationSettings.SelectedLocale = LocalizationSettings.ProjectLocale;
         Restart();
@@ -196,7 +196,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Contains("i\tInputVis\t1", File.ReadAllLines(Path.Combine(Data, PlayerPrefs.FileName)));
     }
 
-    // ---- job 19: key rebinding and key prompts ----
+    // ---- key rebinding and key prompts ----
 
     [Fact]
     public void Rebound_jump_key_is_saved_to_keybinds_and_shown_in_prompts()
@@ -241,7 +241,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Equal("Ｑ", Scenes.Named["KeybindMove3"].transform.Find("Key").GetComponent<TMP_Text>().text);
     }
 
-    // ---- job 20: music and sound effects ----
+    // ---- music and sound effects ----
 
     [Fact]
     public void Area_music_crossfades_at_the_zone_2_trigger_and_effects_play()
@@ -286,7 +286,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Equal((0.5f, 0f), (Source("Area2Track1").volume, Source("Area1Track1").volume));
     }
 
-    // ---- job 21: VMAN speedrun ----
+    // ---- VMAN speedrun ----
 
     /// <summary>Climbs from the spawn over the wall to the alcove (wall jumps and an air jump), opens its door and
     /// buys the VMAN box with a 3 s time upgrade: a 4 s run.</summary>
@@ -350,7 +350,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.False(Scenes.PauseMenu.menuOpen);
     }
 
-    // ---- job 22: endings and credits ----
+    // ---- endings and credits ----
 
     [Fact]
     public void Fake_and_end_credits_roll_and_set_their_achievements()
@@ -386,7 +386,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.True(Scenes.Named["FakeCredits"].transform.Find("VmanEnding1").gameObject.activeSelf);
     }
 
-    // ---- job 23: Steam achievements and stats ----
+    // ---- Steam achievements and stats ----
 
     [Fact]
     public void Teleporters_box_sends_its_achievement_and_the_secret_zip_movers_box_counts_a_secret()
@@ -415,7 +415,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Contains("ACH_DIE_100", SteamStandIn.StoredAchievements);
     }
 
-    // ---- job 24: demo end, unique code, demo-completed objects ----
+    // ---- demo end, unique code, demo-completed objects ----
 
     [Fact]
     public void End_demo_box_sets_the_flag_and_the_menu_code_comes_from_the_account()
@@ -451,7 +451,7 @@ public class MenuSaveAndEventTests : GameTest
         Assert.Equal("https://example.invalid/store", Application.lastOpenedURL);
     }
 
-    // ---- job 25: visual helpers ----
+    // ---- visual helpers ----
 
     [Fact]
     public void Visual_helpers_flicker_bob_animate_and_toggle_sprites()

@@ -5,7 +5,7 @@ using UnityEngine.Tilemaps;
 using Xunit;
 using GU = globalStats.globalUpgradeSet;
 
-/// <summary>Jobs 1-5, 13-15: boot and new game, movement, hazards and respawn, springs and orbs, movers,
+/// <summary>Boot and new game, movement, hazards and respawn, springs and orbs, movers,
 /// block swap, zones and teleporters, camera and world shift.</summary>
 public class MovementAndWorldTests : GameTest
 {
@@ -37,7 +37,7 @@ public class MovementAndWorldTests : GameTest
         Assert.True(done());
     }
 
-    // ---- job 1: boot, main menu, new game ----
+    // ---- boot, main menu, new game ----
 
     [Theory]
     [InlineData("NormalButton", 0, "Savedata", "Savedatahard", 0f)]
@@ -61,7 +61,7 @@ public class MovementAndWorldTests : GameTest
         Assert.Equal(startX > 0, P.wallJumpUnlocked);
     }
 
-    // ---- job 2: movement ----
+    // ---- movement ----
 
     [Fact]
     public void Player_runs_jumps_air_jumps_and_lands()
@@ -209,7 +209,7 @@ public class MovementAndWorldTests : GameTest
         Until(() => P.onGround && Math.Abs(Pos.y - (20 + 38)) < 0.5f, "Move=1,0", 40);
     }
 
-    // ---- job 3: hazards, checkpoints, respawn, quick reset, long falls ----
+    // ---- hazards, checkpoints, respawn, quick reset, long falls ----
 
     [Fact]
     public void Spikes_kill_and_the_player_respawns_at_the_checkpoint()
@@ -322,7 +322,7 @@ public class MovementAndWorldTests : GameTest
         Assert.Equal(origin, FloatingOrigin.Instance.currentOrigin);
     }
 
-    // ---- job 4: springs and refresh orbs ----
+    // ---- springs and refresh orbs ----
 
     [Fact]
     public void Spring_launches_the_player_high_without_a_jump()
@@ -368,7 +368,7 @@ public class MovementAndWorldTests : GameTest
         Assert.True(orb.Find("Orb").gameObject.activeSelf);
     }
 
-    // ---- job 5: moving platforms, zip movers, doors ----
+    // ---- moving platforms, zip movers, doors ----
 
     [Fact]
     public void Moving_platform_carries_the_player_to_its_next_waypoint()
@@ -407,7 +407,7 @@ public class MovementAndWorldTests : GameTest
         globalStats.currencyLookup[globalStats.Currencies.Cash] = 100;
         foreach (string line in new[] { "60 Move=-1,0", "30 Move=-1,0 Jump" })
         {
-            At(-900, 558, 10);   // on the moss ledge, above the shut door's old top
+            At(-900, 558, 10);   // on the moss ledge, beside the shut door
             Run(line);
             Run("60");
             Assert.True(Pos.x > -1280, line + " got behind the shut door");
@@ -421,7 +421,7 @@ public class MovementAndWorldTests : GameTest
         Assert.True(Pos.x < -1400);
     }
 
-    // ---- job 13: coloured block swap ----
+    // ---- coloured block swap ----
 
     [Theory]
     [InlineData(true)]
@@ -441,7 +441,7 @@ public class MovementAndWorldTests : GameTest
         Assert.True(blue.enabled && !orange.enabled);
     }
 
-    // ---- job 14: zones, teleporters, zone 2 to 1 path ----
+    // ---- zones, teleporters, zone 2 to 1 path ----
 
     [Fact]
     public void Teleporter_takes_the_player_to_a_visited_linked_teleporter()
@@ -552,7 +552,7 @@ public class MovementAndWorldTests : GameTest
         }
     }
 
-    // ---- job 15: camera ----
+    // ---- camera ----
 
     [Fact]
     public void Camera_follows_ahead_of_the_player_and_frames_above_them()
