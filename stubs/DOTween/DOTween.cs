@@ -108,8 +108,8 @@ namespace DG.Tweening
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
     }
 
-    /// <summary>The shortcuts on engine and UI objects: the tween's target is the object, so a tween on a destroyed one is killed.</summary>
-    public static class ShortcutExtensions
+    /// <summary>The uGUI shortcuts (DOTween's UI module): the tween's target is the object, so a tween on a destroyed one is killed.</summary>
+    public static class DOTweenModuleUI
     {
         public static Tweener DOColor(this Graphic target, Color endValue, float duration) =>
             DOTween.To(() => target.color, c => target.color = c, endValue, duration).SetTarget(target);

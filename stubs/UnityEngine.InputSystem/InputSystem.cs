@@ -238,14 +238,14 @@ namespace UnityEngine.InputSystem
                     if (m.TryGetProperty("bindings", out JsonElement binds))
                         foreach (JsonElement b in binds.EnumerateArray())
                         {
-                            var data = new InputBinding
+                            var binding = new InputBinding
                             {
                                 name = Str(b, "name") ?? "", path = Str(b, "path") ?? "", groups = Str(b, "groups") ?? "",
                                 action = Str(b, "action") ?? "", interactions = Str(b, "interactions") ?? "", processors = Str(b, "processors") ?? "",
                                 isComposite = Bool(b, "isComposite"), isPartOfComposite = Bool(b, "isPartOfComposite"),
                             };
-                            data.id = Id(b, map.name + "#" + map.bindingList.Count);
-                            map.bindingList.Add(data);
+                            binding.id = Id(b, map.name + "#" + map.bindingList.Count);
+                            map.bindingList.Add(binding);
                         }
                     asset.maps.Add(map);
                 }

@@ -165,7 +165,7 @@ namespace UnityEngine.Localization.Components
 {
     public class LocalizedMonoBehaviour : MonoBehaviour { }
 
-    /// <summary>Shows its StringReference in a text: OnUpdateString is raised with the text, and Target (the host sets
+    /// <summary>Shows its StringReference in a text: its update event is raised with the text, and Target (the host sets
     /// it; default: the TMP_Text on the same object) gets it, whenever the string, its text or the locale changes.</summary>
     public class LocalizeStringEvent : LocalizedMonoBehaviour
     {

@@ -23,7 +23,7 @@ namespace UnityEngine.EventSystems
         GameObject selected;
         public GameObject firstSelectedGameObject;
 
-        /// <summary>The most recently enabled event system, as in Unity.</summary>
+        /// <summary>The most recently enabled event system (each scene has one).</summary>
         public static EventSystem current
         {
             get => systems.Count > 0 ? systems[systems.Count - 1] : null;

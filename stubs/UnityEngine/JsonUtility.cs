@@ -156,9 +156,9 @@ namespace UnityEngine
                     else value = list;
                     return true;
                 }
-                if (!(raw is Dictionary<string, object> obj)) return false;
+                if (!(raw is Dictionary<string, object> fields)) return false;
                 object target = current ?? Activator.CreateInstance(t, true);
-                Fill(target, t, obj);
+                Fill(target, t, fields);
                 value = target;
                 return true;
             }

@@ -27,7 +27,7 @@ namespace UnityEngine
         public Color startColor { get => startColorGradient.color; set => startColorGradient = value; }
         public EmissionModule emission => new EmissionModule(this);
         public InheritVelocityModule inheritVelocity => new InheritVelocityModule(this);
-        /// <summary>The older shortcuts to the main module's start values.</summary>
+        /// <summary>The older shortcut to main.startSpeed.</summary>
         public float startSpeed { get => speedCurve.Evaluate(0.5f); set => speedCurve = value; }
         public int particleCount { get { deaths.RemoveAll(d => d <= Time.time); return deaths.Count; } }
 

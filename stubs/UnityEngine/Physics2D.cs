@@ -238,7 +238,7 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        Vector2 velocity2;
+        Vector2 velocityValue;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public RigidbodyConstraints2D constraints;
         public bool simulated = true;
@@ -247,8 +247,8 @@ namespace UnityEngine
         public float linearDamping;
         public Rigidbody2D() { Engine.Track(this); }
 
-        public Vector2 linearVelocity { get => velocity2; set => velocity2 = value; }
-        public float linearVelocityY { get => velocity2.y; set => velocity2.y = value; }
+        public Vector2 linearVelocity { get => velocityValue; set => velocityValue = value; }
+        public float linearVelocityY { get => velocityValue.y; set => velocityValue.y = value; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 
         internal void Integrate(float dt)
@@ -256,12 +256,12 @@ namespace UnityEngine
             if (bodyType == RigidbodyType2D.Static) return;
             if (bodyType == RigidbodyType2D.Dynamic)
             {
-                velocity2 += Physics2D.gravity * gravityScale * dt;
-                velocity2 *= 1f / (1f + dt * linearDamping);
+                velocityValue += Physics2D.gravity * gravityScale * dt;
+                velocityValue *= 1f / (1f + dt * linearDamping);
             }
-            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity2.x = 0f;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity2.y = 0f;
-            position += velocity2 * dt;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocityValue.x = 0f;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocityValue.y = 0f;
+            position += velocityValue * dt;
         }
     }
 
